@@ -1,0 +1,53 @@
+using UnityEngine;
+
+/// <summary>
+/// Round-robin pool of coin labels; Instance keeps the first pool started.
+/// </summary>
+public class UiCoinPool : MonoBehaviour
+{
+
+	public static UiCoinPool Instance;
+
+	public UiCoinBoost[] coinBoosts;
+
+	// Use this for initialization
+	void Start ()
+	{
+		if (Instance == null)
+		{
+			Instance = this;
+		}
+	}
+
+	private int x;
+	// Update is called once per frame
+	void Update ()
+	{
+		
+	}
+
+	/// <summary>
+	/// Tries at most three slots from where the last call stopped; if all three are busy nothing is
+	/// shown.
+	/// </summary>
+	public void ShowCoins(int amount, Vector3 pos)
+	{
+		bool shown = false;
+		int addedCoins = 0;
+		while (!shown && addedCoins < 3)
+		{
+			if (!coinBoosts[x].coin.activeSelf)
+			{
+				coinBoosts[x].Show(amount, pos);
+				shown = true;
+			}
+			x++;
+			addedCoins++;
+			if (x == coinBoosts.Length)
+			{
+				x = 0;
+			}
+		}
+		
+	}
+}
