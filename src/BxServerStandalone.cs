@@ -52,11 +52,11 @@ public class BxServerStandalone : MonoBehaviour
     private static void HttpWebRequest(string url, out string response)
     {
         System.Net.ServicePointManager.ServerCertificateValidationCallback = MyRemoteCertificateValidationCallback;
-        var httpWebRequest = (HttpWebRequest) WebRequest.Create(url);
-        httpWebRequest.Timeout = 45000;
-
         try
         {
+            var httpWebRequest = (HttpWebRequest) WebRequest.Create(url);
+            httpWebRequest.Timeout = 45000;
+
             var httpResponse = (HttpWebResponse) httpWebRequest.GetResponse();
             var stream = httpResponse.GetResponseStream();
             var streamReader = new StreamReader(stream);

@@ -21,6 +21,7 @@ public class FirebaseManager : MonoBehaviour {
         if (_instance == null)
         {
             _instance = this;
+            InitializeFirebase();
         }
         else
         {

@@ -1,0 +1,77 @@
+// Stand-in for Unity's Application: data folders under GAME_DATA_DIR, the platform, and Quit.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		static string Root
+		{
+			get
+			{
+				string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+				return string.IsNullOrEmpty(dir) ? Path.Combine(Directory.GetCurrentDirectory(), ".gamedata", "data") : dir;
+			}
+		}
+
+		static string Folder(string name)
+		{
+			string path = Path.Combine(Root, name);
+			Directory.CreateDirectory(path);
+			return path;
+		}
+
+		public static string dataPath { get { return Folder("Data"); } }
+
+		public static string persistentDataPath { get { return Folder("Persistent"); } }
+
+		public static string temporaryCachePath { get { return Folder("Cache"); } }
+
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+
+		public static bool isEditor { get { return false; } }
+
+		public static bool isMobilePlatform { get { return false; } }
+
+		public static bool isPlaying { get { return true; } }
+
+		public static string version { get { return "1.0"; } }
+
+		public static string identifier { get { return "com.game.moto"; } }
+
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+
+		public static int targetFrameRate { get; set; } = -1;
+
+		public static bool runInBackground { get; set; }
+
+		public static bool quitRequested { get; private set; }
+
+		public static void Quit()
+		{
+			Debug.Log("Application.Quit");
+			quitRequested = true;
+		}
+
+		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
+
+		internal static void Reset() { quitRequested = false; }
+	}
+
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, XboxOne = 27 }
+
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+	public enum SystemLanguage
+	{
+		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9,
+		English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Hungarian = 18,
+		Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26,
+		Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34,
+		Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41,
+		Unknown = 42
+	}
+}

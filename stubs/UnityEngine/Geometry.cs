@@ -1,0 +1,141 @@
+// Stand-in for Unity's Rect, Bounds and LayerMask (UnityEngine): plain value types as Unity defines them.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        float m_XMin;
+        float m_YMin;
+        float m_Width;
+        float m_Height;
+
+        public Rect(float x, float y, float width, float height) { m_XMin = x; m_YMin = y; m_Width = width; m_Height = height; }
+        public Rect(Vector2 position, Vector2 size) { m_XMin = position.x; m_YMin = position.y; m_Width = size.x; m_Height = size.y; }
+
+        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
+
+        public float x { get { return m_XMin; } set { m_XMin = value; } }
+        public float y { get { return m_YMin; } set { m_YMin = value; } }
+        public float width { get { return m_Width; } set { m_Width = value; } }
+        public float height { get { return m_Height; } set { m_Height = value; } }
+        public Vector2 position { get { return new Vector2(m_XMin, m_YMin); } set { m_XMin = value.x; m_YMin = value.y; } }
+        public Vector2 size { get { return new Vector2(m_Width, m_Height); } set { m_Width = value.x; m_Height = value.y; } }
+        public Vector2 center
+        {
+            get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
+            set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; }
+        }
+        public Vector2 min { get { return new Vector2(xMin, yMin); } }
+        public Vector2 max { get { return new Vector2(xMax, yMax); } }
+        public float xMin { get { return m_XMin; } set { float oldxmax = xMax; m_XMin = value; m_Width = oldxmax - m_XMin; } }
+        public float yMin { get { return m_YMin; } set { float oldymax = yMax; m_YMin = value; m_Height = oldymax - m_YMin; } }
+        public float xMax { get { return m_Width + m_XMin; } set { m_Width = value - m_XMin; } }
+        public float yMax { get { return m_Height + m_YMin; } set { m_Height = value - m_YMin; } }
+
+        public bool Contains(Vector2 point)
+        {
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+        }
+        public bool Contains(Vector3 point)
+        {
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+        }
+        public bool Overlaps(Rect other)
+        {
+            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
+        }
+
+        public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
+        public static bool operator !=(Rect a, Rect b) { return !(a == b); }
+        public override bool Equals(object other) { return other is Rect && this == (Rect)other; }
+        public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
+        }
+    }
+
+    public struct Bounds
+    {
+        Vector3 m_Center;
+        Vector3 m_Extents;
+
+        public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
+
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
+        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
+        public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
+        public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
+
+        public void SetMinMax(Vector3 min, Vector3 max)
+        {
+            m_Extents = (max - min) * 0.5f;
+            m_Center = min + m_Extents;
+        }
+        public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
+        public void Encapsulate(Bounds bounds) { Encapsulate(bounds.center - bounds.extents); Encapsulate(bounds.center + bounds.extents); }
+        public void Expand(float amount) { m_Extents += new Vector3(amount, amount, amount) * 0.5f; }
+        public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
+        public bool Contains(Vector3 p)
+        {
+            Vector3 lo = min, hi = max;
+            return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
+        }
+        public bool Intersects(Bounds b)
+        {
+            Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
+            return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
+        }
+        public Vector3 ClosestPoint(Vector3 p) { return Vector3.Max(min, Vector3.Min(max, p)); }
+
+        public static bool operator ==(Bounds a, Bounds b) { return a.center == b.center && a.extents == b.extents; }
+        public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
+        public override bool Equals(object other) { return other is Bounds && this == (Bounds)other; }
+        public override int GetHashCode() { return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2); }
+        public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
+    }
+
+    public struct LayerMask
+    {
+        int m_Mask;
+
+        // Unity's built-in layers; the others are unnamed unless a project names them.
+        static readonly string[] s_LayerNames = BuildNames();
+        static string[] BuildNames()
+        {
+            string[] n = new string[32];
+            n[0] = "Default"; n[1] = "TransparentFX"; n[2] = "Ignore Raycast"; n[4] = "Water"; n[5] = "UI";
+            return n;
+        }
+
+        public int value { get { return m_Mask; } set { m_Mask = value; } }
+
+        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+        public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
+
+        public static void SetLayerName(int layer, string name) { s_LayerNames[layer] = name; }
+        public static string LayerToName(int layer)
+        {
+            if (layer < 0 || layer > 31) return "";
+            return s_LayerNames[layer] ?? "";
+        }
+        public static int NameToLayer(string layerName)
+        {
+            for (int i = 0; i < 32; i++) if (s_LayerNames[i] == layerName) return i;
+            return -1;
+        }
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (string n in layerNames)
+            {
+                int layer = NameToLayer(n);
+                if (layer != -1) mask |= 1 << layer;
+            }
+            return mask;
+        }
+    }
+}

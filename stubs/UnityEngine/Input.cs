@@ -1,0 +1,261 @@
+// Stand-in for Unity's Input and KeyCode (UnityEngine): keys, buttons, axes and touches held or released by the host, with one-frame down/up edges.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Clear = 12,
+        Return = 13,
+        Pause = 19,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52,
+        Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
+        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
+        N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
+        Delete = 127,
+        Keypad0 = 256, Keypad1 = 257, Keypad2 = 258, Keypad3 = 259, Keypad4 = 260,
+        Keypad5 = 261, Keypad6 = 262, Keypad7 = 263, Keypad8 = 264, Keypad9 = 265,
+        KeypadEnter = 271,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
+        Insert = 277,
+        Home = 278,
+        End = 279,
+        PageUp = 280,
+        PageDown = 281,
+        F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287, F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
+        RightShift = 303,
+        LeftShift = 304,
+        RightControl = 305,
+        LeftControl = 306,
+        RightAlt = 307,
+        LeftAlt = 308,
+        Mouse0 = 323,
+        Mouse1 = 324,
+        Mouse2 = 325,
+        Menu = 319,
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+        static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+        static readonly Dictionary<string, bool> s_Buttons = new Dictionary<string, bool>();
+        static readonly HashSet<string> s_ButtonDown = new HashSet<string>();
+        static readonly HashSet<string> s_ButtonUp = new HashSet<string>();
+        static Touch[] s_Touches = new Touch[0];
+
+        public static Vector3 acceleration { get; set; }
+        public static Vector3 mousePosition { get; set; }
+        public static bool multiTouchEnabled { get; set; }
+
+        // Host side: hold or release a key. The edge shows for the next frame only.
+        public static void SetKey(KeyCode key, bool held)
+        {
+            if (held)
+            {
+                if (s_Held.Add(key)) s_Down.Add(key);
+            }
+            else
+            {
+                if (s_Held.Remove(key)) s_Up.Add(key);
+            }
+        }
+        public static void SetKey(string name, bool held) { SetKey(KeyFromName(name), held); }
+
+        // Host side: a virtual axis value that overrides the keys mapped to it (0 clears it).
+        public static void SetAxis(string axisName, float value)
+        {
+            if (value == 0f) s_Axes.Remove(axisName);
+            else s_Axes[axisName] = value;
+        }
+
+        // Host side: hold or release a virtual button by name ("Fire1"...), besides its mapped keys.
+        public static void SetButton(string buttonName, bool held)
+        {
+            bool was;
+            s_Buttons.TryGetValue(buttonName, out was);
+            if (held && !was) s_ButtonDown.Add(buttonName);
+            if (!held && was) s_ButtonUp.Add(buttonName);
+            s_Buttons[buttonName] = held;
+        }
+
+        public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
+
+        // Called by the frame loop once a frame is over: down/up edges last one frame.
+        public static void EndFrame()
+        {
+            s_Down.Clear();
+            s_Up.Clear();
+            s_ButtonDown.Clear();
+            s_ButtonUp.Clear();
+        }
+
+        public static void ResetAll()
+        {
+            s_Held.Clear(); s_Down.Clear(); s_Up.Clear();
+            s_Axes.Clear(); s_Buttons.Clear(); s_ButtonDown.Clear(); s_ButtonUp.Clear();
+            s_Touches = new Touch[0];
+            acceleration = Vector3.zero;
+            mousePosition = Vector3.zero;
+        }
+
+        public static bool anyKey { get { if (s_Held.Count > 0) return true; foreach (bool b in s_Buttons.Values) if (b) return true; return false; } }
+        public static bool anyKeyDown { get { return s_Down.Count > 0 || s_ButtonDown.Count > 0; } }
+
+        public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
+        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
+        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
+        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
+
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+
+        // Unity's default input manager: which keys drive each virtual axis and button.
+        static KeyCode[] PositiveKeys(string axis)
+        {
+            switch (axis)
+            {
+                case "Horizontal": return new[] { KeyCode.D, KeyCode.RightArrow };
+                case "Vertical": return new[] { KeyCode.W, KeyCode.UpArrow };
+                case "Fire1": return new[] { KeyCode.LeftControl, KeyCode.Mouse0 };
+                case "Fire2": return new[] { KeyCode.LeftAlt, KeyCode.Mouse1 };
+                case "Fire3": return new[] { KeyCode.LeftShift, KeyCode.Mouse2 };
+                case "Jump": return new[] { KeyCode.Space };
+                case "Submit": return new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space };
+                case "Cancel": return new[] { KeyCode.Escape };
+                case "Mouse X":
+                case "Mouse Y":
+                case "Mouse ScrollWheel": return new KeyCode[0];
+                default: throw new ArgumentException("Input Axis " + axis + " is not setup.");
+            }
+        }
+        static KeyCode[] NegativeKeys(string axis)
+        {
+            switch (axis)
+            {
+                case "Horizontal": return new[] { KeyCode.A, KeyCode.LeftArrow };
+                case "Vertical": return new[] { KeyCode.S, KeyCode.DownArrow };
+                default: return new KeyCode[0];
+            }
+        }
+
+        // Keyboard axes are read without Unity's sensitivity/gravity easing: held keys give -1, 0 or 1.
+        public static float GetAxisRaw(string axisName)
+        {
+            float set;
+            if (s_Axes.TryGetValue(axisName, out set)) return set;
+            float v = 0f;
+            foreach (KeyCode k in PositiveKeys(axisName)) if (GetKey(k)) { v += 1f; break; }
+            foreach (KeyCode k in NegativeKeys(axisName)) if (GetKey(k)) { v -= 1f; break; }
+            return v;
+        }
+        public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
+
+        public static bool GetButton(string buttonName)
+        {
+            bool held;
+            if (s_Buttons.TryGetValue(buttonName, out held) && held) return true;
+            foreach (KeyCode k in PositiveKeys(buttonName)) if (GetKey(k)) return true;
+            return false;
+        }
+        public static bool GetButtonDown(string buttonName)
+        {
+            if (s_ButtonDown.Contains(buttonName)) return true;
+            foreach (KeyCode k in PositiveKeys(buttonName)) if (GetKeyDown(k)) return true;
+            return false;
+        }
+        public static bool GetButtonUp(string buttonName)
+        {
+            if (s_ButtonUp.Contains(buttonName)) return true;
+            foreach (KeyCode k in PositiveKeys(buttonName)) if (GetKeyUp(k)) return true;
+            return false;
+        }
+
+        public static int touchCount { get { return s_Touches.Length; } }
+        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
+        public static Touch GetTouch(int index)
+        {
+            if (index < 0 || index >= s_Touches.Length) throw new ArgumentException("Index out of bounds.");
+            return s_Touches[index];
+        }
+
+        // Unity's key names ("a", "1", "space", "left shift", "up", "[1]", "mouse 0"...).
+        public static KeyCode KeyFromName(string name)
+        {
+            string n = name.ToLowerInvariant();
+            if (n.Length == 1)
+            {
+                char c = n[0];
+                if (c >= 'a' && c <= 'z') return (KeyCode)c;
+                if (c >= '0' && c <= '9') return (KeyCode)c;
+                if (c == ' ') return KeyCode.Space;
+            }
+            if (n.Length == 3 && n[0] == '[' && n[2] == ']' && n[1] >= '0' && n[1] <= '9') return KeyCode.Keypad0 + (n[1] - '0');
+            if (n.Length >= 2 && n.Length <= 3 && n[0] == 'f')
+            {
+                int f;
+                if (int.TryParse(n.Substring(1), out f) && f >= 1 && f <= 12) return KeyCode.F1 + (f - 1);
+            }
+            switch (n)
+            {
+                case "backspace": return KeyCode.Backspace;
+                case "tab": return KeyCode.Tab;
+                case "clear": return KeyCode.Clear;
+                case "return": return KeyCode.Return;
+                case "pause": return KeyCode.Pause;
+                case "escape": return KeyCode.Escape;
+                case "space": return KeyCode.Space;
+                case "delete": return KeyCode.Delete;
+                case "enter": return KeyCode.KeypadEnter;
+                case "up": return KeyCode.UpArrow;
+                case "down": return KeyCode.DownArrow;
+                case "right": return KeyCode.RightArrow;
+                case "left": return KeyCode.LeftArrow;
+                case "insert": return KeyCode.Insert;
+                case "home": return KeyCode.Home;
+                case "end": return KeyCode.End;
+                case "page up": return KeyCode.PageUp;
+                case "page down": return KeyCode.PageDown;
+                case "right shift": return KeyCode.RightShift;
+                case "left shift": return KeyCode.LeftShift;
+                case "right ctrl": return KeyCode.RightControl;
+                case "left ctrl": return KeyCode.LeftControl;
+                case "right alt": return KeyCode.RightAlt;
+                case "left alt": return KeyCode.LeftAlt;
+                case "menu": return KeyCode.Menu;
+                case "mouse 0": return KeyCode.Mouse0;
+                case "mouse 1": return KeyCode.Mouse1;
+                case "mouse 2": return KeyCode.Mouse2;
+            }
+            KeyCode parsed;
+            if (Enum.TryParse(name, true, out parsed)) return parsed;
+            throw new ArgumentException("Input Key named: " + name + " is unknown");
+        }
+    }
+}

@@ -1,0 +1,292 @@
+// Stand-in for Unity's physics types (UnityEngine): Ray, RaycastHit, Physics queries, colliders, Collision and Rigidbody; values stored, no simulation yet.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
+    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0,
+        FreezePositionX = 2,
+        FreezePositionY = 4,
+        FreezePositionZ = 8,
+        FreezeRotationX = 16,
+        FreezeRotationY = 32,
+        FreezeRotationZ = 64,
+        FreezePosition = 14,
+        FreezeRotation = 112,
+        FreezeAll = 126,
+    }
+
+    public struct Ray
+    {
+        Vector3 m_Origin;
+        Vector3 m_Direction;
+
+        public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+
+        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+        public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+        public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public Collider thisCollider { get; set; }
+        public Collider otherCollider { get; set; }
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; set; }
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Vector3 relativeVelocity { get; set; }
+        public ContactPoint[] contacts { get; set; }
+
+        public Collision() { contacts = new ContactPoint[0]; }
+    }
+
+    public class PhysicMaterial : Object
+    {
+        public float dynamicFriction = 0.6f;
+        public float staticFriction = 0.6f;
+        public float bounciness;
+    }
+
+    public abstract class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public PhysicMaterial material;
+        public PhysicMaterial sharedMaterial;
+
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    Rigidbody rb = t.GetComponent<Rigidbody>();
+                    if (rb != null) return rb;
+                }
+                return null;
+            }
+        }
+
+        // The world axis-aligned box around this collider.
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
+
+        protected Bounds WorldBoundsOfLocalBox(Vector3 localCenter, Vector3 localSize)
+        {
+            Vector3 e = localSize * 0.5f;
+            Bounds b = new Bounds(transform.TransformPoint(localCenter), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 corner = new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z);
+                b.Encapsulate(transform.TransformPoint(localCenter + corner));
+            }
+            return b;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+        public override Bounds bounds { get { return WorldBoundsOfLocalBox(center, size); } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public override Bounds bounds { get { return WorldBoundsOfLocalBox(center, Vector3.one * (radius * 2f)); } }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public float height = 2f;
+        public int direction = 1;
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 s = Vector3.one * (radius * 2f);
+                s[direction] = Mathf.Max(height, radius * 2f);
+                return WorldBoundsOfLocalBox(center, s);
+            }
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+        public bool convex;
+        public override Bounds bounds
+        {
+            get
+            {
+                if (sharedMesh == null) return base.bounds;
+                return WorldBoundsOfLocalBox(sharedMesh.bounds.center, sharedMesh.bounds.size);
+            }
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1f;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public bool useGravity = true;
+        public bool isKinematic;
+        public bool freezeRotation;
+        public bool detectCollisions = true;
+        public RigidbodyConstraints constraints;
+        public RigidbodyInterpolation interpolation;
+        public CollisionDetectionMode collisionDetectionMode;
+        public Vector3 centerOfMass;
+        public float maxAngularVelocity = 7f;
+
+        bool m_Sleeping;
+
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+        public void MovePosition(Vector3 position) { transform.position = position; }
+        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
+
+        // Forces change the velocity at once, as one fixed step of Unity's would.
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic) return;
+            m_Sleeping = false;
+            switch (mode)
+            {
+                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
+                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: velocity += force / mass; break;
+                case ForceMode.VelocityChange: velocity += force; break;
+            }
+        }
+        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
+        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
+        public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
+        public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
+
+        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
+        public void AddTorque(Vector3 torque, ForceMode mode)
+        {
+            if (isKinematic) return;
+            switch (mode)
+            {
+                case ForceMode.Force: angularVelocity += torque / mass * Time.fixedDeltaTime; break;
+                case ForceMode.Acceleration: angularVelocity += torque * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: angularVelocity += torque / mass; break;
+                case ForceMode.VelocityChange: angularVelocity += torque; break;
+            }
+        }
+
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
+        {
+            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
+        }
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
+        {
+            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
+        }
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
+        {
+            Vector3 center = position;
+            Vector3 from = explosionPosition - Vector3.up * upwardsModifier;
+            Vector3 d = center - from;
+            float dist = (center - explosionPosition).magnitude;
+            if (explosionRadius > 0f && dist > explosionRadius) return;
+            float falloff = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
+            Vector3 dir = d.sqrMagnitude > 0f ? d.normalized : Vector3.up;
+            AddForce(dir * (explosionForce * falloff), mode);
+        }
+
+        public void Sleep() { m_Sleeping = true; }
+        public void WakeUp() { m_Sleeping = false; }
+        public bool IsSleeping() { return m_Sleeping; }
+    }
+
+    // Queries answer "nothing hit" for now; the box tests come with the physics step.
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = -5;
+        public const int AllLayers = -1;
+        public const int IgnoreRaycastLayer = 4;
+
+        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            RaycastHit[] hits = RaycastAll(origin, direction, maxDistance, layerMask);
+            hitInfo = default(RaycastHit);
+            if (hits.Length == 0) return false;
+            hitInfo = hits[0];
+            for (int i = 1; i < hits.Length; i++) if (hits[i].distance < hitInfo.distance) hitInfo = hits[i];
+            return true;
+        }
+        public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray.origin, ray.direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, float maxDistance) { RaycastHit h; return Raycast(ray.origin, ray.direction, out h, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return RaycastAll(origin, direction, maxDistance, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+        {
+            return new RaycastHit[0];
+        }
+        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray.origin, ray.direction, Mathf.Infinity, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask); }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+        {
+            return new Collider[0];
+        }
+
+        public static void IgnoreCollision(Collider a, Collider b) { }
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
+        public static void IgnoreLayerCollision(int layer1, int layer2) { }
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
+    }
+}

@@ -1,0 +1,72 @@
+// Stand-in for Unity's Random (UnityEngine): one global xorshift128 generator, seeded with InitState.
+using System;
+
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static uint s_x, s_y, s_z, s_w;
+
+        static Random() { InitState(Environment.TickCount); }
+
+        public static void InitState(int seed)
+        {
+            s_x = (uint)seed;
+            s_y = s_x * 1812433253u + 1u;
+            s_z = s_y * 1812433253u + 1u;
+            s_w = s_z * 1812433253u + 1u;
+        }
+
+        static uint Next()
+        {
+            uint t = s_x ^ (s_x << 11);
+            s_x = s_y; s_y = s_z; s_z = s_w;
+            s_w = s_w ^ (s_w >> 19) ^ (t ^ (t >> 8));
+            return s_w;
+        }
+
+        // 0..1, both ends included.
+        public static float value { get { return (Next() & 0x7FFFFFu) / 8388607f; } }
+
+        // Upper bound excluded; with min > max the result lies in (max, min]; with min == max it is min.
+        public static int Range(int min, int max)
+        {
+            if (min < max) return min + (int)(Next() % (uint)(max - min));
+            if (min > max) return min - (int)(Next() % (uint)(min - max));
+            return min;
+        }
+
+        // Both ends included.
+        public static float Range(float min, float max)
+        {
+            float t = value;
+            return min + (max - min) * t;
+        }
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                float angle = Range(0f, Mathf.PI * 2f);
+                float r = Mathf.Sqrt(value);
+                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
+            }
+        }
+
+        public static Vector3 insideUnitSphere
+        {
+            get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); }
+        }
+
+        public static Vector3 onUnitSphere
+        {
+            get
+            {
+                float z = Range(-1f, 1f);
+                float angle = Range(0f, Mathf.PI * 2f);
+                float r = Mathf.Sqrt(1f - z * z);
+                return new Vector3(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r, z);
+            }
+        }
+    }
+}

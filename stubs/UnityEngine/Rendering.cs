@@ -1,0 +1,321 @@
+// Stand-in for Unity's rendering types (UnityEngine, UnityEngine.Rendering): cameras, lights, fog, renderers, materials, textures, sprites; record-only.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Rendering;
+
+namespace UnityEngine.Rendering
+{
+    public enum TextureDimension { Unknown = -1, None = 0, Any = 1, Tex2D = 2, Tex3D = 3, Cube = 4, Tex2DArray = 5, CubeArray = 6 }
+    public enum LightProbeUsage { Off = 0, BlendProbes = 1, UseProxyVolume = 2 }
+    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
+    public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
+}
+
+namespace UnityEngine
+{
+    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
+    public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4, ARGBFloat = 11 }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
+
+    public static class RenderSettings
+    {
+        public static bool fog;
+        public static FogMode fogMode = FogMode.ExponentialSquared;
+        public static Color fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+        public static float fogDensity = 0.01f;
+        public static float fogStartDistance = 0f;
+        public static float fogEndDistance = 300f;
+        public static Material skybox;
+        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+        public static float ambientIntensity = 1f;
+        public static Light sun;
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+
+        public Shader shader;
+        public int renderQueue = -1;
+
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source)
+        {
+            name = source.name;
+            shader = source.shader;
+            renderQueue = source.renderQueue;
+            foreach (var kv in source.m_Colors) m_Colors[kv.Key] = kv.Value;
+            foreach (var kv in source.m_Floats) m_Floats[kv.Key] = kv.Value;
+            foreach (var kv in source.m_Textures) m_Textures[kv.Key] = kv.Value;
+        }
+        public Material() { }
+
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+
+        public void SetColor(string name, Color value) { m_Colors[name] = value; }
+        public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : Color.white; }
+        public void SetFloat(string name, float value) { m_Floats[name] = value; }
+        public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
+        public void SetInt(string name, int value) { m_Floats[name] = value; }
+        public int GetInt(string name) { return (int)GetFloat(name); }
+        public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
+        public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
+        public bool HasProperty(string name) { return m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name) || m_Textures.ContainsKey(name); }
+    }
+
+    public abstract class Texture : Object
+    {
+        public int width;
+        public int height;
+        public FilterMode filterMode = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
+        public TextureDimension dimension = TextureDimension.Tex2D;
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
+
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
+        public void SetPixel(int x, int y, Color color) { }
+        public Color GetPixel(int x, int y) { return Color.clear; }
+        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+        public byte[] EncodeToPNG() { return new byte[0]; }
+        public byte[] EncodeToJPG() { return new byte[0]; }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public int depth;
+        public RenderTextureFormat format;
+        public static RenderTexture active;
+
+        public RenderTexture() { }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
+
+        public bool Create() { return true; }
+        public void Release() { }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture;
+        public Rect rect;
+        public Vector2 pivot;
+        public float pixelsPerUnit = 100f;
+        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+        }
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices = new Vector3[0];
+        public int[] triangles = new int[0];
+        public Bounds bounds;
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh;
+        public Mesh sharedMesh;
+    }
+
+    public abstract class Renderer : Component
+    {
+        Material[] m_Materials = new Material[] { new Material() };
+
+        public bool enabled = true;
+        public bool isVisible = true;
+        public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
+        public bool receiveShadows = true;
+        public LightProbeUsage lightProbeUsage = LightProbeUsage.BlendProbes;
+        public ReflectionProbeUsage reflectionProbeUsage = ReflectionProbeUsage.BlendProbes;
+        public Transform probeAnchor;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        public int lightmapIndex = -1;
+
+        public Material material
+        {
+            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+            set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
+        }
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public Material[] materials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
+        public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
+
+        public Bounds bounds { get { return new Bounds(transform.position, transform.localScale); } }
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX;
+        public bool flipY;
+    }
+
+    public class LineRenderer : Renderer
+    {
+        public int positionCount;
+        public float startWidth = 1f;
+        public float endWidth = 1f;
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
+        public bool useWorldSpace = true;
+        readonly Dictionary<int, Vector3> m_Positions = new Dictionary<int, Vector3>();
+        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
+        public Vector3 GetPosition(int index) { Vector3 p; return m_Positions.TryGetValue(index, out p) ? p : Vector3.zero; }
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time = 5f;
+        public float startWidth = 1f;
+        public float endWidth = 1f;
+        public bool emitting = true;
+        public void Clear() { }
+    }
+
+    public class LensFlare : Behaviour
+    {
+        public float brightness = 1f;
+        public Color color = Color.white;
+        public float fadeSpeed = 3f;
+    }
+
+    public class Light : Behaviour
+    {
+        public LightType type = LightType.Point;
+        public Color color = Color.white;
+        public float intensity = 1f;
+        public float range = 10f;
+        public float spotAngle = 30f;
+        public LightShadows shadows = LightShadows.None;
+        public float shadowStrength = 1f;
+        public int cullingMask = -1;
+    }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public float depth;
+        public int cullingMask = -1;
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public bool orthographic;
+        public float orthographicSize = 5f;
+        public RenderTexture targetTexture;
+        public Rect rect = new Rect(0f, 0f, 1f, 1f);
+        public bool useOcclusionCulling = true;
+        public bool allowHDR;
+
+        float m_Aspect = -1f;
+
+        public float aspect { get { return m_Aspect > 0f ? m_Aspect : (float)pixelWidth / pixelHeight; } set { m_Aspect = value; } }
+        public void ResetAspect() { m_Aspect = -1f; }
+
+        public int pixelWidth { get { return targetTexture != null ? targetTexture.width : (int)(Screen.width * rect.width); } }
+        public int pixelHeight { get { return targetTexture != null ? targetTexture.height : (int)(Screen.height * rect.height); } }
+        public Rect pixelRect { get { return new Rect(0f, 0f, pixelWidth, pixelHeight); } }
+
+        // The first enabled camera tagged MainCamera.
+        public static Camera main
+        {
+            get
+            {
+                foreach (Camera c in allCameras) if (c.tag == "MainCamera") return c;
+                return null;
+            }
+        }
+
+        public static Camera[] allCameras
+        {
+            get
+            {
+                var list = new List<Camera>();
+                Camera[] found = FindObjectsOfType<Camera>();
+                if (found != null) foreach (Camera c in found) if (c.isActiveAndEnabled) list.Add(c);
+                return list.ToArray();
+            }
+        }
+        public static int allCamerasCount { get { return allCameras.Length; } }
+
+        public void Render() { }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            if (orthographic)
+            {
+                return new Vector3(local.x / (orthographicSize * aspect) * 0.5f + 0.5f, local.y / orthographicSize * 0.5f + 0.5f, local.z);
+            }
+            float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float z = local.z == 0f ? 1E-06f : local.z;
+            return new Vector3(local.x / (z * t * aspect) * 0.5f + 0.5f, local.y / (z * t) * 0.5f + 0.5f, local.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 v = WorldToViewportPoint(position);
+            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            Vector3 local;
+            if (orthographic)
+            {
+                local = new Vector3((position.x - 0.5f) * 2f * orthographicSize * aspect, (position.y - 0.5f) * 2f * orthographicSize, position.z);
+            }
+            else
+            {
+                float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+                local = new Vector3((position.x - 0.5f) * 2f * position.z * t * aspect, (position.y - 0.5f) * 2f * position.z * t, position.z);
+            }
+            return transform.position + transform.rotation * local;
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            return ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
+        }
+        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z); }
+        public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z); }
+        public Ray ViewportPointToRay(Vector3 position)
+        {
+            Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+            if (orthographic) return new Ray(near, transform.rotation * Vector3.forward);
+            return new Ray(transform.position, near - transform.position);
+        }
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            return ViewportPointToRay(new Vector3(position.x / pixelWidth, position.y / pixelHeight, 0f));
+        }
+    }
+}

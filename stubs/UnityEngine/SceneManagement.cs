@@ -1,0 +1,42 @@
+// Stand-in for Unity's SceneManager (UnityEngine.SceneManagement): a load destroys what is not kept and
+// runs the builder that the start registered under the scene's name (Runtime.RegisterScene).
+using System;
+using UnityEngine.StandIn;
+
+namespace UnityEngine.SceneManagement
+{
+	public struct Scene
+	{
+		public string name { get; internal set; }
+
+		public bool isLoaded { get { return name != null; } }
+
+		public int buildIndex { get { return -1; } }
+	}
+
+	public enum LoadSceneMode { Single, Additive }
+
+	public static class SceneManager
+	{
+		internal static string activeScene;
+
+		public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+		public static Scene GetActiveScene() { return new Scene { name = activeScene }; }
+
+		public static void LoadScene(string sceneName) { Runtime.QueueSceneLoad(sceneName, null); }
+
+		public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
+
+		public static AsyncOperation LoadSceneAsync(string sceneName)
+		{
+			AsyncOperation op = new AsyncOperation();
+			Runtime.QueueSceneLoad(sceneName, op);
+			return op;
+		}
+
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return LoadSceneAsync(sceneName); }
+
+		internal static void RaiseLoaded() { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }
+	}
+}

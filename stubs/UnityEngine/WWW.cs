@@ -1,0 +1,93 @@
+// Stand-in for Unity's legacy WWW: a real HTTP request through .NET's HttpClient (GET, or POST when a
+// body is given), to be yielded on until it is done.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		readonly Task _task;
+
+		public WWW(string url) : this(url, null, null) { }
+
+		public WWW(string url, byte[] postData) : this(url, postData, null) { }
+
+		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			this.url = url;
+			_task = Run(postData, headers);
+		}
+
+		async Task Run(byte[] postData, Dictionary<string, string> headers)
+		{
+			try
+			{
+				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+				string contentType = null;
+				if (headers != null)
+					foreach (KeyValuePair<string, string> h in headers)
+					{
+						if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) contentType = h.Value;
+						else request.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					}
+				if (postData != null)
+				{
+					request.Content = new ByteArrayContent(postData);
+					request.Content.Headers.TryAddWithoutValidation("Content-Type", contentType ?? "application/x-www-form-urlencoded");
+				}
+				using (HttpResponseMessage response = await s_client.SendAsync(request).ConfigureAwait(false))
+				{
+					bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+					Dictionary<string, string> rh = new Dictionary<string, string>();
+					foreach (var h in response.Headers) rh[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
+					rh["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
+					responseHeaders = rh;
+					if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				error = e.InnerException?.Message ?? e.Message;
+			}
+		}
+
+		public string url { get; }
+
+		public bool isDone { get { return _task.IsCompleted; } }
+
+		public float progress { get { return isDone ? 1f : 0f; } }
+
+		public string error { get; private set; }
+
+		public byte[] bytes { get; private set; } = new byte[0];
+
+		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes ?? new byte[0]); } }
+
+		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
+
+		public Texture2D texture { get { return new Texture2D(2, 2); } }
+
+		public override bool keepWaiting { get { return !isDone; } }
+
+		public void Dispose() { }
+	}
+
+	public class WWWForm
+	{
+		readonly List<string> _fields = new List<string>();
+
+		public void AddField(string fieldName, string value) { _fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? "")); }
+
+		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+
+		public byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", _fields)); } }
+
+		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
+	}
+}
