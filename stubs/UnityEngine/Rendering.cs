@@ -167,7 +167,7 @@ namespace UnityEngine
         public Material[] materials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
         public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
 
-        public Bounds bounds { get { return new Bounds(transform.position, transform.localScale); } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
     public class MeshRenderer : Renderer { }
