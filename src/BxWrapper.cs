@@ -12,6 +12,11 @@ public class BxWrapper
 
 	int _bannerPosition;
 
+	/// <summary>
+	/// Set once a rewarded video has been watched for the run.
+	/// </summary>
+	public bool isWatchVideo;
+
 	public static BxWrapper Instance
 	{
 		get
@@ -68,5 +73,39 @@ public class BxWrapper
 	public void SetBannerPosition(int position)
 	{
 		_bannerPosition = position;
+	}
+
+	public bool IsRewardedAdAvailableToShow()
+	{
+		return true;
+	}
+
+	/// <summary>
+	/// Shows a rewarded video; the callback says whether it was watched to the end.
+	/// </summary>
+	public void ShowRewardedAd(string pPlacement, System.Action<bool> pCallback)
+	{
+		MyAdAndPayTool.ShowVideo(MyAdAndPayTool.AdShowType.VideoAd01, () => pCallback(true), () => pCallback(false));
+	}
+
+	public void ShowNativeAd()
+	{
+	}
+
+	public void HideNativeAd()
+	{
+	}
+
+	public void Share(string pImage, string pText)
+	{
+		Debug.Log("Share: " + pText);
+	}
+
+	/// <summary>
+	/// The exit ad; the callback runs when it closes.
+	/// </summary>
+	public void OnApplicationExit(System.Action pCallback)
+	{
+		pCallback();
 	}
 }

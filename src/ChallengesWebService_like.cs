@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -5,4 +6,8 @@ using UnityEngine;
 /// </summary>
 public class ChallengesWebService_like : MonoBehaviour
 {
+	public void GetInternetConnectionAvailable(Action<bool> pCallback)
+	{
+		pCallback(Application.internetReachability != NetworkReachability.NotReachable);
+	}
 }

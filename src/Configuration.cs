@@ -10,6 +10,7 @@ using VELMENIX.Util;
 /// </summary>
 public class Configuration 
 {
+	public enum eFirstPlayMode { none, Quickmatch, Training, Oneway, Twoway }
 	static private Configuration g_instance;
 
 	BikeConfiguration_like _bike;

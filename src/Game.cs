@@ -8,7 +8,8 @@ public enum eIALevel
     light,
     medium,
     hard,
-    extreme
+    extreme,
+    Easy = light, Normal = medium, Hard = hard, Extreme = extreme
 }
 
 public enum eGameMode

@@ -54,7 +54,11 @@ namespace Game.Tests
 				using (Session first = new Session())
 				{
 					prefs = Environment.GetEnvironmentVariable("GAME_PREFS_DIR");
-					for (int i = 0; i < 100 && BxWrapper.Instance.GetStringProperty("experiment_id", "default") != "b"; i++) first.Wait(0.1f);
+					for (int i = 0; i < 200 && BxWrapper.Instance.GetStringProperty("experiment_id", "default") != "b"; i++)
+					{
+						first.Wait(0.02f);
+						Thread.Sleep(10);
+					}
 					Assert.Equal(2, BxWrapper.Instance.GetIntProperty("quickmatch_opponents", 3));
 					Assert.Equal(2, Configuration.Instance.GameMode.GetQuickmatchOpponentNumber());
 				}

@@ -315,7 +315,7 @@ namespace UnityEngine.StandIn
 
 		static void Step(Coroutine c)
 		{
-			while (true)
+			while (!c.done)
 			{
 				if (c.stopped || c.owner.destroyed) { c.done = true; return; }
 				if (c.wait != null && (Time.frameCount <= c.waitFrame || !c.wait())) return;

@@ -1,0 +1,6 @@
+/// <summary>
+/// A bike's paint or upgrade level for sale.
+/// </summary>
+public class ProductAccesory : Product
+{
+}

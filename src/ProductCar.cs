@@ -1,0 +1,6 @@
+/// <summary>
+/// A bike for sale.
+/// </summary>
+public class ProductCar : Product
+{
+}

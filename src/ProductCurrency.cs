@@ -1,0 +1,6 @@
+/// <summary>
+/// A currency the player holds.
+/// </summary>
+public class ProductCurrency : Product
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A rider for sale.
+/// </summary>
+public class ProductDriver : Product
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The labels of a starter pack offer.
+/// </summary>
+public class StarterPackLabels_like : MonoBehaviour
+{
+	public void SetPack(eStoreId pack)
+	{
+	}
+}

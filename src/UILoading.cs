@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The loading screen.
+/// </summary>
+public class UILoading : MonoBehaviour
+{
+	public void SetTips()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The player's spending segment.
+/// </summary>
+public enum ePlayerStatType
+{
+	uncategorized,
+	lowNPSpenders,
+	highNPSpenders
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Kinds of generic popup.
+/// </summary>
+public enum ePopUpType
+{
+	Notification,
+	Desition,
+	Warning
+}
