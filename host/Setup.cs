@@ -1,6 +1,7 @@
 // The scenes the game loads by name, and the settings (environment variables) that point the game at
 // this machine: GAME_PREFS_DIR, GAME_DATA_DIR and GAME_REMOTE_CONFIG_URL.
 using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -36,7 +37,9 @@ namespace Host
 			main.AddComponent<GhostBikeManager>();
 			main.AddComponent<StoryMode>();
 			main.AddComponent<ChallengesWebService_like>();
-			main.AddComponent<SavedGamesManager>();
+			// SavedGamesFiles keeps the saves in the project's SavedGames folder under Application.dataPath.
+			Directory.CreateDirectory(Application.dataPath + "/SavedGames");
+			Build.Set(main.AddComponent<SavedGamesManager>(), "_savedGamesFiles", main.AddComponent<SavedGamesFiles>());
 			Build.Set(main.AddComponent<BxServerStandalone>(), "_url", Environment.GetEnvironmentVariable("GAME_REMOTE_CONFIG_URL") ?? string.Empty);
 
 			GameObject firebase = Build.Object("FirebaseManager", main.transform);

@@ -359,7 +359,7 @@ public class Configuration
 		keyList.Add("AdsEnabled", "i" + (PlayerPrefs.GetInt("AdsEnabled", 1)));
 		keyList.Add("IsRatePushed", "i" + (PlayerPrefs.GetInt("IsRatePushed", 0)));
 		keyList.Add("LastTutorialState", "i" + (PlayerPrefs.GetInt("LastTutorialState", 0)));
-		keyList.Add("HighScore", "i" + Scores.getHighScore());
+		keyList.Add("HighScore", "f" + Scores.getHighScore());
 		keyList.Add("Score", "i" + Scores.getScore());
 		keyList.Add("FreeBike", "i" + Bike.GetFreeBikes());
 		keyList.Add("keyFreeDriver", "i" + Bike.GetFreeDrivers());

@@ -13,6 +13,8 @@ public class SavedGamesManager : MonoBehaviour {
 	
 	[SerializeField] float _timeout =15f;
 	
+	[SerializeField] SavedGamesFiles _savedGamesFiles;
+	
 	float _timer;
 	
 	bool _waiting;
@@ -112,6 +114,8 @@ public class SavedGamesManager : MonoBehaviour {
 		Configuration.Instance.Time.UpdateTotalPlayedTime();
 		TimeSpan timePlayedForSave = Configuration.Instance.Time.getTotalPlayedTime();
 		
+		_savedGamesFiles.SaveGame(ms.ToArray(), timePlayedForSave, sTimeDescription, saveCallback);
+		
 		if (Social.Active.localUser.authenticated)
 		{
 			//not used yet
@@ -158,6 +162,7 @@ public class SavedGamesManager : MonoBehaviour {
 		
 		_Ext_openGameCallback = pOpenSavedGamecallback;
 		
+		_savedGamesFiles.OpenGameData(openSavedGameCallback);
 	}
 	void openSavedGameCallback(bool pValue , TimeSpan pPlayedTime , string pDescription)
 	{
@@ -198,6 +203,8 @@ public class SavedGamesManager : MonoBehaviour {
 		
 		_Ext_loadCallback = pCallback;
 		InitTimeout();
+		
+		_savedGamesFiles.LoadGameData(loadCallback);
 		
 		if (Social.Active.localUser.authenticated)
 		{
