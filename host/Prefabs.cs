@@ -13,6 +13,29 @@ namespace Host
 		public static readonly Dictionary<string, Type> Screens = new Dictionary<string, Type>
 		{
 			{ "UiPlay", typeof(UnityEngine.UI.Extensions.UiPlay) },
+			{ "UiGameOptions", null },
+			{ "UiQuest", null },
+			{ "UiAchievements", null },
+			{ "UiLeaderboards", typeof(UiLeaderboard) },
+			{ "UiTutorialControls", typeof(UiControlSelection) },
+			{ "UiGenericPopUp", typeof(UIGenericPopUp) },
+			{ "UiExit", typeof(UIGenericPopUp) },
+			{ "UiLoading", typeof(UILoading) },
+			{ "UiDailyGift", null },
+			{ "UiStore", null },
+			{ "UiTest", null },
+			{ "UiPushIap", typeof(UiPushIap) },
+			{ "UiMotoSelection", typeof(UiMotoSelection) },
+			{ "UiCharacterSelection", typeof(UiCharacterSelection) },
+		};
+
+		/// <summary>The parts of a screen that carry the game's own components, as its prefab holds them.</summary>
+		static readonly Dictionary<string, Action<GameObject>> ScreenParts = new Dictionary<string, Action<GameObject>>
+		{
+			{ "UiPlay", gui => Build.Child("Coins", gui.transform).AddComponent<UiCoins>() },
+			{ "UiQuest", gui => QuestRow(gui.transform) },
+			{ "UiLeaderboards", gui => Build.Set(gui.GetComponent<UiLeaderboard>(), "_lbItem", LeaderboardRow(gui.transform)) },
+			{ "UiPushIap", gui => Build.Set(gui.GetComponent<UiPushIap>(), "_bodyStarterpack", Build.Child("_bodyStarterpack", gui.transform).AddComponent<StarterPackLabels_like>().gameObject) },
 		};
 
 		public static void Register()
@@ -31,7 +54,27 @@ namespace Host
 			GameObject gui = Build.Asset(name);
 			gui.AddComponent<Animator>();
 			if (component != null) gui.AddComponent(component);
+			if (ScreenParts.TryGetValue(name, out Action<GameObject> parts)) parts(gui);
 			return gui;
+		}
+
+		/// <summary>A row of the quest list: its title and description texts are localised, and its button has two colours.</summary>
+		static void QuestRow(Transform parent)
+		{
+			ButtonQuestObj_like row = Build.Child("Quest", parent).AddComponent<ButtonQuestObj_like>();
+			foreach (string field in new[] { "_title", "_description" })
+			{
+				UnityEngine.UI.Text text = Build.Child(field, row.transform).AddComponent<UnityEngine.UI.Text>();
+				text.gameObject.AddComponent<Language.Components.StringLanguageSettings>();
+				Build.Set(row, field, text);
+			}
+			Build.Set(row, "_button", Build.Child("_button", row.transform).AddComponent<UnityEngine.UI.Image>().gameObject);
+			Build.Set(row, "_buttonColor", new[] { new Sprite { name = "accept" }, new Sprite { name = "claim" } });
+		}
+
+		static GameObject LeaderboardRow(Transform parent)
+		{
+			return Build.Child("_lbItem", parent).AddComponent<LeaderboardContainer>().gameObject;
 		}
 
 		static GameObject MusicSource()

@@ -40,6 +40,8 @@ namespace Host
 			// SavedGamesFiles keeps the saves in the project's SavedGames folder under Application.dataPath.
 			Directory.CreateDirectory(Application.dataPath + "/SavedGames");
 			Build.Set(main.AddComponent<SavedGamesManager>(), "_savedGamesFiles", main.AddComponent<SavedGamesFiles>());
+			main.AddComponent<UISoundController>();
+			Build.Set(main.AddComponent<FramesPerSecond>(), "_interval", 5f);
 			Build.Set(main.AddComponent<BxServerStandalone>(), "_url", Environment.GetEnvironmentVariable("GAME_REMOTE_CONFIG_URL") ?? string.Empty);
 
 			GameObject firebase = Build.Object("FirebaseManager", main.transform);

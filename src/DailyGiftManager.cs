@@ -1,7 +1,8 @@
 using System;
+using UnityEngine;
 
 /// <summary>
-/// The daily gift's timer.
+/// The daily gift's timer: the time of the next gift is kept in the prefs as ticks of local time.
 /// </summary>
 public class DailyGiftManager
 {
@@ -22,6 +23,9 @@ public class DailyGiftManager
 	/// </summary>
 	public DateTime GetTime()
 	{
+		long ticks;
+		if (long.TryParse(PlayerPrefs.GetString("DailyGiftTime", string.Empty), out ticks))
+			return new DateTime(ticks);
 		return DateTime.MinValue;
 	}
 }

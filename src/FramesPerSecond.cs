@@ -17,6 +17,18 @@ public class FramesPerSecond : MonoBehaviour {
     private bool _started;
     private bool _inMenu;
 
+    public static FramesPerSecond Instance { get; private set; }
+
+    /// <summary>
+    /// The last window's frame rate; 0 until a window has been recorded.
+    /// </summary>
+    public float LastFps { get { return _lista.Count > 0 ? _lista[_lista.Count - 1] : 0; } }
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
     void Start()
     {
         this._lista = new List<float>();

@@ -331,13 +331,13 @@ public class WeatherController : MonoBehaviour
             {
                 // The timer only resets when an FPS instance exists. Without one it stays at or
                 // above 1, and the check runs again every frame.
-                if(FPS.Instance)
+                if(FramesPerSecond.Instance)
                 {
 	                _sampleTimer = 0f;
 
 	                // A reading of 0 is ignored, so a frame rate that has not been measured yet
 	                // does not trigger a reduction.
-	                if (FPS.Instance.LastFps < LowerFpsLimit && FPS.Instance.LastFps > 0)
+	                if (FramesPerSecond.Instance.LastFps < LowerFpsLimit && FramesPerSecond.Instance.LastFps > 0)
 	                {
 						// The counter goes up even when particleS is null, as it is for clear
 						// weather. Such a call still uses up one of the allowed reductions.
