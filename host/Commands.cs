@@ -62,26 +62,45 @@ namespace Host
 		public object Call(string target, string[] args)
 		{
 			int dot = target.LastIndexOf('.');
-			Type type = FindType(target.Substring(0, dot)) ?? throw new ArgumentException("no type " + target.Substring(0, dot));
+			// OBJECT/TYPE picks the component on the live object of that name, where a screen holds several.
+			string[] path = target.Substring(0, dot).Split('/');
+			Type type = FindType(path[path.Length - 1]) ?? throw new ArgumentException("no type " + path[path.Length - 1]);
 			string methodName = target.Substring(dot + 1);
 			object instance = typeof(UnityEngine.Object).IsAssignableFrom(type)
-				? UnityEngine.Object.FindObjectOfType(type)
+				? (path.Length > 1 ? Named(path[0], type) : UnityEngine.Object.FindObjectOfType(type))
 				: type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
-			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length)
-				?? throw new ArgumentException("no method " + methodName + " with " + args.Length + " arguments on " + type.Name);
+			MethodInfo[] methods = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+				.Where(m => m.Name == methodName && m.GetParameters().Length == args.Length).ToArray();
+			if (methods.Length == 0) throw new ArgumentException("no method " + methodName + " with " + args.Length + " arguments on " + type.Name);
+			// Of overloads, the first whose parameters take the arguments.
+			MethodInfo method = null;
+			object[] values = null;
+			for (int k = 0; method == null; k++)
+			{
+				try
+				{
+					ParameterInfo[] parameters = methods[k].GetParameters();
+					values = new object[args.Length];
+					for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], parameters[i].ParameterType);
+					method = methods[k];
+				}
+				catch (Exception) when (k < methods.Length - 1) { }
+			}
 			if (instance == null && !method.IsStatic) throw new InvalidOperationException("no live " + type.Name);
-			ParameterInfo[] parameters = method.GetParameters();
-			object[] values = new object[args.Length];
-			for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], parameters[i].ParameterType);
 			object result = method.Invoke(instance, values);
 			if (method.ReturnType != typeof(void)) _out.WriteLine(type.Name + "." + methodName + " returned " + Describe(result));
 			return result;
 		}
 
+		static UnityEngine.Object Named(string name, Type type)
+		{
+			return UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => o.name == name);
+		}
+
 		object Convert(string arg, Type type)
 		{
 			if (typeof(Delegate).IsAssignableFrom(type)) return Callback(type);
+			if (typeof(Component).IsAssignableFrom(type)) return Named(arg, type) ?? throw new ArgumentException("no live " + type.Name + " named " + arg);
 			if (type.IsEnum) return Enum.Parse(type, arg, true);
 			if (type == typeof(string)) return arg;
 			if (type == typeof(bool)) return bool.Parse(arg);
@@ -130,6 +149,10 @@ namespace Host
 					_out.WriteLine("screen " + screen.name);
 					foreach (UnityEngine.UI.Text text in screen.GetComponentsInChildren<UnityEngine.UI.Text>())
 						if (!string.IsNullOrEmpty(text.text)) _out.WriteLine("  " + text.name + ": " + text.text);
+					foreach (UnityEngine.UI.Extensions.HorizontalScrollSnap scroll in screen.GetComponentsInChildren<UnityEngine.UI.Extensions.HorizontalScrollSnap>())
+						if (scroll.GetChildrenSelected() != null) _out.WriteLine("  " + scroll.name + ": " + scroll.GetChildrenSelected().name + " (" + (scroll.CurrentPage + 1) + "/" + scroll.transform.childCount + ")");
+					foreach (UnityEngine.UI.Image bar in screen.GetComponentsInChildren<UnityEngine.UI.Image>())
+						if (bar.type == UnityEngine.UI.Image.Type.Filled) _out.WriteLine("  " + bar.name + ": " + bar.fillAmount.ToString("P0", CultureInfo.InvariantCulture));
 				}
 			foreach (string line in Race.Describe()) _out.WriteLine(line);
 		}

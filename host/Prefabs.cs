@@ -7,7 +7,7 @@ using UnityEngine.StandIn;
 
 namespace Host
 {
-	public static class Prefabs
+	public static partial class Prefabs
 	{
 		/// <summary>Each GUI screen's name and the component it carries (null: a blank screen).</summary>
 		public static readonly Dictionary<string, Type> Screens = new Dictionary<string, Type>
@@ -36,6 +36,9 @@ namespace Host
 			{ "UiQuest", gui => QuestRow(gui.transform) },
 			{ "UiLeaderboards", gui => Build.Set(gui.GetComponent<UiLeaderboard>(), "_lbItem", LeaderboardRow(gui.transform)) },
 			{ "UiPushIap", gui => Build.Set(gui.GetComponent<UiPushIap>(), "_bodyStarterpack", Build.Child("_bodyStarterpack", gui.transform).AddComponent<StarterPackLabels_like>().gameObject) },
+			{ "UiMotoSelection", MotoSelection },
+			{ "UiCharacterSelection", CharacterSelection },
+			{ "UiTutorialControls", ControlSelection },
 		};
 
 		public static void Register()
@@ -47,6 +50,7 @@ namespace Host
 				Runtime.RegisterPrefab("Ui/" + name, () => Screen(name, component));
 			}
 			Runtime.RegisterPrefab("MusicSource", MusicSource);
+			RegisterGarage();
 		}
 
 		static GameObject Screen(string name, Type component)

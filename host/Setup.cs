@@ -63,6 +63,7 @@ namespace Host
 			GameObject loader = Build.Object("MainMenuLoader");
 			loader.AddComponent<MainMenuLoader>();
 			loader.SetActive(true);
+			Prefabs.BuildGarage();
 		}
 	}
 }

@@ -1,23 +1,23 @@
 using System;
 
 /// <summary>
-/// The bike's brakes, upgradeable.
+/// The bike's brakes, upgradeable; its level is its upgrade factor.
 /// </summary>
 [Serializable]
 public class BreakSystem : Upgradeable
 {
 	public float getLevel()
 	{
-		return default(float);
+		return upgradeFactor;
 	}
 
 	public float getMaxLevel()
 	{
-		return default(float);
+		return maxUpgradeFactor;
 	}
 
 	public float getNextLevel()
 	{
-		return default(float);
+		return nextUpgradeFactor;
 	}
 }

@@ -1,13 +1,20 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A paint swatch button.
 /// </summary>
 public class ButtonColor : MonoBehaviour
 {
-	public Color PaintColor { get; private set; }
+	[SerializeField] private Image _image;
+
+	private Color _paintColor;
+
+	public Color PaintColor { get { return _paintColor; } }
 
 	public void setColor(Color color)
 	{
+		_paintColor = color;
+		_image.color = color;
 	}
 }

@@ -15,6 +15,11 @@ public class CarController : MonoBehaviour
 	[SerializeField] private Collider _collider;
 	[SerializeField] private Transform _cameraFPSTarget;
 
+	/// <summary>
+	/// Metres the wheel rolls in one turn.
+	/// </summary>
+	[SerializeField] private float _wheelRatio = 2f;
+
 	private Inputer _inputer = new Inputer();
 
 	public Engine Engine { get { return _engine; } }
@@ -35,6 +40,11 @@ public class CarController : MonoBehaviour
 
 	public bool Finish { get; set; }
 
+	void Awake()
+	{
+		_engine.WheelRatio = _wheelRatio;
+	}
+
 	public eBike getCarType()
 	{
 		return _carType;
@@ -50,18 +60,21 @@ public class CarController : MonoBehaviour
 		return _nitro;
 	}
 
+	/// <summary>
+	/// Top speed in km/h at the engine's upgrade level.
+	/// </summary>
 	public float getSpeedLevel()
 	{
-		return default(float);
+		return _engine.getLevel();
 	}
 
 	public float getMaxSpeedLevel()
 	{
-		return default(float);
+		return _engine.getMaxLevel();
 	}
 
 	public float getNextSpeedLevel()
 	{
-		return default(float);
+		return _engine.getNextLevel();
 	}
 }

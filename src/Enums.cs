@@ -20,7 +20,8 @@ public enum eAccesory { Speed = 0, Handling = 1, Brake = 2, Paint = 3, Nitro = 4
 
 public enum eCamara { CamaraFirstPerson, CamaraNear, CamaraFar }
 
-public enum eControls { TouchScreen, Buttons, Tilt }
+// The control choice saves Tilt and the joystick reads the tilting touch-screen mode as TouchScreen: one mode.
+public enum eControls { TouchScreen, Buttons, Tilt = TouchScreen }
 
 public enum eStoryLevelState { disabled, available, finished }
 

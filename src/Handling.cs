@@ -1,23 +1,23 @@
 using System;
 
 /// <summary>
-/// The bike's handling, upgradeable.
+/// The bike's handling, upgradeable; its level is its upgrade factor.
 /// </summary>
 [Serializable]
 public class Handling : Upgradeable
 {
 	public float getLevel()
 	{
-		return default(float);
+		return upgradeFactor;
 	}
 
 	public float getMaxLevel()
 	{
-		return default(float);
+		return maxUpgradeFactor;
 	}
 
 	public float getNextLevel()
 	{
-		return default(float);
+		return nextUpgradeFactor;
 	}
 }

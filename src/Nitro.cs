@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// The bike's nitro, upgradeable.
+/// The bike's nitro, upgradeable; its level is its upgrade factor.
 /// </summary>
 [Serializable]
 public class Nitro : Upgradeable
@@ -10,16 +10,16 @@ public class Nitro : Upgradeable
 
 	public float getLevel()
 	{
-		return default(float);
+		return upgradeFactor;
 	}
 
 	public float getMaxLevel()
 	{
-		return default(float);
+		return maxUpgradeFactor;
 	}
 
 	public float getNextLevel()
 	{
-		return default(float);
+		return nextUpgradeFactor;
 	}
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Analytics of the character screen's buttons.
+/// Analytics of the character screen's buttons: each event is handed to FirebaseManager's analytics.
 /// </summary>
 public class NortaVoController
 {
@@ -17,5 +17,6 @@ public class NortaVoController
 
 	public void ButtonPress(string button)
 	{
+		FirebaseManager.Instance.Analytics.SendEvent("ButtonPress_" + button);
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent with listeners added, removed and invoked for real.
+// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent with listeners added, removed and invoked for real,
+// and the persistent calls the inspector sets (a target object and the name of its public method taking no argument).
 using System;
 using System.Collections.Generic;
 
@@ -12,7 +13,29 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        [Serializable]
+        class PersistentCall
+        {
+            public Object target;
+            public string methodName;
+        }
+
+        // Copied with the object that holds the event, the target pointing at the copy's own object.
+        List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
         public abstract int GetListenerCount();
+
+        /// <summary>What the inspector sets: a call to the target's public method of that name.</summary>
+        public void AddPersistentListener(Object target, string methodName)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+        }
+
+        protected void InvokePersistent()
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+                if (call.target != null) call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(call.target, null);
+        }
     }
 
     // Listeners run in the order they were added; a listener added or removed during Invoke takes effect on the next Invoke.
@@ -27,6 +50,7 @@ namespace UnityEngine.Events
         public override int GetListenerCount() { return m_Calls.Count; }
         public void Invoke()
         {
+            InvokePersistent();
             foreach (UnityAction call in m_Calls.ToArray()) call();
         }
     }
@@ -42,6 +66,7 @@ namespace UnityEngine.Events
         public override int GetListenerCount() { return m_Calls.Count; }
         public void Invoke(T0 arg0)
         {
+            InvokePersistent();
             foreach (UnityAction<T0> call in m_Calls.ToArray()) call(arg0);
         }
     }
@@ -57,6 +82,7 @@ namespace UnityEngine.Events
         public override int GetListenerCount() { return m_Calls.Count; }
         public void Invoke(T0 arg0, T1 arg1)
         {
+            InvokePersistent();
             foreach (UnityAction<T0, T1> call in m_Calls.ToArray()) call(arg0, arg1);
         }
     }
