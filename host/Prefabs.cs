@@ -27,6 +27,13 @@ namespace Host
 			{ "UiPushIap", typeof(UiPushIap) },
 			{ "UiMotoSelection", typeof(UiMotoSelection) },
 			{ "UiCharacterSelection", typeof(UiCharacterSelection) },
+			{ "UiMenuMap", typeof(UiMenuMap) },
+			{ "UiModeSelectionAllModes", typeof(UnityEngine.UI.Extensions.UiModeSelection) },
+			{ "UiSearchingPlayersVs4", typeof(UiSearchingPlayers) },
+			{ "UiLoadingSimple", null },
+			{ "UiWeatherSelection", null },
+			{ "UiDifficultySelection", null },
+			{ "UiChallenge", null },
 		};
 
 		/// <summary>The parts of a screen that carry the game's own components, as its prefab holds them.</summary>
@@ -39,6 +46,8 @@ namespace Host
 			{ "UiMotoSelection", MotoSelection },
 			{ "UiCharacterSelection", CharacterSelection },
 			{ "UiTutorialControls", ControlSelection },
+			{ "UiMenuMap", MenuMap },
+			{ "UiModeSelectionAllModes", ModeSelection },
 		};
 
 		public static void Register()

@@ -96,8 +96,19 @@ public class GhostBikeManager : MonoBehaviour
 		return GetGhostBikes(pNumber, pCategory, 0f);
 	}
 
+	/// <summary>
+	/// Chooses the ghosts for the next race. Until runs are recorded, they are blank runs of that
+	/// category and time.
+	/// </summary>
 	public GhostBike[] GetGhostBikes(int pNumber, eBikeCategory pCategory, float pTime)
 	{
+		_ghostBikes = new GhostBike[pNumber];
+		for (int i = 0; i < pNumber; i++)
+		{
+			_ghostBikes[i] = new GhostBike();
+			_ghostBikes[i].Category = pCategory;
+			_ghostBikes[i].Time = pTime;
+		}
 		return _ghostBikes;
 	}
 

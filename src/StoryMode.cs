@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +12,41 @@ public class StoryMode : MonoBehaviour
 	private List<StoryModeLevel> _levels;
 
 	private int _currentLevel;
+
+	void Awake()
+	{
+		if (_levels.Count == 0)
+		{
+			Load();
+		}
+		Init();
+	}
+
+	/// <summary>
+	/// Reads the levels from Resources/StoryMode/Levels, one a line in map order.
+	/// </summary>
+	void Load()
+	{
+		TextAsset data = (TextAsset)Resources.Load("StoryMode/Levels", typeof(TextAsset));
+		foreach (string line in data.text.Split('\n'))
+		{
+			string[] f = line.Trim().Split('\t');
+			if (f.Length < 9 || f[0].StartsWith("#"))
+				continue;
+			StoryModeLevel level = new StoryModeLevel();
+			level.Level = _levels.Count + 1;
+			level.GameMode = (eGameMode)Enum.Parse(typeof(eGameMode), f[0]);
+			level.RoadType = (eRoadType)Enum.Parse(typeof(eRoadType), f[1]);
+			level.Weather = (eWeather)Enum.Parse(typeof(eWeather), f[2]);
+			level.Night = bool.Parse(f[3]);
+			level.Distance = int.Parse(f[4]);
+			level.Time = float.Parse(f[5], CultureInfo.InvariantCulture);
+			level.RaceOpponentsCount = int.Parse(f[6]);
+			level.RaceOpponentsCategory = (eBikeCategory)Enum.Parse(typeof(eBikeCategory), f[7]);
+			level.Reward = int.Parse(f[8]);
+			_levels.Add(level);
+		}
+	}
 
 	/// <summary>
 	/// Opens the first level to a new player.

@@ -346,6 +346,7 @@ public class UiMenuMap : MonoBehaviour {
 		_activeLevel = nlevel;
 		Main.Instance.StoryMode.SetLevel (nlevel);
 		StoryModeLevel level = Main.Instance.StoryMode.GetStoryLevel(nlevel);
+		Configuration.Instance.GameMode.SetStoryMode (true);
 		Configuration.Instance.GameMode.setGameMode (level.GameMode);
 		// Story race levels always run as RaceGhostLocal.
 		if(level.GameMode == eGameMode.Race)
@@ -452,8 +453,8 @@ public class UiMenuMap : MonoBehaviour {
 		}
 		CenterMap (_ModesMapCenter);
 
-		// A nonzero stored value picks RaceGhostLocal, otherwise RaceFBChallenge.
-		eRaceMode raceMode = (PlayerPrefs.GetInt("menumap_multiplayer_RaceGhostLocal", 0) != 0)?eRaceMode.RaceGhostLocal:eRaceMode.RaceFBChallenge;
+		// The multiplayer panel stores 0 for RaceGhostLocal and 1 for RaceFBChallenge.
+		eRaceMode raceMode = (PlayerPrefs.GetInt("menumap_multiplayer_RaceGhostLocal", 0) == 0)?eRaceMode.RaceGhostLocal:eRaceMode.RaceFBChallenge;
 		
 		{
 

@@ -7,5 +7,7 @@ public class ScrollRectEnsureVisible : MonoBehaviour
 {
     public void CenterOnItem(RectTransform target)
     {
+        ScrollRect scroll = GetComponent<ScrollRect>();
+        scroll.content.position += transform.position - target.position;
     }
 }
