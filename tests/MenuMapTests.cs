@@ -167,5 +167,33 @@ namespace Game.Tests
 				Assert.Equal((eGameMode.TwoWay, eWeather.fog), (Configuration.Instance.GameMode.getGameMode(), Configuration.Instance.Weather.getWeather()));
 			}
 		}
+
+		[Fact]
+		public void BackReturnsToTheGarage()
+		{
+			using (Session s = OpenMap())
+			{
+				s.Call("UiMenuMap.OnBack");
+				s.Wait(2);
+				Assert.Equal(new[] { "UiMotoSelection" }, GuiManager.Instance.Guis.Select(g => g.name));
+			}
+		}
+
+
+		[Fact]
+		public void WithoutTheStoryTheAllModesScreenPlaysTheChosenMode()
+		{
+			using (Session s = new Session())
+			{
+				Main.Instance.TestStoryMode = false;
+				OpenMap(s);
+				s.Call("UiModeSelection.goTwoWay");
+				Assert.True(Screen("UiModeSelectionAllModes").transform.Find("_buttonTwoWay/_selected").gameObject.activeSelf);
+				s.Call("UiModeSelection.goPlay");
+				s.Wait(2);
+				Assert.Equal("SceneInGame", SceneManager.GetActiveScene().name);
+				Assert.Equal(eGameMode.TwoWay, Configuration.Instance.GameMode.getGameMode());
+			}
+		}
 	}
 }
