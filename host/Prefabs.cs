@@ -39,7 +39,7 @@ namespace Host
 		/// <summary>The parts of a screen that carry the game's own components, as its prefab holds them.</summary>
 		static readonly Dictionary<string, Action<GameObject>> ScreenParts = new Dictionary<string, Action<GameObject>>
 		{
-			{ "UiPlay", gui => Build.Child("Coins", gui.transform).AddComponent<UiCoins>() },
+			{ "UiPlay", MenuParts },
 			{ "UiQuest", gui => QuestRow(gui.transform) },
 			{ "UiLeaderboards", gui => Build.Set(gui.GetComponent<UiLeaderboard>(), "_lbItem", LeaderboardRow(gui.transform)) },
 			{ "UiPushIap", gui => Build.Set(gui.GetComponent<UiPushIap>(), "_bodyStarterpack", Build.Child("_bodyStarterpack", gui.transform).AddComponent<StarterPackLabels_like>().gameObject) },
@@ -69,6 +69,20 @@ namespace Host
 			if (component != null) gui.AddComponent(component);
 			if (ScreenParts.TryGetValue(name, out Action<GameObject> parts)) parts(gui);
 			return gui;
+		}
+
+		/// <summary>The menu's coin counter, and its quest texts inside the containers it shows and hides.</summary>
+		static void MenuParts(GameObject gui)
+		{
+			Build.Child("Coins", gui.transform).AddComponent<UiCoins>();
+			UnityEngine.UI.Extensions.UiPlay menu = gui.GetComponent<UnityEngine.UI.Extensions.UiPlay>();
+			GameObject quest = Build.Child("_questContainer", gui.transform);
+			GameObject count = Build.Child("_questCountContainer", gui.transform);
+			Build.Set(menu, "_questContainer", quest);
+			Build.Set(menu, "_questCountContainer", count);
+			Build.Set(menu, "_questText", Build.Child("_questText", quest.transform).AddComponent<UnityEngine.UI.Text>());
+			Build.Set(menu, "_questIcon", Build.Child("_questIcon", quest.transform).AddComponent<UnityEngine.UI.Image>());
+			Build.Set(menu, "_questCountText", Build.Child("_questCountText", count.transform).AddComponent<UnityEngine.UI.Text>());
 		}
 
 		/// <summary>A row of the quest list: its title and description texts are localised, and its button has two colours.</summary>
