@@ -195,5 +195,21 @@ namespace Game.Tests
 				Assert.Equal(eGameMode.TwoWay, Configuration.Instance.GameMode.getGameMode());
 			}
 		}
+
+		[Fact]
+		public void PlayInTheQuickMatchSearchesForPlayersThenLoadsTheRace()
+		{
+			using (Session s = OpenMap())
+			{
+				s.Call("UiMenuMap.OnMultiplayerSelected");
+				s.Call("UiMenuMap.OnPlay");
+				s.Wait(2);
+				Assert.Equal(new[] { "UiSearchingPlayersVs4" }, GuiManager.Instance.Guis.Select(g => g.name));
+				Assert.Equal(3, Main.Instance.GhostBikeManager.GetGhostBikes().Length);
+				s.Wait(8);
+				Assert.Equal("SceneInGame", SceneManager.GetActiveScene().name);
+				Assert.Equal((eGameMode.Race, eRaceMode.RaceGhostLocal), (Configuration.Instance.GameMode.getGameMode(), Configuration.Instance.GameMode.getRaceMode()));
+			}
+		}
 	}
 }
