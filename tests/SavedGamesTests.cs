@@ -28,6 +28,8 @@ namespace Game.Tests
 				config.Scores.setHighScore(1234.5f);
 				config.SetAdsDisabled();
 				config.Time.setTotalPlayedTime(TimeSpan.FromHours(2));
+				Main.Instance.StoryMode.SetLevel(0);
+				Main.Instance.StoryMode.SetLevelStateFinished();
 				Main.Instance.SavedGames.Save(ok => saved = ok);
 				s.Wait(1);
 			}
@@ -55,6 +57,8 @@ namespace Game.Tests
 				Assert.Equal(1234.5f, config.Scores.getHighScore());
 				Assert.False(config.GetAdsEnabled());
 				Assert.True(config.Time.getTotalPlayedTime() >= TimeSpan.FromHours(2));
+				Assert.Equal(eStoryLevelState.finished, config.GameMode.GetStoryModeLevelState(0));
+				Assert.Equal(eStoryLevelState.available, config.GameMode.GetStoryModeLevelState(1));
 			}
 		}
 
