@@ -98,7 +98,8 @@ namespace Host
 			return button;
 		}
 
-		/// <summary>The all-modes screen: a button a mode, each with its captioned highlight.</summary>
+		/// <summary>The all-modes screen: a button a mode, each with its captioned highlight, the challenges badge,
+		/// and the lock over the modes while a first mode must be played.</summary>
 		static void ModeSelection(GameObject gui)
 		{
 			UnityEngine.UI.Extensions.UiModeSelection screen = gui.GetComponent<UnityEngine.UI.Extensions.UiModeSelection>();
@@ -110,6 +111,13 @@ namespace Host
 				Build.Set(screen, button, mode);
 			}
 			Build.Set(screen, "_loginText", LanguageText("_loginText", gui.transform));
+			Build.Child("ChallengesCount", gui.transform).AddComponent<UiModeSelection_NotificationsCount>();
+			UiModes_blockmodes block = Build.Child("BlockModes", gui.transform).AddComponent<UiModes_blockmodes>();
+			foreach (string button in new[] { "_buttonCH", "_buttonQM", "_buttonT", "_buttonOW", "_buttonTW" })
+			{
+				Icons(block, block.transform, button);
+				block.transform.Find(button).GetComponentInChildren<Text>(true).text = button.Substring(7) + " locked";
+			}
 		}
 	}
 }

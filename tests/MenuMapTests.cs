@@ -211,5 +211,24 @@ namespace Game.Tests
 				Assert.Equal((eGameMode.Race, eRaceMode.RaceGhostLocal), (Configuration.Instance.GameMode.getGameMode(), Configuration.Instance.GameMode.getRaceMode()));
 			}
 		}
+
+		[Fact]
+		public void AFirstPlayModeLocksTheOtherModesUntilItIsPlayed()
+		{
+			using (Session s = new Session())
+			{
+				Main.Instance.TestStoryMode = false;
+				PlayerPrefs.SetString("rmcfg_setprop_first_play_mode", ((int)Configuration.eFirstPlayMode.Oneway).ToString());
+				OpenMap(s);
+				Transform block = Screen("UiModeSelectionAllModes").transform.Find("BlockModes");
+				Assert.Equal(new[] { "CH locked", "QM locked", "T locked", "TW locked" }, block.GetComponentsInChildren<Text>().Select(t => t.text));
+				Assert.True(Screen("UiModeSelectionAllModes").transform.Find("_buttonOnWay/_selected").gameObject.activeSelf);
+				s.Call("UiModes_blockmodes.ModesLockedPopup");
+				Assert.Equal("UiGenericPopUp", GuiManager.Instance.Guis.Last().name);
+				s.Call("UiModeSelection.goPlay");
+				OpenMap(s);
+				Assert.False(Screen("UiModeSelectionAllModes").transform.Find("BlockModes").gameObject.activeSelf);
+			}
+		}
 	}
 }
