@@ -60,6 +60,7 @@ namespace Host
 			accesories.PaintsColors = new List<Color>(Paints);
 			go.AddComponent<Rigidbody>();
 			go.AddComponent<AudioListener>();
+			RaceParts(go);
 			return go;
 		}
 

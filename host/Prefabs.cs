@@ -34,6 +34,10 @@ namespace Host
 			{ "UiWeatherSelection", null },
 			{ "UiDifficultySelection", null },
 			{ "UiChallenge", null },
+			{ "UiHudQuest", null },
+			{ "UiJoystick", typeof(UiJoystik) },
+			{ "UiCountDown", typeof(UiCountDown) },
+			{ "UiFinishGame", typeof(UiFinishGame) },
 		};
 
 		/// <summary>The parts of a screen that carry the game's own components, as its prefab holds them.</summary>
@@ -114,6 +118,7 @@ namespace Host
 		/// <summary>What PrefabsList's inspector fields point at.</summary>
 		public static void Wire(PrefabsList prefabs)
 		{
+			WireRace(prefabs);
 		}
 	}
 }

@@ -23,6 +23,7 @@ namespace Host
 		{
 			Runtime.RegisterScene(FirstScene, BuildInit);
 			Runtime.RegisterScene(eScenes.SceneMenu.ToString(), BuildMenu);
+			Runtime.RegisterScene(eScenes.SceneInGame.ToString(), BuildInGame);
 			Prefabs.Register();
 		}
 
@@ -55,6 +56,82 @@ namespace Host
 			GameObject init = Build.Object("InitGame");
 			init.AddComponent<InitGame_like>();
 			init.SetActive(true);
+		}
+
+		/// <summary>The race scene: the camera with its three views, the weather and sound objects, the
+		/// objects Game finds by type, and Game with its checkpoint and spawners; Game's Start begins the run.</summary>
+		static void BuildInGame()
+		{
+			GameObject camera = Build.Object("Main Camera");
+			camera.tag = "MainCamera";
+			Build.Set(camera.AddComponent<Camera>(), "farClipPlane", 300f);
+			camera.AddComponent<AudioListener>();
+			camera.AddComponent<CameraFx>();
+			CameraWeatherFX weatherFx = camera.AddComponent<CameraWeatherFX>();
+			camera.AddComponent<CameraShare>();
+			CameraController cameraController = camera.AddComponent<CameraController>();
+			cameraController.Camaras = new[]
+			{
+				View(eCamara.CamaraNear, 2.2f, 4.5f, 8f, true),
+				View(eCamara.CamaraFar, 4.5f, 9f, 14f, false),
+				View(eCamara.CamaraFirstPerson, 0f, 0f, 0f, true),
+			};
+			AnimationCurve linear = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+			Build.Set(cameraController, "_curvaMovimientoLateral", linear);
+			Build.Set(cameraController, "_curvaCabeceo", linear);
+			camera.SetActive(true);
+
+			GameObject weather = Build.Object("WeatherController");
+			Build.Set(weather.AddComponent<WeatherController>(), "_cameraFX", weatherFx);
+			weather.SetActive(true);
+
+			GameObject sounds = Build.Object("Sounds");
+			sounds.AddComponent<AudioSource>();
+			sounds.AddComponent<EnviromentSoundController>();
+			sounds.AddComponent<BikeSoundController>();
+			sounds.SetActive(true);
+
+			GameObject scene = Build.Object("InGame");
+			scene.AddComponent<BikeRaceInfoController_like>();
+			scene.AddComponent<UiFadeout>();
+			scene.AddComponent<CurvyVariationOverTime>();
+			scene.SetActive(true);
+
+			Build.Object("IACarPool").SetActive(true);
+
+			GameObject game = Build.Object("Game");
+			Game component = game.AddComponent<Game>();
+			Build.Set(component, "InitialTime", 30f);
+			Build.Set(component, "_checkpoint", Build.Child("Checkpoint", game.transform).AddComponent<Checkpoint_like>());
+			Build.Set(component, "_BikeSpawner", game.AddComponent<BikeSpawner>());
+			Build.Set(component, "_roadSpawner", game.AddComponent<RoadSpawner>());
+			GameObject traffic = Build.Child("Traffic", game.transform);
+			IACarVelocities velocities = traffic.AddComponent<IACarVelocities>();
+			Build.Set(velocities, "_initialLaneVelocities", new[] { 50, 60, 70, 80 });
+			Build.Set(velocities, "_bronzeLaneVelocities", new[] { 60, 70, 80, 90 });
+			Build.Set(velocities, "_silverLaneVelocities", new[] { 70, 80, 90, 100 });
+			Build.Set(velocities, "_goldLaneVelocities", new[] { 80, 90, 100, 110 });
+			Build.Set(velocities, "_bronceDistance", new sTrafficDistance { Min = 40f, Max = 80f });
+			Build.Set(velocities, "_silverDistance", new sTrafficDistance { Min = 30f, Max = 60f });
+			Build.Set(velocities, "_goldDistance", new sTrafficDistance { Min = 25f, Max = 50f });
+			IACarSpawner spawner = traffic.AddComponent<IACarSpawner>();
+			Build.Set(spawner, "m_mask", (LayerMask)Prefabs.TrafficMask);
+			Build.Set(spawner, "_SpawnTime", 10f);
+			Build.Set(spawner, "_CurveSpawner", new AnimationCurve(new Keyframe(0f, 2f), new Keyframe(1f, 4f)));
+			Build.Set(component, "_IACarSpawner", spawner);
+			game.SetActive(true);
+		}
+
+		static CameraController.Camara View(eCamara type, float height, float behind, float tilt, bool followPlayer)
+		{
+			CameraController.Camara view = new CameraController.Camara();
+			view.Type = type;
+			view.Altura = height;
+			view.DesplazamientoZ = behind;
+			view.Inclinacion = tilt;
+			view.PlayerPos = followPlayer;
+			view._FOVNormalVal = 60f;
+			return view;
 		}
 
 		/// <summary>The menu scene: its loader opens the first screen.</summary>

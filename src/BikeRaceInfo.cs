@@ -6,4 +6,6 @@ public class BikeRaceInfo
 	public bool IsPlayer;
 
 	public int Position;
+
+	public CarController Bike;
 }

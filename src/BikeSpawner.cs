@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -5,9 +6,33 @@ using UnityEngine;
 /// </summary>
 public class BikeSpawner : MonoBehaviour
 {
+	/// <summary>
+	/// Grid slots alternate between the two right-hand lanes, each a row further back.
+	/// </summary>
+	[SerializeField] private float[] _gridLanes = new float[] { 1.25f, 3.75f };
+	[SerializeField] private float _gridRowDistance = 6f;
+
+	private GameObject _playerBike;
+	private List<GameObject> _iaBikes = new List<GameObject>();
+
+	/// <summary>
+	/// A revived bike replaces the old one where it stopped, in the middle of its lane.
+	/// </summary>
 	public GameObject SpawnPlayerBike(eBike bike, bool revive, int gridPosition)
 	{
-		return null;
+		Vector3 position = GridPosition(gridPosition);
+		if (revive && _playerBike != null)
+		{
+			position = new Vector3(_playerBike.transform.position.x, 0f, _playerBike.transform.position.z);
+		}
+		if (_playerBike != null)
+		{
+			Destroy(_playerBike);
+		}
+
+		_playerBike = (GameObject)Instantiate(PrefabsList.Instance.getBike(bike), position, Quaternion.identity);
+		_playerBike.name = "PlayerBike";
+		return _playerBike;
 	}
 
 	public GameObject SpawnIABike(int gridPosition)
@@ -22,5 +47,18 @@ public class BikeSpawner : MonoBehaviour
 
 	public void DestroyIABikes()
 	{
+		foreach (GameObject bike in _iaBikes)
+		{
+			if (bike != null)
+			{
+				Destroy(bike);
+			}
+		}
+		_iaBikes.Clear();
+	}
+
+	Vector3 GridPosition(int gridPosition)
+	{
+		return new Vector3(_gridLanes[gridPosition % _gridLanes.Length], 0f, -gridPosition * _gridRowDistance);
 	}
 }

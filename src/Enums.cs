@@ -28,7 +28,10 @@ public enum eStoryLevelState { disabled, available, finished }
 public enum eBikeCategory { initial, bronze, silver, gold }
 
 // Traffic car types: the code names none and casts 0..15 (IACarSpawner); each traffic prefab sets its own.
-public enum eIAcar { }
+public enum eIAcar
+{
+	Sedan, Hatchback, Coupe, Wagon, Suv, Pickup, Van, Minivan, Taxi, Police, Ambulance, Bus, Truck, Tanker, Jeep, Sport
+}
 
 public enum eRoadType
 {

@@ -1,5 +1,9 @@
+using UnityEngine;
+
 /// <summary>
-/// The run's score and the coins it earns.
+/// The run's score and the coins it earns: it counts the checkpoints, the metres run, the seconds
+/// above the high speed, the seconds against the traffic and the cars overtaken, and totals them
+/// when the run ends.
 /// </summary>
 public class ScoresManager
 {
@@ -31,12 +35,23 @@ public class ScoresManager
 		}
 	}
 
-	public float BaseScoreMultiplierCheckpoint;
-	public float BaseScoreWinRaceBasic;
-	public float BaseScoreWinRaceMedium;
-	public float BaseScoreWinRaceHard;
-	public float BaseScoreWinRaceExtreme;
-	public float CoeficienteScoreCoins;
+	public float BaseScoreMultiplierCheckpoint = 100f;
+	public float BaseScoreWinRaceBasic = 500f;
+	public float BaseScoreWinRaceMedium = 1000f;
+	public float BaseScoreWinRaceHard = 2000f;
+	public float BaseScoreWinRaceExtreme = 4000f;
+	public float CoeficienteScoreCoins = 0.1f;
+
+	/// <summary>
+	/// Points per metre, per second above HighSpeedKPH, per second against the traffic, per car
+	/// overtaken, and the share added for bad weather or night.
+	/// </summary>
+	public float ScorePerMetre = 0.1f;
+	public float ScorePerHighSpeedSecond = 10f;
+	public float ScorePerBadDirectionSecond = 20f;
+	public float ScorePerOvertake = 10f;
+	public float WeatherBonus = 0.2f;
+	public float HighSpeedKPH = 100f;
 
 	public sScore Score { get; private set; }
 
@@ -56,6 +71,97 @@ public class ScoresManager
 	public int Overtakes { get; private set; }
 
 	public float MultiplicadorCoinsIAP { get; private set; }
+
+	ScoresManager()
+	{
+		MultiplicadorCoinsIAP = 1f;
+		GameMessenger.AddListener(GameMessageType.initIngame, Reset);
+		GameMessenger.AddListener(GameMessageType.checkpoint, onCheckpoint);
+		GameMessenger.AddListener(GameMessageType.endIngame, Total);
+	}
+
+	void Reset()
+	{
+		Checkpoints = 0;
+		Distance = 0f;
+		BadDirectionSeconds = 0f;
+		HighSpeedTime = 0f;
+		Overtakes = 0;
+		Score = new sScore();
+		Coins = new sScore();
+	}
+
+	void onCheckpoint()
+	{
+		Checkpoints++;
+	}
+
+	/// <summary>
+	/// Called by the player's bike each physics step while it runs. In two-way runs the left
+	/// lanes carry the oncoming traffic.
+	/// </summary>
+	public void UpdateRun(CarController bike, float dt)
+	{
+		if (bike.Collided || bike.Finish)
+		{
+			return;
+		}
+		Distance += bike.Speedometer.KPH / 3.6f * dt;
+		if (bike.Speedometer.KPH > HighSpeedKPH)
+		{
+			HighSpeedTime += dt;
+		}
+		if (Game.Instance.getGameMode() == eGameMode.TwoWay && bike.transform.position.x < 0f && bike.Speedometer.KPH > 0f)
+		{
+			BadDirectionSeconds += dt;
+		}
+	}
+
+	/// <summary>
+	/// Adds the points of the run that ended, and the coins they are worth.
+	/// </summary>
+	void Total()
+	{
+		sScore score = new sScore();
+		score.Distance = Mathf.FloorToInt(Distance * ScorePerMetre);
+		score.HighSpeedSeconds = Mathf.FloorToInt(HighSpeedTime * ScorePerHighSpeedSecond);
+		score.BadDirectionSeconds = Mathf.FloorToInt(BadDirectionSeconds * ScorePerBadDirectionSecond);
+		score.Overtakes = Mathf.FloorToInt(Overtakes * ScorePerOvertake);
+		score.Checkpoints = Mathf.FloorToInt(Checkpoints * BaseScoreMultiplierCheckpoint);
+		if (Game.Instance != null && Game.Instance.getWinRace())
+		{
+			score.WinRace = Mathf.FloorToInt(WinRaceScore(Game.Instance._IARaceLevel));
+		}
+		int subtotal = score.Distance + score.HighSpeedSeconds + score.BadDirectionSeconds + score.Overtakes + score.Checkpoints + score.WinRace;
+		if (WeatherController.Instance != null && (WeatherController.Instance.GetWeather() != eWeather.cleared || WeatherController.Instance.GetNight()))
+		{
+			score.Weather = Mathf.FloorToInt(subtotal * WeatherBonus);
+		}
+		score.Total = subtotal + score.Weather;
+		Score = score;
+
+		sScore coins = new sScore();
+		coins.Distance = Mathf.FloorToInt(score.Distance * CoeficienteScoreCoins);
+		coins.HighSpeedSeconds = Mathf.FloorToInt(score.HighSpeedSeconds * CoeficienteScoreCoins);
+		coins.BadDirectionSeconds = Mathf.FloorToInt(score.BadDirectionSeconds * CoeficienteScoreCoins);
+		coins.Overtakes = Mathf.FloorToInt(score.Overtakes * CoeficienteScoreCoins);
+		coins.Checkpoints = Mathf.FloorToInt(score.Checkpoints * CoeficienteScoreCoins);
+		coins.WinRace = Mathf.FloorToInt(score.WinRace * CoeficienteScoreCoins);
+		coins.Weather = Mathf.FloorToInt(score.Weather * CoeficienteScoreCoins);
+		coins.Total = coins.Distance + coins.HighSpeedSeconds + coins.BadDirectionSeconds + coins.Overtakes + coins.Checkpoints + coins.WinRace + coins.Weather;
+		Coins = coins;
+	}
+
+	float WinRaceScore(eIALevel level)
+	{
+		switch (level)
+		{
+			case eIALevel.medium: return BaseScoreWinRaceMedium;
+			case eIALevel.hard: return BaseScoreWinRaceHard;
+			case eIALevel.extreme: return BaseScoreWinRaceExtreme;
+			default: return BaseScoreWinRaceBasic;
+		}
+	}
 
 	public int GetFacebookLoginReward()
 	{

@@ -1,6 +1,7 @@
-// Stand-in for Unity's physics types (UnityEngine): Ray, RaycastHit, Physics queries, colliders, Collision and Rigidbody; values stored, no simulation yet.
+// Stand-in for Unity's physics types (UnityEngine): Ray, RaycastHit, Physics queries, colliders, Collision and Rigidbody, with the plain box physics described below.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -239,7 +240,10 @@ namespace UnityEngine
         public bool IsSleeping() { return m_Sleeping; }
     }
 
-    // Queries answer "nothing hit" for now; the box tests come with the physics step.
+    // Plain physics: each fixed step moves the rigidbodies by their velocity (with gravity where
+    // used), then sends OnTriggerEnter/OnCollisionEnter once to both sides of each pair of enabled
+    // colliders whose boxes begin to overlap, and the Exit messages when they part. Raycasts and
+    // overlaps test the same boxes; a ray that starts inside a box does not hit it.
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
@@ -247,6 +251,97 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 4;
 
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+        static readonly HashSet<KeyValuePair<Collider, Collider>> s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        static IEnumerable<Collider> Live(int layerMask)
+        {
+            foreach (Object o in StandIn.Runtime.FindLive(typeof(Collider)))
+            {
+                Collider c = (Collider)o;
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0) yield return c;
+            }
+        }
+
+        internal static void Step()
+        {
+            float dt = Time.fixedDeltaTime;
+            foreach (Object o in StandIn.Runtime.FindLive(typeof(Rigidbody)).ToArray())
+            {
+                Rigidbody rb = (Rigidbody)o;
+                if (rb.isKinematic) continue;
+                if (rb.useGravity) rb.velocity += gravity * dt;
+                rb.position += rb.velocity * dt;
+            }
+
+            Collider[] colliders = Live(AllLayers).ToArray();
+            HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < colliders.Length; i++)
+                for (int j = i + 1; j < colliders.Length; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    if (a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform)) continue;
+                    if (!a.bounds.Intersects(b.bounds)) continue;
+                    KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
+                    KeyValuePair<Collider, Collider> back = new KeyValuePair<Collider, Collider>(b, a);
+                    if (s_touching.Contains(back)) pair = back;
+                    now.Add(pair);
+                    if (!s_touching.Contains(pair)) Contact(pair.Key, pair.Value, "Enter");
+                }
+            foreach (KeyValuePair<Collider, Collider> pair in s_touching.ToArray())
+                if (!now.Contains(pair) && pair.Key != null && pair.Value != null) Contact(pair.Key, pair.Value, "Exit");
+            s_touching.Clear();
+            s_touching.UnionWith(now);
+        }
+
+        static void Contact(Collider a, Collider b, string phase)
+        {
+            bool trigger = a.isTrigger || b.isTrigger;
+            Send(a, b, trigger, phase);
+            Send(b, a, trigger, phase);
+        }
+
+        // To the scripts on the collider's object, and on its rigidbody's object when that is another.
+        static void Send(Collider self, Collider other, bool trigger, string phase)
+        {
+            object arg = other;
+            if (!trigger)
+            {
+                Vector3 v = self.attachedRigidbody != null ? self.attachedRigidbody.velocity : Vector3.zero;
+                Vector3 w = other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector3.zero;
+                arg = new Collision { collider = other, relativeVelocity = w - v };
+            }
+            string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
+            List<GameObject> targets = new List<GameObject> { self.gameObject };
+            Rigidbody rb = self.attachedRigidbody;
+            if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);
+            foreach (GameObject go in targets)
+                foreach (Component c in go.GetComponents<Component>())
+                    if (c is MonoBehaviour m && !m.destroyed && go.activeInHierarchy) StandIn.Runtime.Message(m, message, new object[] { arg });
+        }
+
+        static bool RayBox(Vector3 origin, Vector3 dir, Bounds box, out float distance)
+        {
+            distance = 0f;
+            if (box.Contains(origin)) return false;
+            float tmin = 0f, tmax = float.MaxValue;
+            Vector3 lo = box.min, hi = box.max;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(dir[i]) < 1e-8f)
+                {
+                    if (origin[i] < lo[i] || origin[i] > hi[i]) return false;
+                    continue;
+                }
+                float t1 = (lo[i] - origin[i]) / dir[i], t2 = (hi[i] - origin[i]) / dir[i];
+                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+                tmin = Mathf.Max(tmin, t1);
+                tmax = Mathf.Min(tmax, t2);
+                if (tmin > tmax) return false;
+            }
+            distance = tmin;
+            return true;
+        }
 
         public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, DefaultRaycastLayers); }
@@ -272,7 +367,15 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return RaycastAll(origin, direction, maxDistance, DefaultRaycastLayers); }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
-            return new RaycastHit[0];
+            Vector3 dir = direction.normalized;
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Collider c in Live(layerMask))
+            {
+                float d;
+                if (RayBox(origin, dir, c.bounds, out d) && d <= maxDistance)
+                    hits.Add(new RaycastHit { collider = c, distance = d, point = origin + dir * d });
+            }
+            return hits.ToArray();
         }
         public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray.origin, ray.direction, Mathf.Infinity, DefaultRaycastLayers); }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers); }
@@ -281,7 +384,7 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
-            return new Collider[0];
+            return Live(layerMask).Where(c => (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
         }
 
         public static void IgnoreCollision(Collider a, Collider b) { }

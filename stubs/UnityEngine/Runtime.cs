@@ -36,7 +36,7 @@ namespace UnityEngine.StandIn
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		/// <summary>Work done once per fixed step after FixedUpdate (physics).</summary>
-		public static readonly List<Action> FixedStepHooks = new List<Action>();
+		public static readonly List<Action> FixedStepHooks = new List<Action> { Physics.Step };
 
 		/// <summary>Work done at the very end of each frame (input edges).</summary>
 		public static readonly List<Action> EndOfFrameHooks = new List<Action>();
