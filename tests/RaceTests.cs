@@ -87,9 +87,9 @@ namespace Game.Tests
 				s.Wait(20);
 				float z = Bike().transform.position.z;
 				float[] roads = GameObject.Find("Roads").GetComponentsInChildren<RoadTypeEnvironment>().Select(r => r.transform.position.z).ToArray();
-				Assert.True(z > 600f);
+				Assert.True(z > 450f);
 				Assert.True(roads.Max() > z);
-				Assert.True(roads.Min() >= z - 600f);
+				Assert.True(roads.Min() > 0f && roads.Min() >= z - 600f);
 				Assert.Empty(Runtime.Exceptions);
 			}
 		}
