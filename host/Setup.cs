@@ -1,9 +1,11 @@
 // The scenes the game loads by name, and the settings (environment variables) that point the game at
-// this machine: GAME_PREFS_DIR, GAME_DATA_DIR and GAME_REMOTE_CONFIG_URL.
+// this machine: GAME_PREFS_DIR, GAME_DATA_DIR, GAME_REMOTE_CONFIG_URL and GAME_SERVER_URL.
 using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.StandIn;
+using VELMENIX.ChallangeMatchmaking;
+using VELMENIX.Social;
 
 namespace Host
 {
@@ -37,7 +39,11 @@ namespace Host
 			Prefabs.Wire(prefabs);
 			main.AddComponent<GhostBikeManager>();
 			main.AddComponent<StoryMode>();
-			main.AddComponent<ChallengesWebService_like>();
+			string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? string.Empty;
+			Build.Set(Build.Set(main.AddComponent<MultiPlatformAuthClient>(), "m_server", server), "m_authenticateUrl", "authenticate");
+			Build.Set(Build.Set(Build.Set(main.AddComponent<FriendHttpClient>(), "m_server", server), "m_addFriendUrl", "friends/add"), "m_getFriendListUrl", "friends/list");
+			Build.Set(Build.Set(Build.Set(main.AddComponent<NotificationsHttpClient>(), "m_server", server), "m_requestNotificationCountUrl", "notifications/count"), "m_requestClearNotificationCountUrl", "notifications/clear");
+			Build.Set(main.AddComponent<ChallengesWebService_like>(), "m_server", server);
 			// SavedGamesFiles keeps the saves in the project's SavedGames folder under Application.dataPath.
 			Directory.CreateDirectory(Application.dataPath + "/SavedGames");
 			Build.Set(main.AddComponent<SavedGamesManager>(), "_savedGamesFiles", main.AddComponent<SavedGamesFiles>());

@@ -20,7 +20,7 @@ public class UiModeSelection_NotificationsCount : MonoBehaviour {
     // Use this for initialization
 	void Start () 
 	{
-
+		showChallengesNotice();
 	}
 
     void OnDestroy()
@@ -40,7 +40,13 @@ public class UiModeSelection_NotificationsCount : MonoBehaviour {
         // An empty local player id skips this block.
         if(playerId!=string.Empty)
         {
-    
+            _challengesWebService.GetNotificationsCount(playerId, (VELMENIX.ChallangeMatchmaking.Model.NotificationCount notifications, VELMENIX.Social.Model.VELMENIXError error) => {
+                if(_active && error==null)
+                {
+                    _challengesCountContainer.SetActive(notifications.Count>0);
+                    _challengesCount.text=notifications.Count.ToString();
+                }
+            });
         }
         
     }

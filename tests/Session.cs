@@ -36,6 +36,7 @@ namespace Game.Tests
 			PlayerPrefs.Save();
 			Runtime.Reset(typeof(Main).Assembly);
 			Environment.SetEnvironmentVariable("GAME_REMOTE_CONFIG_URL", null);
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		}
 	}
 }

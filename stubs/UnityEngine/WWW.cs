@@ -73,7 +73,9 @@ namespace UnityEngine
 
 		public Texture2D texture { get { return new Texture2D(2, 2); } }
 
-		public override bool keepWaiting { get { return !isDone; } }
+		// A frame waiting on the request lasts up to one frame step of real time, as frames do in the
+		// engine, so that a reply can arrive within the game time a run waits.
+		public override bool keepWaiting { get { return !_task.Wait(TimeSpan.FromSeconds(Time.FrameStep)); } }
 
 		public void Dispose() { }
 	}

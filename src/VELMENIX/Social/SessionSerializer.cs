@@ -10,6 +10,10 @@ namespace VELMENIX.Social
 	{
 		public static UserSession Deserialize(JSONNode root, UserSession session)
 		{
+			session.Key = root["key"];
+			session.Token = root["token"];
+			session.ServerTime = (long)root["time"].AsDouble;
+			session.Player = PlayerSerializer.Deserialize(root["player"], new Player());
 			return session;
 		}
 	}

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace VELMENIX.Util
@@ -9,22 +11,36 @@ namespace VELMENIX.Util
 	/// </summary>
 	public class HttpRequest
 	{
+		private string m_url = string.Empty;
+		private readonly List<KeyValuePair<string, string>> m_parameters = new List<KeyValuePair<string, string>>();
+
 		public HttpRequest()
 		{
 		}
 
 		public HttpRequest(string url)
 		{
+			m_url = url;
 		}
 
 		public HttpRequest Url(string url)
 		{
+			m_url = url;
 			return this;
 		}
 
 		public HttpRequest Parameter(string name, string value)
 		{
+			m_parameters.Add(new KeyValuePair<string, string>(name, value ?? string.Empty));
 			return this;
+		}
+
+		/// <summary>
+		/// The parameters as they go in the query string, in the order they were added.
+		/// </summary>
+		public string Query
+		{
+			get { return string.Join("&", m_parameters.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value))); }
 		}
 
 		/// <summary>
@@ -32,7 +48,9 @@ namespace VELMENIX.Util
 		/// </summary>
 		public IEnumerator Get(Action<WWW> callback)
 		{
-			yield break;
+			WWW www = new WWW(m_parameters.Count == 0 ? m_url : m_url + "?" + Query);
+			yield return www;
+			callback(www);
 		}
 	}
 }

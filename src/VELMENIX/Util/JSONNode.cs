@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace VELMENIX.Util
 {
 	/// <summary>
@@ -7,13 +9,13 @@ namespace VELMENIX.Util
 	{
 		public virtual JSONNode this[string aKey]
 		{
-			get { return null; }
+			get { return new JSONLazyCreator(); }
 			set { }
 		}
 
 		public virtual JSONNode this[int aIndex]
 		{
-			get { return null; }
+			get { return new JSONLazyCreator(); }
 			set { }
 		}
 
@@ -30,17 +32,25 @@ namespace VELMENIX.Util
 
 		public virtual int AsInt
 		{
-			get { return 0; }
+			get { return (int)AsDouble; }
 		}
 
 		public virtual double AsDouble
 		{
-			get { return 0.0; }
+			get
+			{
+				double v;
+				return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0.0;
+			}
 		}
 
 		public virtual bool AsBool
 		{
-			get { return false; }
+			get
+			{
+				bool v;
+				return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value);
+			}
 		}
 
 		public virtual JSONArray AsArray
@@ -63,8 +73,15 @@ namespace VELMENIX.Util
 			return (d == null) ? null : d.Value;
 		}
 
+		// A key that is missing reads as a node equal to null.
 		public static bool operator ==(JSONNode a, object b)
 		{
+			if (b == null && a is JSONLazyCreator) {
+				return true;
+			}
+			if (a is null && b is JSONLazyCreator) {
+				return true;
+			}
 			return ReferenceEquals(a, b);
 		}
 
@@ -81,6 +98,17 @@ namespace VELMENIX.Util
 		public override int GetHashCode()
 		{
 			return base.GetHashCode();
+		}
+	}
+
+	/// <summary>
+	/// What a missing key or index reads as: empty, and equal to null.
+	/// </summary>
+	internal class JSONLazyCreator : JSONNode
+	{
+		public override string ToString()
+		{
+			return "null";
 		}
 	}
 }

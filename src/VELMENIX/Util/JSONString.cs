@@ -1,3 +1,5 @@
+using System.Text.Json;
+
 namespace VELMENIX.Util
 {
 	/// <summary>
@@ -5,8 +7,22 @@ namespace VELMENIX.Util
 	/// </summary>
 	public class JSONString : JSONNode
 	{
+		private string m_Data;
+
 		public JSONString(string aData)
 		{
+			m_Data = aData;
+		}
+
+		public override string Value
+		{
+			get { return m_Data; }
+			set { m_Data = value; }
+		}
+
+		public override string ToString()
+		{
+			return JsonSerializer.Serialize(m_Data ?? string.Empty);
 		}
 	}
 }

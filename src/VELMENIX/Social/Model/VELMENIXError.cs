@@ -8,5 +8,10 @@ namespace VELMENIX.Social.Model
 		public int Code { get; set; }
 
 		public string Message { get; set; }
+
+		public override string ToString()
+		{
+			return "VELMENIXError " + Code + " " + Message;
+		}
 	}
 }
