@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using VELMENIX.ChallangeMatchmaking;
 using VELMENIX.ChallangeMatchmaking.Model;
 using VELMENIX.Social;
@@ -144,18 +145,18 @@ namespace Game.Tests
 				friends.AddFriend(bea, e => added = e == null);
 				Until(s, () => added);
 
-				// The game's service signs in as the player it is asked about, then reads the count.
-				NotificationCount count = null;
-				Main.Instance.ChallengesWebService.GetNotificationsCount(bea, (n, e) => count = n);
-				Until(s, () => count != null);
-				Assert.Equal(bea, count.PlayerId);
-				Assert.Equal(1, count.Count);
+				// The mode screen's badge signs in as the local player and shows the count.
+				Configuration.Instance.SetLocalBxPlayerId(bea);
+				Transform badge = GuiManager.Instance.ChangeGui("UiModeSelectionAllModes").transform.Find("ChallengesCount");
+				Text text = badge.Find("_challengesCount").GetComponent<Text>();
+				Until(s, () => text.text == "1");
+				Assert.True(badge.Find("_challengesCountContainer").gameObject.activeSelf);
 
 				NotificationsHttpClient notifications = UnityEngine.Object.FindObjectOfType<NotificationsHttpClient>();
 				bool cleared = false;
 				notifications.ClearNotificationsCount(bea, e => cleared = e == null);
 				Until(s, () => cleared);
-				count = null;
+				NotificationCount count = null;
 				notifications.GetNotificationsCount(bea, (n, e) => count = n);
 				Until(s, () => count != null);
 				Assert.Equal(0, count.Count);
