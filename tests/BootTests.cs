@@ -33,6 +33,8 @@ namespace Game.Tests
 				int port = 20000 + new System.Random().Next(20000);
 				server.Prefixes.Add("http://127.0.0.1:" + port + "/");
 				server.Start();
+				// The config arrives after the first start has sent its segment, as it does when the fetch outlasts the first frames.
+				ManualResetEventSlim segmentSent = new ManualResetEventSlim();
 				ThreadPool.QueueUserWorkItem(_ =>
 				{
 					while (server.IsListening)
@@ -40,6 +42,7 @@ namespace Game.Tests
 						try
 						{
 							HttpListenerContext c = server.GetContext();
+							segmentSent.Wait(5000);
 							byte[] body = Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath == "/config"
 								? "setprop#quickmatch_opponents#2#setstringprop#experiment_id#b" : "");
 							c.Response.StatusCode = body.Length == 0 ? 404 : 200;
@@ -56,6 +59,7 @@ namespace Game.Tests
 					prefs = Environment.GetEnvironmentVariable("GAME_PREFS_DIR");
 					for (int i = 0; i < 200 && BxWrapper.Instance.GetStringProperty("experiment_id", "default") != "b"; i++)
 					{
+						if (first.Log.Contains("FirebaseAnalytics: SegmentId_default")) segmentSent.Set();
 						first.Wait(0.02f);
 						Thread.Sleep(10);
 					}
