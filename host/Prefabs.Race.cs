@@ -1,7 +1,10 @@
 // The race's prefabs: what a bike carries on the road, the road segments ("Road_<eRoadType>"), the
-// traffic cars and the drunk driver that PrefabsList's inspector fields point at.
+// traffic cars and the drunk driver that PrefabsList's inspector fields point at, the opponents' label
+// and the country flags it shows ("Flags/p_<code>").
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -97,6 +100,32 @@ namespace Host
 			box.size = size;
 			collider.AddComponent<IACarCollider>();
 			return car;
+		}
+
+		/// <summary>The label over an opponent: its views, flag and name are blank placeholders; it shows the
+		/// detailed view up to 30 m ahead and shrinks it to nothing at 150 m.</summary>
+		public static GameObject EnemyInfo()
+		{
+			GameObject label = Build.Asset("EnemyInfo");
+			EnemyInfo info = label.AddComponent<EnemyInfo>();
+			Build.Set(info, "_scaleDistance", 30f);
+			Build.Set(info, "_viewDistance", 150f);
+			return label;
+		}
+
+		/// <summary>A flag for each country code the game lists, and the default one: a blank image named as its prefab.</summary>
+		static void RegisterFlags()
+		{
+			string codes = File.ReadAllText(Path.Combine(Resources.Folder, "CountryNames", "CountryCodes.json"));
+			foreach (string code in Regex.Matches(codes, "\"Code\":\"(\\w+)\"").Select(m => m.Groups[1].Value).Append("default"))
+			{
+				Runtime.RegisterPrefab("Flags/p_" + code, () =>
+				{
+					GameObject flag = Build.Asset("p_" + code);
+					flag.AddComponent<UnityEngine.UI.Image>().sprite = new Sprite { name = "p_" + code };
+					return flag;
+				});
+			}
 		}
 	}
 }

@@ -63,6 +63,7 @@ namespace Host
 				Runtime.RegisterPrefab("Ui/" + name, () => Screen(name, component));
 			}
 			Runtime.RegisterPrefab("MusicSource", MusicSource);
+			RegisterFlags();
 			RegisterGarage();
 		}
 

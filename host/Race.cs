@@ -1,5 +1,6 @@
 // What the race camera would show, for the `show` command: Game's state and timer, the bike's speed,
-// gear and place on the road, the next checkpoint, and the traffic cars near the bike.
+// gear and place on the road, the next checkpoint, the race table with each rival and its label, and the
+// traffic cars near the bike.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -31,6 +32,13 @@ namespace Host
 			ScoresManager scores = ScoresManager.Instance;
 			yield return "checkpoint at z " + F(game.Checkpoint.Position, "F0") + ", passed " + scores.Checkpoints
 				+ ", distance " + F(scores.Distance, "F0") + " m, overtakes " + scores.Overtakes;
+			if (game.getGameMode() == eGameMode.Race)
+			{
+				yield return "race " + game.getRaceMode() + (game.getRaceMode() == eRaceMode.RaceIA ? " level " + game._IARaceLevel : "") + ", place " + game.GetPlayerPosition()
+					+ " of " + game.GetBikeRaceInfo().Count + (game.getFinishRace() ? ", finished in " + F(game.getFinishRaceTime(), "F2") + " s" : "") + (game.getWinRace() ? ", won" : "");
+				foreach (BikeRaceInfo row in game.GetBikeRaceInfo().Where(r => !r.IsPlayer))
+					yield return "  " + row.Position + ". " + Rival(row.Bike, p);
+			}
 			GameObject roads = GameObject.Find("Roads");
 			if (roads != null)
 				yield return "road " + string.Join(", ", roads.GetComponentsInChildren<RoadTypeEnvironment>().Select(r => r.getEnvironment() + "@" + F(r.transform.position.z, "F0")));
@@ -42,6 +50,18 @@ namespace Host
 				yield return "  car " + car.Type + (car.IsDrunkDriver ? " (drunk)" : "") + " at x " + F(c.x, "F2") + ", " + F(c.z - p.z) + " m"
 					+ (car.getForward() ? ", same way" : ", oncoming") + (car.getCollision() ? ", crashed" : "");
 			}
+		}
+
+		/// <summary>An opponent: the AI bike or a ghost with its run's time, where it is, and its label's name and flag.</summary>
+		static string Rival(CarController rival, Vector3 p)
+		{
+			GhostBikeController ghost = rival.GetComponent<GhostBikeController>();
+			string line = rival.name + " " + rival.getCarType() + (rival.IA ? " (AI)" : "") + (ghost != null ? " (ghost of " + F(ghost.GetGhostBike().Time, "F2") + " s)" : "")
+				+ (rival.IA ? ": " + F(rival.Speedometer.KPH, "F0") + " km/h" : "") + ", x " + F(rival.transform.position.x, "F2") + ", " + F(rival.transform.position.z - p.z) + " m";
+			EnemyInfo label = Object.FindObjectsOfType<EnemyInfo>().FirstOrDefault(l => (GameObject)Build.Get(l, "_oponentBike") == rival.gameObject);
+			if (label != null)
+				line += ", label \"" + ((UnityEngine.UI.Text)Build.Get(label, "_name")).text + "\" " + ((UnityEngine.UI.Image)Build.Get(label, "_flag")).sprite?.name;
+			return line;
 		}
 	}
 }

@@ -109,7 +109,7 @@ namespace Host
 			Game component = game.AddComponent<Game>();
 			Build.Set(component, "InitialTime", 30f);
 			Build.Set(component, "_checkpoint", Build.Child("Checkpoint", game.transform).AddComponent<Checkpoint_like>());
-			Build.Set(component, "_BikeSpawner", game.AddComponent<BikeSpawner>());
+			Build.Set(component, "_BikeSpawner", Build.Set(game.AddComponent<BikeSpawner>(), "_enemyInfo", Prefabs.EnemyInfo()));
 			Build.Set(component, "_roadSpawner", game.AddComponent<RoadSpawner>());
 			GameObject traffic = Build.Child("Traffic", game.transform);
 			IACarVelocities velocities = traffic.AddComponent<IACarVelocities>();

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the race table: each bike's place, the one furthest along first.
+/// Keeps the race table: each bike's place, the ones past the finish in the order they crossed it,
+/// then the one nearest the finish.
 /// </summary>
 public class BikeRaceInfoController_like : MonoBehaviour
 {
@@ -10,10 +11,13 @@ public class BikeRaceInfoController_like : MonoBehaviour
 
 	private float _checkpointPosition;
 
+	private List<CarController> _finishOrder = new List<CarController>();
+
 	public void Init(float checkpointPosition)
 	{
 		_checkpointPosition = checkpointPosition;
 		_bikeRaceInfo.Clear();
+		_finishOrder.Clear();
 	}
 
 	public List<BikeRaceInfo> GetBikeRaceInfo()
@@ -36,7 +40,9 @@ public class BikeRaceInfoController_like : MonoBehaviour
 			bikes.AddRange(game.getOpponentBikeController());
 		}
 		bikes.RemoveAll(b => b == null);
-		bikes.Sort((a, b) => b.transform.position.z.CompareTo(a.transform.position.z));
+		bikes.Sort((a, b) => DistanceToFinish(a).CompareTo(DistanceToFinish(b)));
+		_finishOrder.AddRange(bikes.FindAll(b => DistanceToFinish(b) <= 0f && !_finishOrder.Contains(b)));
+		bikes.Sort((a, b) => DistanceToFinish(a).CompareTo(DistanceToFinish(b)));
 
 		List<BikeRaceInfo> table = new List<BikeRaceInfo>();
 		for (int i = 0; i < bikes.Count; i++)
@@ -53,5 +59,14 @@ public class BikeRaceInfoController_like : MonoBehaviour
 		}
 		_bikeRaceInfo.Clear();
 		_bikeRaceInfo.AddRange(table);
+	}
+
+	/// <summary>
+	/// Below 0 once past the finish: the first to cross it lowest.
+	/// </summary>
+	float DistanceToFinish(CarController bike)
+	{
+		int finished = _finishOrder.IndexOf(bike);
+		return finished >= 0 ? finished - _finishOrder.Count : _checkpointPosition - bike.transform.position.z;
 	}
 }

@@ -36,6 +36,10 @@ public class CarController : MonoBehaviour
 	/// </summary>
 	[SerializeField] private float _nitroPower = 0.2f;
 	[SerializeField] private float _nitroSeconds = 3f;
+	/// <summary>
+	/// Share of its top speed the AI bike holds at each eIALevel; at the last it also uses nitro.
+	/// </summary>
+	[SerializeField] private float[] _iaSpeedFactors = new float[] { 0.75f, 0.85f, 0.93f, 1f };
 
 	private Inputer _inputer = new Inputer();
 	private Rigidbody _rigidbody;
@@ -60,6 +64,11 @@ public class CarController : MonoBehaviour
 
 	public bool Finish { get; set; }
 
+	/// <summary>
+	/// The AI bike: it drives itself with its own input.
+	/// </summary>
+	public bool IA { get; set; }
+
 	void Awake()
 	{
 		_engine.WheelRatio = _wheelRatio;
@@ -76,6 +85,8 @@ public class CarController : MonoBehaviour
 	void FixedUpdate()
 	{
 		float dt = Time.fixedDeltaTime;
+		if (IA)
+			driveIA();
 		bool riding = !Collided && !Finish;
 		float vertical = riding ? _inputer.vertical : 0f;
 		float horizontal = riding ? _inputer.horizontal : 0f;
@@ -116,6 +127,19 @@ public class CarController : MonoBehaviour
 
 		if (Game.Instance != null && Game.Instance.getPlayerBike() == gameObject)
 			ScoresManager.Instance.UpdateRun(this, dt);
+	}
+
+	/// <summary>
+	/// Throttle up to the race level's share of the top speed, in its lane, until the finish.
+	/// </summary>
+	void driveIA()
+	{
+		Game game = Game.Instance;
+		if (transform.position.z >= game.Checkpoint.Position)
+			Finish = true;
+		float maxKPH = _engine.GetMaxKPH() * _iaSpeedFactors[(int)game._IARaceLevel];
+		_inputer.SetAxis(_speedometer.KPH < maxKPH ? 1f : 0f, 0f);
+		_inputer.SetNitro(game._IARaceLevel == eIALevel.extreme);
 	}
 
 	void updateNitro(bool pressed, float dt)

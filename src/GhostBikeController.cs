@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -7,8 +8,39 @@ public class GhostBikeController : MonoBehaviour
 {
 	private GhostBike _ghostBike;
 
+	private int _state;
+
 	public GhostBike GetGhostBike()
 	{
 		return _ghostBike;
+	}
+
+	public void Init(GhostBike pGhostBike)
+	{
+		_ghostBike = pGhostBike;
+		_state = 0;
+	}
+
+	/// <summary>
+	/// Puts the bike where the run was at the race's time, between the two states around it; before
+	/// the first state it waits there, after the last it stays there.
+	/// </summary>
+	void LateUpdate()
+	{
+		List<sGhostState> states = _ghostBike.States;
+		if (states.Count == 0)
+		{
+			return;
+		}
+		float time = Game.Instance.Timer;
+		while (_state < states.Count - 1 && states[_state + 1].time <= time)
+		{
+			_state++;
+		}
+		sGhostState from = states[_state];
+		sGhostState to = states[Mathf.Min(_state + 1, states.Count - 1)];
+		float t = to.time > from.time ? (time - from.time) / (to.time - from.time) : 0f;
+		transform.position = Vector3.Lerp(from.position, to.position, t);
+		transform.rotation = Quaternion.Lerp(from.rotation, to.rotation, t);
 	}
 }

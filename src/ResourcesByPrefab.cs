@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Loads sprites kept on prefabs in Resources.
@@ -6,10 +7,11 @@ using UnityEngine;
 public static class ResourcesByPrefab
 {
 	/// <summary>
-	/// The sprite of the prefab at that path; null when there is none.
+	/// The sprite of the prefab's image at that path; null when there is no such prefab.
 	/// </summary>
 	public static Sprite LoadSpriteByPrefab(string path)
 	{
-		return null;
+		GameObject prefab = Resources.Load<GameObject>(path);
+		return prefab != null ? prefab.GetComponent<Image>().sprite : null;
 	}
 }
