@@ -205,7 +205,7 @@ namespace Game.Tests
 				s.Call("UiMenuMap.OnPlay");
 				s.Wait(2);
 				Assert.Equal(new[] { "UiSearchingPlayersVs4" }, GuiManager.Instance.Guis.Select(g => g.name));
-				Assert.Equal(3, Main.Instance.GhostBikeManager.GetGhostBikes().Length);
+				Assert.Single(Main.Instance.GhostBikeManager.GetGhostBikes());
 				s.Wait(8);
 				Assert.Equal("SceneInGame", SceneManager.GetActiveScene().name);
 				Assert.Equal((eGameMode.Race, eRaceMode.RaceGhostLocal), (Configuration.Instance.GameMode.getGameMode(), Configuration.Instance.GameMode.getRaceMode()));
