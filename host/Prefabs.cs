@@ -38,6 +38,11 @@ namespace Host
 			{ "UiJoystick", typeof(UiJoystik) },
 			{ "UiCountDown", typeof(UiCountDown) },
 			{ "UiFinishGame", typeof(UiFinishGame) },
+			{ "UiRevive", typeof(UiRevive) },
+			{ "UiGameOverSinglePlayer", typeof(UnityEngine.UI.Extensions.UiGameOver) },
+			{ "UiGameOverVs2", typeof(UnityEngine.UI.Extensions.UiGameOver) },
+			{ "UiGameOverVs4", typeof(UnityEngine.UI.Extensions.UiGameOver) },
+			{ "UiRate", null },
 		};
 
 		/// <summary>The parts of a screen that carry the game's own components, as its prefab holds them.</summary>
@@ -46,7 +51,11 @@ namespace Host
 			{ "UiPlay", MenuParts },
 			{ "UiQuest", gui => QuestRow(gui.transform) },
 			{ "UiLeaderboards", gui => Build.Set(gui.GetComponent<UiLeaderboard>(), "_lbItem", LeaderboardRow(gui.transform)) },
-			{ "UiPushIap", gui => Build.Set(gui.GetComponent<UiPushIap>(), "_bodyStarterpack", Build.Child("_bodyStarterpack", gui.transform).AddComponent<StarterPackLabels_like>().gameObject) },
+			{ "UiPushIap", PushIapParts },
+			{ "UiRevive", ReviveParts },
+			{ "UiGameOverSinglePlayer", GameOverParts },
+			{ "UiGameOverVs2", GameOverParts },
+			{ "UiGameOverVs4", GameOverParts },
 			{ "UiMotoSelection", MotoSelection },
 			{ "UiCharacterSelection", CharacterSelection },
 			{ "UiTutorialControls", ControlSelection },

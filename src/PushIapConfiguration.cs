@@ -49,4 +49,9 @@ public class PushIapConfiguration
 	{
 		PlayerPrefs.SetInt("StarterPackPushed", 1);
 	}
+
+	public bool GetStarterPackPushed()
+	{
+		return PlayerPrefs.GetInt("StarterPackPushed", 0) == 1;
+	}
 }

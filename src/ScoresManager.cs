@@ -35,7 +35,10 @@ public class ScoresManager
 		}
 	}
 
-	public float BaseScoreMultiplierCheckpoint = 100f;
+	/// <summary>
+	/// Share of the run's points added for each checkpoint passed.
+	/// </summary>
+	public float BaseScoreMultiplierCheckpoint = 0.05f;
 	public float BaseScoreWinRaceBasic = 500f;
 	public float BaseScoreWinRaceMedium = 1000f;
 	public float BaseScoreWinRaceHard = 2000f;
@@ -70,11 +73,16 @@ public class ScoresManager
 
 	public int Overtakes { get; private set; }
 
-	public float MultiplicadorCoinsIAP { get; private set; }
+	/// <summary>
+	/// The coins of a run are doubled once the coin multiplier is bought.
+	/// </summary>
+	public float MultiplicadorCoinsIAP
+	{
+		get { return MyStore.Instance.FindProduct(eStoreId.MultiplicadorCoins).IsBought() ? 2f : 1f; }
+	}
 
 	ScoresManager()
 	{
-		MultiplicadorCoinsIAP = 1f;
 		GameMessenger.AddListener(GameMessageType.initIngame, Reset);
 		GameMessenger.AddListener(GameMessageType.checkpoint, onCheckpoint);
 		GameMessenger.AddListener(GameMessageType.endIngame, Total);
@@ -127,7 +135,7 @@ public class ScoresManager
 		score.HighSpeedSeconds = Mathf.FloorToInt(HighSpeedTime * ScorePerHighSpeedSecond);
 		score.BadDirectionSeconds = Mathf.FloorToInt(BadDirectionSeconds * ScorePerBadDirectionSecond);
 		score.Overtakes = Mathf.FloorToInt(Overtakes * ScorePerOvertake);
-		score.Checkpoints = Mathf.FloorToInt(Checkpoints * BaseScoreMultiplierCheckpoint);
+		score.Checkpoints = Mathf.FloorToInt((score.Distance + score.HighSpeedSeconds + score.BadDirectionSeconds + score.Overtakes) * BaseScoreMultiplierCheckpoint * Checkpoints);
 		if (Game.Instance != null && Game.Instance.getWinRace())
 		{
 			score.WinRace = Mathf.FloorToInt(WinRaceScore(Game.Instance._IARaceLevel));

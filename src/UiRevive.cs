@@ -45,6 +45,7 @@ public class UiRevive: MonoBehaviour {
 
 		setButtons ();
 		_active = true;
+		InitTimer ();
 	}
 
 	private void Update (){
