@@ -144,7 +144,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RestartStartsANewRunOfTheSameMode()
+		public void RestartStartsANewRunOfTheSameModeAndAQuickMatchRematchSearchesFirst()
 		{
 			using (Session s = new Session())
 			{
@@ -159,6 +159,21 @@ namespace Game.Tests
 				Assert.Equal(coins, Coins());
 				s.Wait(2.5f);
 				Assert.Equal(eGameState.play, State(s));
+			}
+			using (Session s = new Session())
+			{
+				s.Wait(3);
+				Configuration.Instance.GameMode.setRaceMode(eRaceMode.RaceGhostLocal);
+				RaceTests.StartRun(s, mode: eGameMode.Race);
+				s.Wait(2.5f);
+				s.Call("Game.setSurrender");
+				s.Wait(2.1f);
+				s.Call("UiGameOver.goRestart");
+				s.Wait(0.1f);
+				Assert.Equal(new[] { "UiSearchingPlayersVs4" }, Screens());
+				s.Wait(11);
+				Assert.Equal(eGameState.play, State(s));
+				Assert.Equal(eRaceMode.RaceGhostLocal, (eRaceMode)s.Call("Game.getRaceMode"));
 			}
 		}
 
