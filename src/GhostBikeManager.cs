@@ -211,7 +211,8 @@ public class GhostBikeManager : MonoBehaviour
 			_recordGhost.States.Add(state);
 		}
 
-		if (game.getFinishRace() && game.getFinishRaceTime() > 0)
+		// Story races run their level's distance, so only the others' runs are kept.
+		if (game.getFinishRace() && game.getFinishRaceTime() > 0 && !game.StoryMode)
 		{
 			SaveGhost(game.getFinishRaceTime());
 			_recordGhost = null;

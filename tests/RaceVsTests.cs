@@ -27,6 +27,12 @@ namespace Game.Tests
 
 		static CarController Rival() { return Race<System.Collections.Generic.List<CarController>>("getOpponentBikeController")[0]; }
 
+		/// <summary>A text of the game-over screen of that name, once it is open.</summary>
+		static string GameOver(string screen, string label = "LabelGameOver")
+		{
+			return GuiManager.Instance.Guis.Single(g => g.name == screen).transform.Find(label).GetComponent<UnityEngine.UI.Text>().text;
+		}
+
 		/// <summary>Puts a bike just before the finish line, riding on.</summary>
 		static void NearFinish(CarController bike, float before = 5f)
 		{
@@ -50,8 +56,9 @@ namespace Game.Tests
 				Assert.True(won && Race<bool>("getWinRace"));
 				Assert.Equal(eGameState.end, Race<eGameState>("getGameState"));
 				NearFinish(Rival());
-				s.Wait(1);
+				s.Wait(2.5f);
 				Assert.True(Rival().Finish);
+				Assert.Equal("You win", GameOver("UiGameOverVs2"));
 			}
 			using (Session s = new Session())
 			{
@@ -65,6 +72,8 @@ namespace Game.Tests
 				Assert.True(Race<bool>("getFinishRace"));
 				Assert.False(Race<bool>("getWinRace"));
 				Assert.Equal(2, Race<int>("GetPlayerPosition"));
+				s.Wait(2.5f);
+				Assert.Equal("You lose", GameOver("UiGameOverVs2"));
 			}
 		}
 
@@ -95,6 +104,8 @@ namespace Game.Tests
 				Assert.Equal(eGameState.end, Race<eGameState>("getGameState"));
 				Assert.False(Race<bool>("getWinRace"));
 				Assert.Equal(0f, Race<float>("getFinishRaceTime"));
+				s.Wait(2.5f);
+				Assert.Equal(new[] { "You lose", "----" }, new[] { GameOver("UiGameOverVs2"), GameOver("UiGameOverVs2", "txtTimeValue") });
 			}
 		}
 
@@ -139,6 +150,9 @@ namespace Game.Tests
 				s.Wait(1);
 				Assert.False(Race<bool>("getWinRace"));
 				Assert.Equal(2, Race<int>("GetPlayerPosition"));
+				s.Wait(1.5f);
+				Assert.Equal("Position #2", GameOver("UiGameOverVs2"));
+				Assert.Equal(time.ToString("F2") + "s", GameOver("UiGameOverVs2", "txtBestTimeValue"));
 				Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Ghost2.txt")));
 				Assert.Equal(time, Main.Instance.GhostBikeManager.GetPlayerBestTime(Player().BikeCategory));
 			}
