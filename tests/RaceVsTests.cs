@@ -59,6 +59,9 @@ namespace Game.Tests
 				s.Wait(2.5f);
 				Assert.True(Rival().Finish);
 				Assert.Equal("You win", GameOver("UiGameOverVs2"));
+				Rival().transform.position = Player().transform.position + new Vector3(0f, 0f, 50f);
+				s.Wait(0.1f);
+				Assert.Equal(1, Race<int>("GetPlayerPosition"));
 			}
 			using (Session s = new Session())
 			{
@@ -89,6 +92,7 @@ namespace Game.Tests
 				s.Wait(12);
 				Assert.True(Player().transform.position.z > Rival().transform.position.z);
 				Assert.Equal(1, Race<int>("GetPlayerPosition"));
+				Assert.InRange(Rival().Speedometer.KPH / Rival().Engine.GetMaxKPH(), 0.7f, 0.76f);
 			}
 		}
 
