@@ -47,6 +47,9 @@ namespace Host
 			Build.Set(prefabs, "_DrunkDriver", TrafficCar(eIAcar.Sedan, true));
 		}
 
+		/// <summary>Roads with a crossing street, where a car shuttles across the road.</summary>
+		static readonly eRoadType[] CrossedRoads = { eRoadType.ciudad, eRoadType.campo, eRoadType.bosque, eRoadType.tokio };
+
 		static readonly eRoadType[] LitRoads = { eRoadType.canyon_tunnel, eRoadType.canyon_tunnelA, eRoadType.canyon_tunnelB, eRoadType.ciudad, eRoadType.tokio };
 
 		/// <summary>A 200 m road segment from its pivot on, with the trigger that tells the cars on it
@@ -65,6 +68,18 @@ namespace Host
 			box.center = new Vector3(0f, 1f, 100f);
 			box.size = new Vector3(12f, 2f, 196f);
 			zone.AddComponent<RoadLightProbeFix>().TurnLightsOn = Array.IndexOf(LitRoads, type) >= 0;
+			if (Array.IndexOf(CrossedRoads, type) >= 0)
+			{
+				GameObject crossing = Build.Child("CrossingCar", road.transform);
+				crossing.transform.localPosition = new Vector3(50f, 0f, 100f);
+				crossing.transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
+				crossing.tag = "IACarCollider";
+				crossing.layer = TrafficLayer;
+				BoxCollider car = crossing.AddComponent<BoxCollider>();
+				car.center = new Vector3(0f, 0.75f, 0f);
+				car.size = new Vector3(1.8f, 1.5f, 4.4f);
+				crossing.AddComponent<IACarTransversal>();
+			}
 			return road;
 		}
 
@@ -90,15 +105,19 @@ namespace Host
 			Build.Set(controller, "_lights", lights);
 			Build.Set(controller, "_wheels", Enumerable.Range(0, 4).Select(i => Build.Child("Wheel" + i, car.transform)).ToArray());
 			if (drunk) car.AddComponent<IADrunkDriver>();
-			car.AddComponent<CarLights_like>();
+			GameObject headLights = Build.Child("HeadLights", car.transform);
+			headLights.SetActive(false);
+			Build.Set(car.AddComponent<CarLights_like>(), "_lights", new[] { headLights });
 			Build.Child("Shadow", car.transform).AddComponent<CarShadowController>();
 			GameObject collider = Build.Child("Collider", car.transform);
 			collider.tag = "IACarCollider";
 			collider.layer = TrafficLayer;
 			BoxCollider box = collider.AddComponent<BoxCollider>();
+			box.isTrigger = true;
 			box.center = new Vector3(0f, size.y * 0.5f, 0f);
 			box.size = size;
 			collider.AddComponent<IACarCollider>();
+			collider.AddComponent<LightProbeFix>();
 			return car;
 		}
 

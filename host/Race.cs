@@ -15,6 +15,12 @@ namespace Host
 
 		static string F(float v, string format = "F1") { return v.ToString(format, CultureInfo.InvariantCulture); }
 
+		static bool Lit(IACarController car, string light)
+		{
+			Transform t = car.transform.Find(light);
+			return t != null && t.gameObject.activeSelf;
+		}
+
 		public static IEnumerable<string> Describe()
 		{
 			Game game = Object.FindObjectOfType<Game>();
@@ -48,7 +54,13 @@ namespace Host
 			{
 				Vector3 c = car.transform.position;
 				yield return "  car " + car.Type + (car.IsDrunkDriver ? " (drunk)" : "") + " at x " + F(c.x, "F2") + ", " + F(c.z - p.z) + " m"
-					+ (car.getForward() ? ", same way" : ", oncoming") + (car.getCollision() ? ", crashed" : "");
+					+ (car.getForward() ? ", same way" : ", oncoming") + (Lit(car, "XenonLeft") || Lit(car, "HeadLights") ? ", lights on" : "")
+					+ (Lit(car, "BrakeLeft") ? ", brake lights" : "") + (car.getCollision() ? ", crashed" : "");
+			}
+			foreach (IACarTransversal crossing in Object.FindObjectsOfType<IACarTransversal>().Where(c => Mathf.Abs(c.transform.position.z - p.z) < Near))
+			{
+				Vector3 c = crossing.transform.position;
+				yield return "  crossing car at x " + F(c.x, "F2") + ", " + F(c.z - p.z) + " m";
 			}
 		}
 

@@ -158,13 +158,23 @@ public class CarController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Riding into a traffic car on the road crashes the bike; the pool's idle cars wait off the
-	/// road and do not count.
+	/// Riding into a traffic car on the road (or a crossing car) crashes the bike; the pool's idle
+	/// cars wait off the road and do not count.
 	/// </summary>
 	void OnTriggerEnter(Collider other)
 	{
+		hit(other);
+	}
+
+	void OnCollisionEnter(Collision collision)
+	{
+		hit(collision.collider);
+	}
+
+	void hit(Collider other)
+	{
 		IACarController car = other.GetComponentInParent<IACarController>();
-		if (other.gameObject.tag == "IACarCollider" && car != null && car.getIsActive() && !Finish)
+		if (other.gameObject.tag == "IACarCollider" && (car == null || car.getIsActive()) && !Finish)
 		{
 			Collided = true;
 		}

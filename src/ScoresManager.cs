@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -81,6 +82,11 @@ public class ScoresManager
 		get { return MyStore.Instance.FindProduct(eStoreId.MultiplicadorCoins).IsBought() ? 2f : 1f; }
 	}
 
+	/// <summary>
+	/// The traffic cars that were ahead of the bike at the last step.
+	/// </summary>
+	private HashSet<IACarController> _carsAhead = new HashSet<IACarController>();
+
 	ScoresManager()
 	{
 		GameMessenger.AddListener(GameMessageType.initIngame, Reset);
@@ -95,6 +101,7 @@ public class ScoresManager
 		BadDirectionSeconds = 0f;
 		HighSpeedTime = 0f;
 		Overtakes = 0;
+		_carsAhead.Clear();
 		Score = new sScore();
 		Coins = new sScore();
 	}
@@ -106,7 +113,8 @@ public class ScoresManager
 
 	/// <summary>
 	/// Called by the player's bike each physics step while it runs. In two-way runs the left
-	/// lanes carry the oncoming traffic.
+	/// lanes carry the oncoming traffic. A car on the road that was ahead and is now behind has been
+	/// overtaken.
 	/// </summary>
 	public void UpdateRun(CarController bike, float dt)
 	{
@@ -122,6 +130,20 @@ public class ScoresManager
 		if (Game.Instance.getGameMode() == eGameMode.TwoWay && bike.transform.position.x < 0f && bike.Speedometer.KPH > 0f)
 		{
 			BadDirectionSeconds += dt;
+		}
+
+		float z = bike.transform.position.z;
+		foreach (IACarController car in Object.FindObjectsOfType<IACarController>())
+		{
+			bool ahead = car.getIsActive() && car.transform.position.z > z;
+			if (ahead)
+			{
+				_carsAhead.Add(car);
+			}
+			else if (_carsAhead.Remove(car) && car.getIsActive())
+			{
+				Overtakes++;
+			}
 		}
 	}
 

@@ -19,7 +19,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Clears the road of traffic, so a test of the riding alone meets no car.</summary>
-		static void NoTraffic()
+		internal static void NoTraffic()
 		{
 			Object.FindObjectOfType<IACarSpawner>().enabled = false;
 			foreach (IACarController car in Object.FindObjectsOfType<IACarController>()) car.setIsActive(false);
