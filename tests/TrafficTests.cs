@@ -151,9 +151,9 @@ namespace Game.Tests
 			{
 				Ride(s);
 				RaceTests.NoTraffic();
-				Place(3, 30f);
+				Place(3, 30f).setCollision();
 				Input.SetKey(KeyCode.W, true);
-				s.Wait(8);
+				s.Wait(5);
 				Assert.False(Bike().Collided);
 				Assert.Equal(1, ScoresManager.Instance.Overtakes);
 			}
