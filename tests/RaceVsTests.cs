@@ -33,10 +33,20 @@ namespace Game.Tests
 			return GuiManager.Instance.Guis.Single(g => g.name == screen).transform.Find(label).GetComponent<UnityEngine.UI.Text>().text;
 		}
 
-		/// <summary>Puts a bike just before the finish line, riding on.</summary>
+		/// <summary>Puts a bike just before the finish line, riding on, with the traffic around it cleared so it neither
+		/// lands in a car nor is run into from behind while it starts.</summary>
 		static void NearFinish(CarController bike, float before = 5f)
 		{
 			bike.transform.position = new Vector3(bike.transform.position.x, 0f, Race<Checkpoint_like>("get_Checkpoint").Position - before);
+			foreach (IACarController car in GameObject.Find("IACarPool").GetComponentsInChildren<IACarController>(true))
+			{
+				float d = car.CalculatePosition().z - bike.transform.position.z;
+				if (d > -200f && d < 40f)
+				{
+					car.gameObject.SetActive(true);
+					car.setIsActive(false);
+				}
+			}
 		}
 
 		[Fact]
