@@ -107,8 +107,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SurrenderLoses()
+		public void ACrashInARaceEndsItWithNoReviveAndSurrenderLoses()
 		{
+			using (Session s = new Session())
+			{
+				StartRace(s, eRaceMode.RaceIA);
+				s.Wait(3);
+				IACarController car = Object.FindObjectsOfType<IACarController>().Where(c => c.gameObject.activeInHierarchy && c.getIsActive()).OrderBy(c => c.transform.position.z).First();
+				Player().transform.position = car.transform.position;
+				s.Wait(2.5f);
+				Assert.True(Player().Collided);
+				Assert.False(Race<bool>("getWinRace"));
+				Assert.Equal("You lose", GameOver("UiGameOverVs2"));
+			}
 			using (Session s = new Session())
 			{
 				StartRace(s, eRaceMode.RaceIA);
