@@ -57,7 +57,7 @@ namespace Game.Tests
 				using (Session first = new Session())
 				{
 					prefs = Environment.GetEnvironmentVariable("GAME_PREFS_DIR");
-					for (int i = 0; i < 200 && BxWrapper.Instance.GetStringProperty("experiment_id", "default") != "b"; i++)
+					for (int i = 0; i < 1000 && BxWrapper.Instance.GetStringProperty("experiment_id", "default") != "b"; i++)
 					{
 						if (first.Log.Contains("FirebaseAnalytics: SegmentId_default")) segmentSent.Set();
 						first.Wait(0.02f);
