@@ -75,6 +75,11 @@ public class ScoresManager
 	public int Overtakes { get; private set; }
 
 	/// <summary>
+	/// The coins of the story level finished in this run, 0 until one is.
+	/// </summary>
+	int _storyLevelReward;
+
+	/// <summary>
 	/// The coins of a run are doubled once the coin multiplier is bought.
 	/// </summary>
 	public float MultiplicadorCoinsIAP
@@ -92,6 +97,12 @@ public class ScoresManager
 		GameMessenger.AddListener(GameMessageType.initIngame, Reset);
 		GameMessenger.AddListener(GameMessageType.checkpoint, onCheckpoint);
 		GameMessenger.AddListener(GameMessageType.endIngame, Total);
+		GameMessenger.AddListener(GameMessageType.finishStoryLevel, onFinishStoryLevel);
+	}
+
+	void onFinishStoryLevel()
+	{
+		_storyLevelReward = Main.Instance.StoryMode.GetStoryLevel().Reward;
 	}
 
 	void Reset()
@@ -101,6 +112,7 @@ public class ScoresManager
 		BadDirectionSeconds = 0f;
 		HighSpeedTime = 0f;
 		Overtakes = 0;
+		_storyLevelReward = 0;
 		_carsAhead.Clear();
 		Score = new sScore();
 		Coins = new sScore();
@@ -167,6 +179,7 @@ public class ScoresManager
 		{
 			score.Weather = Mathf.FloorToInt(subtotal * WeatherBonus);
 		}
+		score.StoryLevelReward = _storyLevelReward;
 		score.Total = subtotal + score.Weather;
 		Score = score;
 
@@ -178,7 +191,8 @@ public class ScoresManager
 		coins.Checkpoints = Mathf.FloorToInt(score.Checkpoints * CoeficienteScoreCoins);
 		coins.WinRace = Mathf.FloorToInt(score.WinRace * CoeficienteScoreCoins);
 		coins.Weather = Mathf.FloorToInt(score.Weather * CoeficienteScoreCoins);
-		coins.Total = coins.Distance + coins.HighSpeedSeconds + coins.BadDirectionSeconds + coins.Overtakes + coins.Checkpoints + coins.WinRace + coins.Weather;
+		coins.StoryLevelReward = _storyLevelReward;
+		coins.Total = coins.Distance + coins.HighSpeedSeconds + coins.BadDirectionSeconds + coins.Overtakes + coins.Checkpoints + coins.WinRace + coins.Weather + coins.StoryLevelReward;
 		Coins = coins;
 	}
 

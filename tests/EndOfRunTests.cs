@@ -49,6 +49,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFinishedStoryLevelPaysItsRewardOnTheGameOver()
+		{
+			using (Session s = new Session())
+			{
+				s.Wait(3);
+				Configuration.Instance.GameMode.SetStoryMode(true);
+				Main.Instance.StoryMode.SetLevel(0);
+				StoryModeLevel level = Main.Instance.StoryMode.GetStoryLevel(0);
+				RaceTests.StartRun(s, mode: level.GameMode);
+				s.Wait(2.5f);
+				RaceTests.NoTraffic();
+				CarController bike = UnityEngine.Object.FindObjectOfType<CarController>();
+				bike.transform.position = new Vector3(bike.transform.position.x, 0f, UnityEngine.Object.FindObjectOfType<Checkpoint_like>().Position - 5f);
+				Input.SetKey(KeyCode.W, true);
+				s.Wait(4);
+				Input.SetKey(KeyCode.W, false);
+				Assert.Equal(level.Reward, ScoresManager.Instance.Coins.StoryLevelReward);
+				Assert.Equal(eStoryLevelState.finished, Configuration.Instance.GameMode.GetStoryModeLevelState(0));
+				Assert.Equal(ScoresManager.Instance.Coins.Total, Coins());
+				Assert.True(Coins() >= level.Reward);
+			}
+		}
+
+		[Fact]
 		public void ReviveOfferCountsDownAndWithNoLivesAndTheOfferDeclinedTheRunEnds()
 		{
 			using (Session s = new Session())

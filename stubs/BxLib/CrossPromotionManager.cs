@@ -1,5 +1,5 @@
-// Stand-in for the publisher's BxLib SDK (cross-promotion ads and the namespaces the game imports):
-// the cross-promotion keeps the ads string it is given and shows nothing.
+// Stand-in for the publisher's BxLib SDK's cross-promotion ads: it keeps the ads string it is given
+// and shows nothing.
 namespace BxLib.BxAds.CrossPromotion
 {
 	public class CrossPromotionManager
@@ -19,7 +19,3 @@ namespace BxLib.BxAds.CrossPromotion
 		}
 	}
 }
-
-namespace BxLib.BxUtils { }
-
-namespace BxLib.Social { }

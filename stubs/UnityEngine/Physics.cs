@@ -68,19 +68,10 @@ namespace UnityEngine
         public Collision() { contacts = new ContactPoint[0]; }
     }
 
-    public class PhysicMaterial : Object
-    {
-        public float dynamicFriction = 0.6f;
-        public float staticFriction = 0.6f;
-        public float bounciness;
-    }
-
     public abstract class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
-        public PhysicMaterial material;
-        public PhysicMaterial sharedMaterial;
 
         public Rigidbody attachedRigidbody
         {
@@ -118,44 +109,6 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
         public override Bounds bounds { get { return WorldBoundsOfLocalBox(center, size); } }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public override Bounds bounds { get { return WorldBoundsOfLocalBox(center, Vector3.one * (radius * 2f)); } }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1;
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = Vector3.one * (radius * 2f);
-                s[direction] = Mathf.Max(height, radius * 2f);
-                return WorldBoundsOfLocalBox(center, s);
-            }
-        }
-    }
-
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh;
-        public bool convex;
-        public override Bounds bounds
-        {
-            get
-            {
-                if (sharedMesh == null) return base.bounds;
-                return WorldBoundsOfLocalBox(sharedMesh.bounds.center, sharedMesh.bounds.size);
-            }
-        }
     }
 
     public class Rigidbody : Component

@@ -34,7 +34,6 @@ namespace UnityEngine
         public static Material skybox;
         public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static float ambientIntensity = 1f;
-        public static Light sun;
     }
 
     public class Shader : Object
@@ -171,7 +170,6 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
 
     public class SpriteRenderer : Renderer
     {
@@ -181,45 +179,11 @@ namespace UnityEngine
         public bool flipY;
     }
 
-    public class LineRenderer : Renderer
-    {
-        public int positionCount;
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
-        public bool useWorldSpace = true;
-        readonly Dictionary<int, Vector3> m_Positions = new Dictionary<int, Vector3>();
-        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-        public Vector3 GetPosition(int index) { Vector3 p; return m_Positions.TryGetValue(index, out p) ? p : Vector3.zero; }
-    }
-
-    public class TrailRenderer : Renderer
-    {
-        public float time = 5f;
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public bool emitting = true;
-        public void Clear() { }
-    }
-
     public class LensFlare : Behaviour
     {
         public float brightness = 1f;
         public Color color = Color.white;
         public float fadeSpeed = 3f;
-    }
-
-    public class Light : Behaviour
-    {
-        public LightType type = LightType.Point;
-        public Color color = Color.white;
-        public float intensity = 1f;
-        public float range = 10f;
-        public float spotAngle = 30f;
-        public LightShadows shadows = LightShadows.None;
-        public float shadowStrength = 1f;
-        public int cullingMask = -1;
     }
 
     public class Camera : Behaviour

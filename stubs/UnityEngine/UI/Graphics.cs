@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI graphics and layout (UnityEngine, UnityEngine.UI): Canvas, CanvasGroup, Graphic, Text, Image, RawImage, masks, effects and layout components; values kept, nothing drawn or laid out.
+// Stand-in for Unity's UI graphics (UnityEngine, UnityEngine.UI): Canvas, CanvasGroup, Graphic, Text, Image; values kept, nothing drawn.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -14,15 +14,6 @@ namespace UnityEngine
     {
         public int fontSize;
         public bool dynamic = true;
-    }
-
-    public class RectOffset
-    {
-        public int left, right, top, bottom;
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-        public int horizontal { get { return left + right; } }
-        public int vertical { get { return top + bottom; } }
     }
 
     public class Canvas : Behaviour
@@ -81,21 +72,6 @@ namespace UnityEngine
         public bool cull;
     }
 
-    public static class RectTransformUtility
-    {
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) { return false; }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) { return false; }
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            localPoint = screenPoint - (Vector2)rect.position;
-            return true;
-        }
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            if (cam == null) return worldPoint;
-            return cam.WorldToScreenPoint(worldPoint);
-        }
-    }
 }
 
 namespace UnityEngine.UI
@@ -196,122 +172,4 @@ namespace UnityEngine.UI
         public override Texture mainTexture { get { return overrideSprite != null ? overrideSprite.texture : null; } }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
-        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
-        public override Texture mainTexture { get { return texture; } }
-    }
-
-    public class CanvasScaler : UIBehaviour
-    {
-        public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1, ConstantPhysicalSize = 2 }
-        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
-
-        public ScaleMode uiScaleMode = ScaleMode.ConstantPixelSize;
-        public Vector2 referenceResolution = new Vector2(800f, 600f);
-        public ScreenMatchMode screenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
-        public float matchWidthOrHeight;
-        public float scaleFactor = 1f;
-        public float referencePixelsPerUnit = 100f;
-    }
-
-    public class GraphicRaycaster : BaseRaycaster
-    {
-        public bool ignoreReversedGraphics = true;
-    }
-
-    public class Mask : UIBehaviour
-    {
-        public bool showMaskGraphic = true;
-    }
-
-    public class RectMask2D : UIBehaviour { }
-
-    public abstract class BaseMeshEffect : UIBehaviour { }
-
-    public class Shadow : BaseMeshEffect
-    {
-        public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
-        public Vector2 effectDistance = new Vector2(1f, -1f);
-        public bool useGraphicAlpha = true;
-    }
-
-    public class Outline : Shadow { }
-
-    public class LayoutElement : UIBehaviour
-    {
-        public bool ignoreLayout;
-        public float minWidth = -1f;
-        public float minHeight = -1f;
-        public float preferredWidth = -1f;
-        public float preferredHeight = -1f;
-        public float flexibleWidth = -1f;
-        public float flexibleHeight = -1f;
-        public int layoutPriority = 1;
-    }
-
-    public abstract class LayoutGroup : UIBehaviour
-    {
-        public RectOffset padding = new RectOffset();
-        public TextAnchor childAlignment = TextAnchor.UpperLeft;
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
-        public virtual void SetLayoutHorizontal() { }
-        public virtual void SetLayoutVertical() { }
-    }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        public float spacing;
-        public bool childForceExpandWidth = true;
-        public bool childForceExpandHeight = true;
-        public bool childControlWidth = true;
-        public bool childControlHeight = true;
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-    public class GridLayoutGroup : LayoutGroup
-    {
-        public enum Corner { UpperLeft = 0, UpperRight = 1, LowerLeft = 2, LowerRight = 3 }
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
-
-        public Corner startCorner = Corner.UpperLeft;
-        public Axis startAxis = Axis.Horizontal;
-        public Vector2 cellSize = new Vector2(100f, 100f);
-        public Vector2 spacing = Vector2.zero;
-        public Constraint constraint = Constraint.Flexible;
-        public int constraintCount = 2;
-    }
-
-    public class ContentSizeFitter : UIBehaviour
-    {
-        public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
-        public FitMode horizontalFit = FitMode.Unconstrained;
-        public FitMode verticalFit = FitMode.Unconstrained;
-        public virtual void SetLayoutHorizontal() { }
-        public virtual void SetLayoutVertical() { }
-    }
-
-    public class AspectRatioFitter : UIBehaviour
-    {
-        public enum AspectMode { None = 0, WidthControlsHeight = 1, HeightControlsWidth = 2, FitInParent = 3, EnvelopeParent = 4 }
-        public AspectMode aspectMode = AspectMode.None;
-        public float aspectRatio = 1f;
-    }
-
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
-    }
-
-    public static class LayoutUtility
-    {
-        public static float GetPreferredWidth(RectTransform rect) { return rect.rect.width; }
-        public static float GetPreferredHeight(RectTransform rect) { return rect.rect.height; }
-    }
 }
