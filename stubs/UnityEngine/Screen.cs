@@ -22,24 +22,12 @@ namespace UnityEngine
     {
         public static int width = 1280;
         public static int height = 720;
-        public static float dpi = 96f;
         public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static bool fullScreen = true;
-        public static bool autorotateToPortrait;
-        public static bool autorotateToPortraitUpsideDown;
-        public static bool autorotateToLandscapeLeft = true;
-        public static bool autorotateToLandscapeRight = true;
     }
 
     public static class SystemInfo
     {
-        public static string deviceModel = "StandIn Device";
-        public static string deviceName = "StandIn";
-        public static string deviceUniqueIdentifier = "00000000000000000000000000000000";
-        public static string operatingSystem = System.Environment.OSVersion.ToString();
-        public static int systemMemorySize = 4096;
-        public static int graphicsMemorySize = 1024;
-        public static int processorCount = System.Environment.ProcessorCount;
+        public static string deviceModel = System.Environment.MachineName;
     }
 }
