@@ -5,11 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
-
-    public class RuntimeAnimatorController : Object { }
 
     public struct AnimatorStateInfo
     {
@@ -19,21 +15,15 @@ namespace UnityEngine
         internal float m_Speed;
         internal bool m_Loop;
 
-        public bool IsName(string name) { return name == m_Name || name == "Base Layer." + m_Name; }
-        public int shortNameHash { get { return Animator.StringToHash(m_Name); } }
-        public int fullPathHash { get { return Animator.StringToHash("Base Layer." + m_Name); } }
         public float length { get { return m_Length; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
         public float speed { get { return m_Speed; } }
-        public float speedMultiplier { get { return 1f; } }
         public bool loop { get { return m_Loop; } }
     }
 
     public class Animator : Behaviour
     {
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> m_Ints = new Dictionary<string, int>();
-        readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         readonly HashSet<string> m_Triggers = new HashSet<string>();
         readonly Dictionary<string, float> m_StateLengths = new Dictionary<string, float>();
 
@@ -41,33 +31,17 @@ namespace UnityEngine
         float m_StateStart = Time.time;
 
         public float speed = 1f;
-        public bool applyRootMotion;
-        public AnimatorUpdateMode updateMode;
-        public AnimatorCullingMode cullingMode;
-        public RuntimeAnimatorController runtimeAnimatorController;
-        public bool isInitialized { get { return true; } }
 
         // Every trigger set, in order, for checking what the code asked for.
         public readonly List<string> triggerLog = new List<string>();
 
         // Clip length a state reports (seconds); a state not set lasts 1 second.
         public float defaultStateLength = 1f;
-        public void SetStateLength(string stateName, float seconds) { m_StateLengths[stateName] = seconds; }
-
-        public string currentStateName { get { return m_State; } }
-
-        public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 
         public void SetTrigger(string name) { m_Triggers.Add(name); triggerLog.Add(name); }
-        public void ResetTrigger(string name) { m_Triggers.Remove(name); }
-        public bool GetTrigger(string name) { return m_Triggers.Contains(name); }
-        public void SetBool(string name, bool value) { m_Bools[name] = value; }
-        public bool GetBool(string name) { bool b; return m_Bools.TryGetValue(name, out b) && b; }
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { m_Floats[name] = value; }
         public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
-        public void SetInteger(string name, int value) { m_Ints[name] = value; }
-        public int GetInteger(string name) { int i; return m_Ints.TryGetValue(name, out i) ? i : 0; }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
@@ -80,9 +54,7 @@ namespace UnityEngine
         public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer, 0f); }
         public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
 
-        public void StartPlayback() { }
         public void StopPlayback() { }
-        public void Rebind() { m_State = ""; m_StateStart = Time.time; }
 
         float StateLength(string stateName)
         {
@@ -99,15 +71,11 @@ namespace UnityEngine
             info.m_NormalizedTime = info.m_Length > 0f ? (Time.time - m_StateStart) * speed / info.m_Length : 1f;
             return info;
         }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = "" }; }
-        public bool IsInTransition(int layerIndex) { return false; }
 
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
         public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
-        public void SetLookAtWeight(float weight) { }
-        public void SetLookAtPosition(Vector3 lookAtPosition) { }
     }
 
     public struct Keyframe
@@ -158,7 +126,6 @@ namespace UnityEngine
             m_Keys.Add(key);
             return m_Keys.Count - 1;
         }
-        public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
 
         // Cubic Hermite between keys using their tangents, clamped outside the keys (Unity's default wrap).
         public float Evaluate(float time)
@@ -196,10 +163,6 @@ namespace UnityEngine
         {
             float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
         {

@@ -26,13 +26,7 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get { return Folder("Persistent"); } }
 
-		public static string temporaryCachePath { get { return Folder("Cache"); } }
-
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-
-		public static bool isEditor { get { return false; } }
-
-		public static bool isMobilePlatform { get { return false; } }
 
 		public static bool isPlaying { get { return true; } }
 
@@ -44,10 +38,6 @@ namespace UnityEngine
 
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
-		public static int targetFrameRate { get; set; } = -1;
-
-		public static bool runInBackground { get; set; }
-
 		public static bool quitRequested { get; private set; }
 
 		public static void Quit()
@@ -55,8 +45,6 @@ namespace UnityEngine
 			Debug.Log("Application.Quit");
 			quitRequested = true;
 		}
-
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 
 		internal static void Reset() { quitRequested = false; }
 	}

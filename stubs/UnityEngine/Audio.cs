@@ -1,14 +1,12 @@
 // Stand-in for Unity's audio types (UnityEngine): AudioClip, AudioSource (Play sets isPlaying, Stop clears it) and AudioListener; no sound.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
 
     public class AudioClip : Object
     {
         public float length;
         public int samples;
         public int channels = 1;
-        public int frequency = 44100;
     }
 
     public class AudioSource : Behaviour
@@ -20,19 +18,10 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public float time;
-        public float spatialBlend;
-        public float minDistance = 1f;
         public float maxDistance = 500f;
         public int priority = 128;
-        public float dopplerLevel = 1f;
-        public float panStereo;
-        public bool ignoreListenerPause;
-        public bool ignoreListenerVolume;
-        public bool bypassEffects;
-        public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
 
         // The last clip handed to PlayOneShot, for whoever wants to check what sounded.
         public AudioClip lastOneShot;
@@ -41,8 +30,6 @@ namespace UnityEngine
 
         public void Play() { m_Playing = true; m_Paused = false; time = 0f; }
         public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
-        public void PlayScheduled(double time) { Play(); }
         public void Stop() { m_Playing = false; m_Paused = false; time = 0f; }
         public void Pause() { if (m_Playing) m_Paused = true; }
         public void UnPause() { m_Paused = false; }

@@ -65,10 +65,6 @@ namespace UnityEngine
 		internal bool awoken, started, onEnableCalled;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; }
-
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -93,14 +89,7 @@ namespace UnityEngine
 				if (c.methodName == methodName) c.stopped = true;
 		}
 
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in coroutines) c.stopped = true;
-		}
-
 		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.AddInvoke(this, methodName, time, repeatRate); }
 
 		public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
 

@@ -26,19 +26,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float _until;
-
-		public WaitForSecondsRealtime(float time) { _until = Time.realtimeSinceStartup + time; }
-
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < _until; } }
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -48,24 +35,6 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 
 		public virtual void Reset() { }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> _predicate;
-
-		public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-
-		public override bool keepWaiting { get { return !_predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> _predicate;
-
-		public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-
-		public override bool keepWaiting { get { return _predicate(); } }
 	}
 
 	public class AsyncOperation : YieldInstruction

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 
 		public static event Action<string> logged;
 
@@ -19,13 +18,9 @@ namespace UnityEngine
 
 		public static void Log(object message, Object context) { Log(message); }
 
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-
 		public static void LogWarning(object message) { Write("Warning: " + message); }
 
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 
 		public static void LogError(object message) { Write("Error: " + message); }
 

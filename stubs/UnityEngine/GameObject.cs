@@ -46,8 +46,6 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
-		public bool isStatic { get; set; }
-
 		public bool activeSelf { get { return activeSelfValue; } }
 
 		public bool activeInHierarchy
@@ -159,11 +157,6 @@ namespace UnityEngine
 			return Runtime.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag) { return Runtime.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Runtime.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

@@ -42,10 +42,6 @@ namespace UnityEngine
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-        }
 
         public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
         public static bool operator !=(Rect a, Rect b) { return !(a == b); }
@@ -102,40 +98,10 @@ namespace UnityEngine
     {
         int m_Mask;
 
-        // Unity's built-in layers; the others are unnamed unless a project names them.
-        static readonly string[] s_LayerNames = BuildNames();
-        static string[] BuildNames()
-        {
-            string[] n = new string[32];
-            n[0] = "Default"; n[1] = "TransparentFX"; n[2] = "Ignore Raycast"; n[4] = "Water"; n[5] = "UI";
-            return n;
-        }
-
         public int value { get { return m_Mask; } set { m_Mask = value; } }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
-        public static void SetLayerName(int layer, string name) { s_LayerNames[layer] = name; }
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer > 31) return "";
-            return s_LayerNames[layer] ?? "";
-        }
-        public static int NameToLayer(string layerName)
-        {
-            for (int i = 0; i < 32; i++) if (s_LayerNames[i] == layerName) return i;
-            return -1;
-        }
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
-        }
     }
 }

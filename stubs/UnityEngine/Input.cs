@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input and KeyCode (UnityEngine): keys, buttons, axes and touches held or released by the host, with one-frame down/up edges.
+// Stand-in for Unity's Input and KeyCode (UnityEngine): keys held or released and axes set by the host, buttons and axes read through Unity's default key mapping, with one-frame down/up edges.
 using System;
 using System.Collections.Generic;
 
@@ -48,11 +48,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -69,7 +67,6 @@ namespace UnityEngine
 
         public static Vector3 acceleration { get; set; }
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; }
 
         // Host side: hold or release a key. The edge shows for the next frame only.
         public static void SetKey(KeyCode key, bool held)
@@ -92,18 +89,6 @@ namespace UnityEngine
             else s_Axes[axisName] = value;
         }
 
-        // Host side: hold or release a virtual button by name ("Fire1"...), besides its mapped keys.
-        public static void SetButton(string buttonName, bool held)
-        {
-            bool was;
-            s_Buttons.TryGetValue(buttonName, out was);
-            if (held && !was) s_ButtonDown.Add(buttonName);
-            if (!held && was) s_ButtonUp.Add(buttonName);
-            s_Buttons[buttonName] = held;
-        }
-
-        public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
-
         // Called by the frame loop once a frame is over: down/up edges last one frame.
         public static void EndFrame()
         {
@@ -122,19 +107,12 @@ namespace UnityEngine
             mousePosition = Vector3.zero;
         }
 
-        public static bool anyKey { get { if (s_Held.Count > 0) return true; foreach (bool b in s_Buttons.Values) if (b) return true; return false; } }
-        public static bool anyKeyDown { get { return s_Down.Count > 0 || s_ButtonDown.Count > 0; } }
-
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
         public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
         public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         // Unity's default input manager: which keys drive each virtual axis and button.
         static KeyCode[] PositiveKeys(string axis)
@@ -182,18 +160,6 @@ namespace UnityEngine
             bool held;
             if (s_Buttons.TryGetValue(buttonName, out held) && held) return true;
             foreach (KeyCode k in PositiveKeys(buttonName)) if (GetKey(k)) return true;
-            return false;
-        }
-        public static bool GetButtonDown(string buttonName)
-        {
-            if (s_ButtonDown.Contains(buttonName)) return true;
-            foreach (KeyCode k in PositiveKeys(buttonName)) if (GetKeyDown(k)) return true;
-            return false;
-        }
-        public static bool GetButtonUp(string buttonName)
-        {
-            if (s_ButtonUp.Contains(buttonName)) return true;
-            foreach (KeyCode k in PositiveKeys(buttonName)) if (GetKeyUp(k)) return true;
             return false;
         }
 

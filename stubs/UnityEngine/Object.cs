@@ -20,10 +20,6 @@ namespace UnityEngine
 			set { if (this is Component c && !ReferenceEquals(c.gameObject, null)) c.gameObject.name = value; else _name = value; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return _id; }
-
 		internal void NewId() { _id = ++s_nextId; destroyed = false; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -48,8 +44,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Runtime.Destroy(obj, 0f); }
 
 		public static void Destroy(Object obj, float t) { Runtime.Destroy(obj, t); }
-
-		public static void DestroyImmediate(Object obj) { Runtime.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -82,6 +76,4 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type) { return Runtime.FindLive(type).ToArray(); }
 	}
 
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 }

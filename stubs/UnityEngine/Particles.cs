@@ -25,9 +25,6 @@ namespace UnityEngine
         public float time;
 
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
-        public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing; } }
-        public bool isEmitting { get { return isPlaying && emissionEnabled; } }
 
         public void Play() { Play(true); }
         public void Play(bool withChildren) { m_Playing = true; m_Paused = false; }
@@ -38,7 +35,6 @@ namespace UnityEngine
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { particleCount = 0; }
         public void Emit(int count) { particleCount += count; }
-        public void Simulate(float t) { time += t; }
         public bool IsAlive() { return m_Playing; }
 
         public struct MinMaxCurve
@@ -83,7 +79,6 @@ namespace UnityEngine
 
             public bool enabled { get { return m_System.emissionEnabled; } set { m_System.emissionEnabled = value; } }
             public MinMaxCurve rateOverTime { get { return m_System.rateOverTime; } set { m_System.rateOverTime = value; } }
-            public float rateOverTimeMultiplier { get { return m_System.rateOverTime.constant; } set { var c = m_System.rateOverTime; c.constant = value; m_System.rateOverTime = c; } }
             public MinMaxCurve rateOverDistance { get { return m_System.rateOverDistance; } set { m_System.rateOverDistance = value; } }
         }
 
@@ -107,18 +102,8 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool enabled = true;
-        public bool emit = true;
-        public float minSize = 0.1f;
-        public float maxSize = 0.1f;
-        public float minEnergy = 3f;
-        public float maxEnergy = 3f;
-        public float minEmission = 50f;
-        public float maxEmission = 50f;
-        public Vector3 localVelocity;
-        public Vector3 worldVelocity;
         public int particleCount;
         public void Emit() { }
         public void Emit(int count) { particleCount += count; }
-        public void ClearParticles() { particleCount = 0; }
     }
 }

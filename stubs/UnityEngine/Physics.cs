@@ -6,9 +6,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
 
     [Flags]
     public enum RigidbodyConstraints
@@ -34,7 +31,6 @@ namespace UnityEngine
 
         public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
         public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
         public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
     }
 
@@ -52,8 +48,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public Collider thisCollider { get; set; }
-        public Collider otherCollider { get; set; }
     }
 
     public class Collision
@@ -117,24 +111,15 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
         public bool freezeRotation;
-        public bool detectCollisions = true;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
-        public Vector3 centerOfMass;
-        public float maxAngularVelocity = 7f;
 
         bool m_Sleeping;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
         // Forces change the velocity at once, as one fixed step of Unity's would.
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -189,8 +174,6 @@ namespace UnityEngine
         }
 
         public void Sleep() { m_Sleeping = true; }
-        public void WakeUp() { m_Sleeping = false; }
-        public bool IsSleeping() { return m_Sleeping; }
     }
 
     // Plain physics: each fixed step moves the rigidbodies by their velocity (with gravity where
@@ -201,7 +184,6 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
 
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 

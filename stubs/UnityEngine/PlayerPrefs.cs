@@ -82,11 +82,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key)) s_dirty = true;
-		}
-
 		public static void DeleteAll()
 		{
 			Values.Clear();

@@ -43,30 +43,5 @@ namespace UnityEngine
             return min + (max - min) * t;
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, Mathf.PI * 2f);
-                float r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = Range(0f, Mathf.PI * 2f);
-                float r = Mathf.Sqrt(1f - z * z);
-                return new Vector3(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r, z);
-            }
-        }
     }
 }

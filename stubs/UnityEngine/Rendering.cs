@@ -7,21 +7,12 @@ namespace UnityEngine.Rendering
 {
     public enum TextureDimension { Unknown = -1, None = 0, Any = 1, Tex2D = 2, Tex3D = 3, Cube = 4, Tex2DArray = 5, CubeArray = 6 }
     public enum LightProbeUsage { Off = 0, BlendProbes = 1, UseProxyVolume = 2 }
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-    public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
 }
 
 namespace UnityEngine
 {
     public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-    public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4, ARGBFloat = 11 }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
 
     public static class RenderSettings
     {
@@ -32,8 +23,6 @@ namespace UnityEngine
         public static float fogStartDistance = 0f;
         public static float fogEndDistance = 300f;
         public static Material skybox;
-        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static float ambientIntensity = 1f;
     }
 
     public class Shader : Object
@@ -73,15 +62,12 @@ namespace UnityEngine
         public int GetInt(string name) { return (int)GetFloat(name); }
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
         public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
-        public bool HasProperty(string name) { return m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name) || m_Textures.ContainsKey(name); }
     }
 
     public abstract class Texture : Object
     {
         public int width;
         public int height;
-        public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
         public TextureDimension dimension = TextureDimension.Tex2D;
     }
 
@@ -89,15 +75,9 @@ namespace UnityEngine
     {
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
 
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public void SetPixel(int x, int y, Color color) { }
-        public Color GetPixel(int x, int y) { return Color.clear; }
-        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-        public byte[] EncodeToPNG() { return new byte[0]; }
-        public byte[] EncodeToJPG() { return new byte[0]; }
     }
 
     public class RenderTexture : Texture
@@ -111,7 +91,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
 
         public bool Create() { return true; }
-        public void Release() { }
     }
 
     public class Sprite : Object
@@ -129,42 +108,22 @@ namespace UnityEngine
         }
     }
 
-    public class Mesh : Object
-    {
-        public Vector3[] vertices = new Vector3[0];
-        public int[] triangles = new int[0];
-        public Bounds bounds;
-    }
-
-    public class MeshFilter : Component
-    {
-        public Mesh mesh;
-        public Mesh sharedMesh;
-    }
-
     public abstract class Renderer : Component
     {
         Material[] m_Materials = new Material[] { new Material() };
 
         public bool enabled = true;
-        public bool isVisible = true;
-        public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
-        public bool receiveShadows = true;
         public LightProbeUsage lightProbeUsage = LightProbeUsage.BlendProbes;
-        public ReflectionProbeUsage reflectionProbeUsage = ReflectionProbeUsage.BlendProbes;
         public Transform probeAnchor;
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        public int lightmapIndex = -1;
 
         public Material material
         {
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
             set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
         }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
-        public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
 
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
@@ -175,15 +134,12 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
     }
 
     public class LensFlare : Behaviour
     {
         public float brightness = 1f;
         public Color color = Color.white;
-        public float fadeSpeed = 3f;
     }
 
     public class Camera : Behaviour
@@ -192,20 +148,14 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public float depth;
-        public int cullingMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public bool orthographic;
         public float orthographicSize = 5f;
         public RenderTexture targetTexture;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        public bool useOcclusionCulling = true;
-        public bool allowHDR;
 
         float m_Aspect = -1f;
 
         public float aspect { get { return m_Aspect > 0f ? m_Aspect : (float)pixelWidth / pixelHeight; } set { m_Aspect = value; } }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : (int)(Screen.width * rect.width); } }
         public int pixelHeight { get { return targetTexture != null ? targetTexture.height : (int)(Screen.height * rect.height); } }
@@ -231,7 +181,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         public void Render() { }
 
@@ -265,12 +214,6 @@ namespace UnityEngine
             }
             return transform.position + transform.rotation * local;
         }
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
-        }
-        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z); }
         public Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));

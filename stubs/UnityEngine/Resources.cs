@@ -68,16 +68,12 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			AsyncOperation op = new AsyncOperation();
 			op.Complete();
 			return op;
 		}
-
-		public static void UnloadAsset(Object assetToUnload) { }
 
 		internal static void Reset() { s_assets.Clear(); }
 	}

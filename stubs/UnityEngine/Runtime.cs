@@ -45,8 +45,6 @@ namespace UnityEngine.StandIn
 
 		public static void RegisterPrefab(string path, Func<GameObject> builder) { s_prefabBuilders[path] = builder; }
 
-		public static bool HasScene(string name) { return s_sceneBuilders.ContainsKey(name); }
-
 		/// <summary>A new object that is a prefab asset: it never lives in the scene and only its copies run.</summary>
 		public static GameObject NewAsset(string name)
 		{

@@ -9,9 +9,6 @@ namespace UnityEngine.SceneManagement
 	{
 		public string name { get; internal set; }
 
-		public bool isLoaded { get { return name != null; } }
-
-		public int buildIndex { get { return -1; } }
 	}
 
 	public enum LoadSceneMode { Single, Additive }

@@ -138,7 +138,6 @@ namespace UnityEngine.SocialPlatforms
         readonly LocalUser m_LocalUser = new LocalUser();
 
         public ILocalUser localUser { get { return m_LocalUser; } }
-        public LocalUser standInUser { get { return m_LocalUser; } }
 
         public void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) { if (callback != null) callback(new IUserProfile[0]); }
         public void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }

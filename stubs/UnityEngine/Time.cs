@@ -16,25 +16,17 @@ namespace UnityEngine
 
 		public static float fixedDeltaTime { get; set; } = FrameStep;
 
-		public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-
-		public static float smoothDeltaTime { get { return deltaTime; } }
-
 		public static float time { get; internal set; }
 
 		public static float unscaledTime { get; internal set; }
 
 		public static float fixedTime { get; internal set; }
 
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-
 		internal static float levelLoadTime;
 
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 
 		public static int frameCount { get; internal set; }
-
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		internal static void Reset()
 		{

@@ -62,12 +62,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return ReferenceEquals(_parent, null) ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
@@ -88,19 +82,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
-
-		public int GetSiblingIndex() { return ReferenceEquals(_parent, null) ? 0 : _parent.children.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if (ReferenceEquals(_parent, null)) return;
-			_parent.children.Remove(this);
-			_parent.children.Insert(System.Math.Min(System.Math.Max(index, 0), _parent.children.Count), this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		public bool IsChildOf(Transform p)
 		{
@@ -123,8 +104,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild(string n) { return Find(n); }
-
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
 		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
@@ -137,8 +116,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
@@ -164,13 +141,6 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
 		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public void LookAt(Vector3 worldPosition)
@@ -185,44 +155,18 @@ namespace UnityEngine
 			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray()) c.SetParent(null);
-		}
-
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition
-		{
-			get { return new Vector2(localPosition.x, localPosition.y); }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		}
-
-		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-		public Vector2 offsetMin { get; set; }
-
-		public Vector2 offsetMax { get; set; }
 
 		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-		}
-
-		public enum Axis { Horizontal, Vertical }
 	}
 
 	public enum Space { World, Self }

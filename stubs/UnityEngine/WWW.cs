@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -80,16 +78,4 @@ namespace UnityEngine
 		public void Dispose() { }
 	}
 
-	public class WWWForm
-	{
-		readonly List<string> _fields = new List<string>();
-
-		public void AddField(string fieldName, string value) { _fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? "")); }
-
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-		public byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", _fields)); } }
-
-		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
-	}
 }

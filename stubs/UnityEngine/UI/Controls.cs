@@ -32,14 +32,6 @@ namespace UnityEngine.UI
         }
     }
 
-    [Serializable]
-    public struct SpriteState
-    {
-        public Sprite highlightedSprite;
-        public Sprite pressedSprite;
-        public Sprite disabledSprite;
-    }
-
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
         public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
@@ -49,10 +41,8 @@ namespace UnityEngine.UI
 
         public Transition transition = Transition.ColorTint;
         public ColorBlock colors = ColorBlock.defaultColorBlock;
-        public SpriteState spriteState;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
         public Animator animator { get { return GetComponent<Animator>(); } }
 
@@ -93,8 +83,6 @@ namespace UnityEngine.UI
 
         ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-
         void Press()
         {
             if (!IsActive() || !IsInteractable()) return;
@@ -112,47 +100,11 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
-        public enum MovementType { Unrestricted = 0, Elastic = 1, Clamped = 2 }
-        public enum ScrollbarVisibility { Permanent = 0, AutoHide = 1, AutoHideAndExpandViewport = 2 }
-
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-
-        Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
 
         public RectTransform content;
-        public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
-        public MovementType movementType = MovementType.Elastic;
-        public float elasticity = 0.1f;
-        public bool inertia = true;
-        public float decelerationRate = 0.135f;
-        public float scrollSensitivity = 1f;
-        public ScrollbarVisibility horizontalScrollbarVisibility;
-        public ScrollbarVisibility verticalScrollbarVisibility;
-        public float horizontalScrollbarSpacing;
-        public float verticalScrollbarSpacing;
         public Vector2 velocity;
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-
-        // Kept as set: the content is not laid out, so positions are what the code last asked for.
-        public Vector2 normalizedPosition
-        {
-            get { return m_NormalizedPosition; }
-            set { SetNormalizedPosition(value.x, 0); SetNormalizedPosition(value.y, 1); }
-        }
-        public float horizontalNormalizedPosition { get { return m_NormalizedPosition.x; } set { SetNormalizedPosition(value, 0); } }
-        public float verticalNormalizedPosition { get { return m_NormalizedPosition.y; } set { SetNormalizedPosition(value, 1); } }
-
-        protected virtual void SetNormalizedPosition(float value, int axis)
-        {
-            if (m_NormalizedPosition[axis] == value) return;
-            m_NormalizedPosition[axis] = value;
-            onValueChanged.Invoke(m_NormalizedPosition);
-        }
-
-        public virtual void StopMovement() { velocity = Vector2.zero; }
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { velocity = Vector2.zero; }
         public virtual void OnBeginDrag(PointerEventData eventData) { }
