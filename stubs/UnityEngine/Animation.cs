@@ -13,17 +13,13 @@ namespace UnityEngine
         internal float m_Length;
         internal float m_NormalizedTime;
         internal float m_Speed;
-        internal bool m_Loop;
 
         public float length { get { return m_Length; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float speed { get { return m_Speed; } }
-        public bool loop { get { return m_Loop; } }
     }
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         readonly HashSet<string> m_Triggers = new HashSet<string>();
         readonly Dictionary<string, float> m_StateLengths = new Dictionary<string, float>();
 
@@ -39,20 +35,13 @@ namespace UnityEngine
         public float defaultStateLength = 1f;
 
         public void SetTrigger(string name) { m_Triggers.Add(name); triggerLog.Add(name); }
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { m_Floats[name] = value; }
-        public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_State = stateName;
             m_StateStart = Time.time - (float.IsInfinity(normalizedTime) ? 0f : normalizedTime) * StateLength(stateName);
         }
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName, -1, 0f); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer, 0f); }
-        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
 
         public void StopPlayback() { }
 
@@ -86,10 +75,6 @@ namespace UnityEngine
         public float outTangent;
 
         public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-        }
     }
 
     [Serializable]
@@ -114,18 +99,6 @@ namespace UnityEngine
         }
         public int length { get { return m_Keys.Count; } }
         public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-        public int AddKey(Keyframe key)
-        {
-            for (int i = 0; i < m_Keys.Count; i++)
-            {
-                if (m_Keys[i].time == key.time) return -1;
-                if (m_Keys[i].time > key.time) { m_Keys.Insert(i, key); return i; }
-            }
-            m_Keys.Add(key);
-            return m_Keys.Count - 1;
-        }
 
         // Cubic Hermite between keys using their tangents, clamped outside the keys (Unity's default wrap).
         public float Evaluate(float time)
@@ -157,16 +130,6 @@ namespace UnityEngine
             float h01 = -2f * t3 + 3f * t2;
             float h11 = t3 - t2;
             return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
         }
     }
 }

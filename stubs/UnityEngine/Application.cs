@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application: data folders under GAME_DATA_DIR, the platform, and Quit.
+// Stand-in for Unity's Application: data folders under GAME_DATA_DIR, and Quit.
 using System;
 using System.IO;
 
@@ -26,14 +26,6 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get { return Folder("Persistent"); } }
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-
-		public static bool isPlaying { get { return true; } }
-
-		public static string version { get { return "1.0"; } }
-
-		public static string identifier { get { return "com.game.moto"; } }
-
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
@@ -48,8 +40,6 @@ namespace UnityEngine
 
 		internal static void Reset() { quitRequested = false; }
 	}
-
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, XboxOne = 27 }
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 

@@ -1,12 +1,8 @@
 // Stand-in for Unity's audio types (UnityEngine): AudioClip, AudioSource (Play sets isPlaying, Stop clears it) and AudioListener; no sound.
 namespace UnityEngine
 {
-
     public class AudioClip : Object
     {
-        public float length;
-        public int samples;
-        public int channels = 1;
     }
 
     public class AudioSource : Behaviour
@@ -16,12 +12,10 @@ namespace UnityEngine
 
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;
         public float time;
         public float maxDistance = 500f;
-        public int priority = 128;
 
         // The last clip handed to PlayOneShot, for whoever wants to check what sounded.
         public AudioClip lastOneShot;
@@ -29,20 +23,13 @@ namespace UnityEngine
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
 
         public void Play() { m_Playing = true; m_Paused = false; time = 0f; }
-        public void Play(ulong delay) { Play(); }
         public void Stop() { m_Playing = false; m_Paused = false; time = 0f; }
         public void Pause() { if (m_Playing) m_Paused = true; }
         public void UnPause() { m_Paused = false; }
         public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
 
     public class AudioListener : Behaviour
     {
-        public static float volume = 1f;
-        public static bool pause;
     }
 }

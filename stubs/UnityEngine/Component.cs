@@ -19,11 +19,7 @@ namespace UnityEngine
 
 		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
-		public bool CompareTag(string t) { return _gameObject.CompareTag(t); }
-
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-
-		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 
 		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 
@@ -36,10 +32,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.SendMessage(methodName, value, options); }
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -67,36 +59,12 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			object r = Runtime.Message(this, methodName, value == null ? null : new[] { value });
-			return r is IEnumerator e ? StartCoroutine(e) : null;
-		}
-
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-
 		public void StopCoroutine(IEnumerator routine)
 		{
 			foreach (Coroutine c in coroutines)
 				if (c.routine == routine) c.stopped = true;
 		}
 
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines)
-				if (c.methodName == methodName) c.stopped = true;
-		}
-
 		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time, -1f); }
-
-		public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking() { return Runtime.IsInvoking(this, null); }
-
-		public bool IsInvoking(string methodName) { return Runtime.IsInvoking(this, methodName); }
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal Func<bool> wait;
 		internal int waitFrame;
@@ -44,8 +43,6 @@ namespace UnityEngine
 		public float progress { get; internal set; }
 
 		public bool allowSceneActivation { get; set; } = true;
-
-		public int priority { get; set; }
 
 		public event Action<AsyncOperation> completed;
 

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-
 		public static event Action<string> logged;
 
 		static void Write(string text)
@@ -16,32 +15,12 @@ namespace UnityEngine
 
 		public static void Log(object message) { Write(message?.ToString() ?? "Null"); }
 
-		public static void Log(object message, Object context) { Log(message); }
-
-		public static void LogWarning(object message) { Write("Warning: " + message); }
-
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-
 		public static void LogError(object message) { Write("Error: " + message); }
-
-		public static void LogError(object message, Object context) { LogError(message); }
 
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
 		public static void LogException(Exception exception) { Write("Exception: " + exception); }
 
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 }

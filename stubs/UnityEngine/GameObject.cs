@@ -58,10 +58,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool active { get { return activeSelf; } set { SetActive(value); } }
-
-		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
-
 		public void SetActive(bool value)
 		{
 			if (value == activeSelfValue) return;
@@ -71,8 +67,6 @@ namespace UnityEngine
 			if (!was && now) Runtime.Activate(this);
 			else if (was && !now) Runtime.Deactivate(this);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -88,8 +82,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
 
@@ -123,24 +115,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray())
-				Runtime.Message(b, methodName, value == null ? null : new[] { value });
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>())
-				Runtime.Message(b, methodName, value == null ? null : new[] { value });
-		}
-
 		public static GameObject Find(string name)
 		{
 			if (name.Contains("/"))
@@ -156,8 +130,5 @@ namespace UnityEngine
 			}
 			return Runtime.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input and KeyCode (UnityEngine): keys held or released and axes set by the host, buttons and axes read through Unity's default key mapping, with one-frame down/up edges.
+// Stand-in for Unity's Input and KeyCode (UnityEngine): keys held or released by the host, buttons and axes read through Unity's default key mapping, with one-frame down/up edges.
 using System;
 using System.Collections.Generic;
 
@@ -50,7 +50,6 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -80,14 +79,6 @@ namespace UnityEngine
                 if (s_Held.Remove(key)) s_Up.Add(key);
             }
         }
-        public static void SetKey(string name, bool held) { SetKey(KeyFromName(name), held); }
-
-        // Host side: a virtual axis value that overrides the keys mapped to it (0 clears it).
-        public static void SetAxis(string axisName, float value)
-        {
-            if (value == 0f) s_Axes.Remove(axisName);
-            else s_Axes[axisName] = value;
-        }
 
         // Called by the frame loop once a frame is over: down/up edges last one frame.
         public static void EndFrame()
@@ -109,10 +100,7 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
         public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
         // Unity's default input manager: which keys drive each virtual axis and button.
         static KeyCode[] PositiveKeys(string axis)

@@ -43,8 +43,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Runtime.Destroy(obj, 0f); }
 
-		public static void Destroy(Object obj, float t) { Runtime.Destroy(obj, t); }
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -52,12 +50,6 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) { return Runtime.Clone(original, null, null, null); }
-
-		public static Object Instantiate(Object original, Transform parent) { return Runtime.Clone(original, parent, null, null); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Runtime.Clone(original, null, position, rotation); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Runtime.Clone(original, parent, position, rotation); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Clone(original, null, null, null); }
 
@@ -75,5 +67,4 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type) { return Runtime.FindLive(type).ToArray(); }
 	}
-
 }

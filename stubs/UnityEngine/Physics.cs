@@ -37,25 +37,19 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public struct ContactPoint
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
     }
 
     public class Collision
     {
         public Collider collider { get; set; }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
         public Vector3 relativeVelocity { get; set; }
         public ContactPoint[] contacts { get; set; }
 
@@ -83,8 +77,6 @@ namespace UnityEngine
         // The world axis-aligned box around this collider.
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
-        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
-
         protected Bounds WorldBoundsOfLocalBox(Vector3 localCenter, Vector3 localSize)
         {
             Vector3 e = localSize * 0.5f;
@@ -108,9 +100,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1f;
-        public float drag;
         public bool useGravity = true;
         public bool isKinematic;
         public bool freezeRotation;
@@ -119,10 +109,8 @@ namespace UnityEngine
         bool m_Sleeping;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         // Forces change the velocity at once, as one fixed step of Unity's would.
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
@@ -135,31 +123,10 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: velocity += force; break;
             }
         }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-        public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
-        public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
-
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
-        public void AddTorque(Vector3 torque, ForceMode mode)
-        {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: angularVelocity += torque / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: angularVelocity += torque * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: angularVelocity += torque / mass; break;
-                case ForceMode.VelocityChange: angularVelocity += torque; break;
-            }
-        }
 
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
             AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
-        }
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
-        {
-            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
         }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
         {
@@ -172,8 +139,6 @@ namespace UnityEngine
             Vector3 dir = d.sqrMagnitude > 0f ? d.normalized : Vector3.up;
             AddForce(dir * (explosionForce * falloff), mode);
         }
-
-        public void Sleep() { m_Sleeping = true; }
     }
 
     // Plain physics: each fixed step moves the rigidbodies by their velocity (with gravity where
@@ -278,11 +243,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             RaycastHit[] hits = RaycastAll(origin, direction, maxDistance, layerMask);
@@ -292,13 +252,8 @@ namespace UnityEngine
             for (int i = 1; i < hits.Length; i++) if (hits[i].distance < hitInfo.distance) hitInfo = hits[i];
             return true;
         }
-        public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray.origin, ray.direction, out h, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, float maxDistance) { RaycastHit h; return Raycast(ray.origin, ray.direction, out h, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return RaycastAll(origin, direction, maxDistance, DefaultRaycastLayers); }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
@@ -312,19 +267,10 @@ namespace UnityEngine
             }
             return hits.ToArray();
         }
-        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray.origin, ray.direction, Mathf.Infinity, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask); }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             return Live(layerMask).Where(c => (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
         }
-
-        public static void IgnoreCollision(Collider a, Collider b) { }
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
-        public static void IgnoreLayerCollision(int layer1, int layer2) { }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
     }
 }

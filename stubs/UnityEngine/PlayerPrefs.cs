@@ -64,8 +64,6 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) { Set(key, "int", value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
 		public static float GetFloat(string key, float defaultValue)
 		{
 			string v = Get(key, "float");
@@ -73,8 +71,6 @@ namespace UnityEngine
 		}
 
 		public static void SetFloat(string key, float value) { Set(key, "float", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-
-		public static string GetString(string key) { return GetString(key, ""); }
 
 		public static string GetString(string key, string defaultValue) { return Get(key, "string") ?? defaultValue; }
 

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-
         // Unity applies Z first, then X, then Y: q = Ry * Rx * Rz.
         public static Quaternion Euler(float x, float y, float z)
         {
@@ -110,14 +108,6 @@ namespace UnityEngine
             if (mag < Mathf.Epsilon) return identity;
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
-        public void Normalize() { this = Normalize(this); }
-        public Quaternion normalized { get { return Normalize(this); } }
-
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
 
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
@@ -179,8 +169,6 @@ namespace UnityEngine
             }
             return Normalize(q);
         }
-        public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-        public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
         public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)

@@ -27,28 +27,16 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 
         public Shader shader;
-        public int renderQueue = -1;
 
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            renderQueue = source.renderQueue;
-            foreach (var kv in source.m_Colors) m_Colors[kv.Key] = kv.Value;
-            foreach (var kv in source.m_Floats) m_Floats[kv.Key] = kv.Value;
-            foreach (var kv in source.m_Textures) m_Textures[kv.Key] = kv.Value;
-        }
         public Material() { }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -56,10 +44,6 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
         public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : Color.white; }
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
-        public void SetInt(string name, int value) { m_Floats[name] = value; }
-        public int GetInt(string name) { return (int)GetFloat(name); }
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
         public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
     }
@@ -84,13 +68,9 @@ namespace UnityEngine
     {
         public int depth;
         public RenderTextureFormat format;
-        public static RenderTexture active;
 
         public RenderTexture() { }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
-
-        public bool Create() { return true; }
     }
 
     public class Sprite : Object
@@ -99,9 +79,7 @@ namespace UnityEngine
         public Rect rect;
         public Vector2 pivot;
         public float pixelsPerUnit = 100f;
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
@@ -112,34 +90,26 @@ namespace UnityEngine
     {
         Material[] m_Materials = new Material[] { new Material() };
 
-        public bool enabled = true;
         public LightProbeUsage lightProbeUsage = LightProbeUsage.BlendProbes;
         public Transform probeAnchor;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
 
         public Material material
         {
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
             set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
         }
-        public Material[] materials { get { return m_Materials; } set { m_Materials = value ?? new Material[0]; } }
-
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
     public class MeshRenderer : Renderer { }
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
         public Color color = Color.white;
     }
 
     public class LensFlare : Behaviour
     {
         public float brightness = 1f;
-        public Color color = Color.white;
     }
 
     public class Camera : Behaviour
@@ -147,7 +117,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
-        public float depth;
         public bool orthographic;
         public float orthographicSize = 5f;
         public RenderTexture targetTexture;
@@ -181,8 +150,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-
-        public void Render() { }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {

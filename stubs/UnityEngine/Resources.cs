@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public string text { get; internal set; } = "";
 
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
-
 		public override string ToString() { return text; }
 	}
 

@@ -273,16 +273,6 @@ namespace UnityEngine.StandIn
 			s_invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry i in s_invokes.ToArray())

@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-
 	}
 
 	public enum LoadSceneMode { Single, Additive }
@@ -21,18 +20,12 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() { return new Scene { name = activeScene }; }
 
-		public static void LoadScene(string sceneName) { Runtime.QueueSceneLoad(sceneName, null); }
-
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
-
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			AsyncOperation op = new AsyncOperation();
 			Runtime.QueueSceneLoad(sceneName, op);
 			return op;
 		}
-
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return LoadSceneAsync(sceneName); }
 
 		internal static void RaiseLoaded() { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }
 	}

@@ -24,8 +24,6 @@ namespace UnityEngine
 
 		internal static float levelLoadTime;
 
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-
 		public static int frameCount { get; internal set; }
 
 		internal static void Reset()

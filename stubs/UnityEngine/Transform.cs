@@ -23,8 +23,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
-
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, _parent)) return;
@@ -75,8 +73,6 @@ namespace UnityEngine
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
-		public Vector3 up { get { return rotation * Vector3.up; } }
-
 		public Transform root { get { return ReferenceEquals(_parent, null) ? this : _parent.root; } }
 
 		public int childCount { get { return children.Count; } }
@@ -106,8 +102,6 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale;
@@ -119,18 +113,12 @@ namespace UnityEngine
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
 			position += relativeTo == Space.World ? translation : TransformDirection(translation);
 		}
 
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
@@ -149,24 +137,12 @@ namespace UnityEngine
 			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
 		}
 
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
-		}
-
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 
 	public class RectTransform : Transform
 	{
-
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
-
 	}
 
 	public enum Space { World, Self }

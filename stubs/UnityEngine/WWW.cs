@@ -14,8 +14,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -57,10 +55,6 @@ namespace UnityEngine
 
 		public string url { get; }
 
-		public bool isDone { get { return _task.IsCompleted; } }
-
-		public float progress { get { return isDone ? 1f : 0f; } }
-
 		public string error { get; private set; }
 
 		public byte[] bytes { get; private set; } = new byte[0];
@@ -77,5 +71,4 @@ namespace UnityEngine
 
 		public void Dispose() { }
 	}
-
 }

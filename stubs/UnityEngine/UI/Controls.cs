@@ -6,45 +6,12 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    [Serializable]
-    public struct ColorBlock
-    {
-        public Color normalColor;
-        public Color highlightedColor;
-        public Color pressedColor;
-        public Color disabledColor;
-        public float colorMultiplier;
-        public float fadeDuration;
-
-        public static ColorBlock defaultColorBlock
-        {
-            get
-            {
-                ColorBlock c;
-                c.normalColor = new Color32(255, 255, 255, 255);
-                c.highlightedColor = new Color32(245, 245, 245, 255);
-                c.pressedColor = new Color32(200, 200, 200, 255);
-                c.disabledColor = new Color32(200, 200, 200, 128);
-                c.colorMultiplier = 1f;
-                c.fadeDuration = 0.1f;
-                return c;
-            }
-        }
-    }
-
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
-
         bool m_Interactable = true;
         Graphic m_TargetGraphic;
 
-        public Transition transition = Transition.ColorTint;
-        public ColorBlock colors = ColorBlock.defaultColorBlock;
-
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
-        public Animator animator { get { return GetComponent<Animator>(); } }
 
         // Interactable unless a CanvasGroup above (up to one that ignores its parents) forbids it.
         public virtual bool IsInteractable()
@@ -60,12 +27,6 @@ namespace UnityEngine.UI
                 }
             }
             return true;
-        }
-
-        public virtual void Select()
-        {
-            EventSystem es = EventSystem.current;
-            if (es != null) es.SetSelectedGameObject(gameObject);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData) { }
@@ -100,10 +61,7 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
-
         public RectTransform content;
-        public bool horizontal = true;
-        public bool vertical = true;
         public Vector2 velocity;
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { velocity = Vector2.zero; }
@@ -112,5 +70,4 @@ namespace UnityEngine.UI
         public virtual void OnEndDrag(PointerEventData eventData) { }
         public virtual void OnScroll(PointerEventData data) { }
     }
-
 }
