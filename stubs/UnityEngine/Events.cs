@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Events: UnityEvent, whose Invoke runs the persistent calls that
+// Stand-in for Unity's UnityEngine.Events: UnityEvent<T0>, whose Invoke runs the persistent calls that
 // the inspector sets (a target object and the name of its public method taking no argument).
 using System;
 using System.Collections.Generic;
@@ -28,15 +28,6 @@ namespace UnityEngine.Events
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
                 if (call.target != null) call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(call.target, null);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        public void Invoke()
-        {
-            InvokePersistent();
         }
     }
 

@@ -3,121 +3,28 @@ using System;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum UserState { Online = 0, OnlineAndAway = 1, OnlineAndBusy = 2, Offline = 3, Playing = 4 }
-    public enum UserScope { Global = 0, FriendsOnly = 1 }
-    public enum TimeScope { Today = 0, Week = 1, AllTime = 2 }
-
-    public struct Range
-    {
-        public int from;
-        public int count;
-        public Range(int fromValue, int valueCount) { from = fromValue; count = valueCount; }
-    }
-
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-        bool isFriend { get; }
-        UserState state { get; }
-        Texture2D image { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
         void Authenticate(Action<bool, string> callback);
         void LoadFriends(Action<bool> callback);
-        IUserProfile[] friends { get; }
         bool authenticated { get; }
-        bool underage { get; }
-    }
-
-    public interface IAchievement
-    {
-        void ReportProgress(Action<bool> callback);
-        string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
-        bool hidden { get; }
-        DateTime lastReportedDate { get; }
-    }
-
-    public interface IAchievementDescription
-    {
-        string id { get; set; }
-        string title { get; }
-        Texture2D image { get; }
-        string achievedDescription { get; }
-        string unachievedDescription { get; }
-        bool hidden { get; }
-        int points { get; }
-    }
-
-    public interface IScore
-    {
-        void ReportScore(Action<bool> callback);
-        string leaderboardID { get; set; }
-        long value { get; set; }
-        DateTime date { get; }
-        string formattedValue { get; }
-        string userID { get; }
-        int rank { get; }
-    }
-
-    public interface ILeaderboard
-    {
-        void SetUserFilter(string[] userIDs);
-        void LoadScores(Action<bool> callback);
-        bool loading { get; }
-        string id { get; set; }
-        UserScope userScope { get; set; }
-        Range range { get; set; }
-        TimeScope timeScope { get; set; }
-        IScore localUserScore { get; }
-        uint maxRange { get; }
-        IScore[] scores { get; }
-        string title { get; }
     }
 
     public interface ISocialPlatform
     {
         ILocalUser localUser { get; }
-        void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback);
-        void ReportProgress(string achievementID, double progress, Action<bool> callback);
-        void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback);
-        void LoadAchievements(Action<IAchievement[]> callback);
-        IAchievement CreateAchievement();
-        void ReportScore(long score, string board, Action<bool> callback);
-        void LoadScores(string leaderboardID, Action<IScore[]> callback);
-        ILeaderboard CreateLeaderboard();
-        void ShowAchievementsUI();
-        void ShowLeaderboardUI();
-        void Authenticate(ILocalUser user, Action<bool> callback);
-        void Authenticate(ILocalUser user, Action<bool, string> callback);
-        void LoadFriends(ILocalUser user, Action<bool> callback);
-        void LoadScores(ILeaderboard board, Action<bool> callback);
-        bool GetLoading(ILeaderboard board);
     }
 
-    // The user of the stand-in platform: signed out; a test may sign it in with SetAuthenticated.
+    // The user of the stand-in platform: signed out.
     public class LocalUser : ILocalUser
     {
         bool m_Authenticated;
 
-        public string userName { get; set; } = "Lerpz";
-        public string id { get; set; } = "0";
-        public bool isFriend { get { return false; } }
-        public UserState state { get { return UserState.Online; } }
-        public Texture2D image { get { return null; } }
-        public IUserProfile[] friends { get { return new IUserProfile[0]; } }
         public bool authenticated { get { return m_Authenticated; } }
-        public bool underage { get { return false; } }
 
         // Answer a sign-in attempt with: accepted or not (false unless a test changes it).
         public bool authenticateAnswer;
-
-        public void SetAuthenticated(bool value) { m_Authenticated = value; }
 
         public void Authenticate(Action<bool> callback)
         {
@@ -132,28 +39,12 @@ namespace UnityEngine.SocialPlatforms
         public void LoadFriends(Action<bool> callback) { if (callback != null) callback(false); }
     }
 
-    // A platform with no service behind it: reports fail, loads return nothing.
+    // A platform with no service behind it.
     public class LocalSocialPlatform : ISocialPlatform
     {
         readonly LocalUser m_LocalUser = new LocalUser();
 
         public ILocalUser localUser { get { return m_LocalUser; } }
-
-        public void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) { if (callback != null) callback(new IUserProfile[0]); }
-        public void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
-        public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { if (callback != null) callback(new IAchievementDescription[0]); }
-        public void LoadAchievements(Action<IAchievement[]> callback) { if (callback != null) callback(new IAchievement[0]); }
-        public IAchievement CreateAchievement() { return null; }
-        public void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(false); }
-        public void LoadScores(string leaderboardID, Action<IScore[]> callback) { if (callback != null) callback(new IScore[0]); }
-        public ILeaderboard CreateLeaderboard() { return null; }
-        public void ShowAchievementsUI() { }
-        public void ShowLeaderboardUI() { }
-        public void Authenticate(ILocalUser user, Action<bool> callback) { user.Authenticate(callback); }
-        public void Authenticate(ILocalUser user, Action<bool, string> callback) { user.Authenticate(callback); }
-        public void LoadFriends(ILocalUser user, Action<bool> callback) { user.LoadFriends(callback); }
-        public void LoadScores(ILeaderboard board, Action<bool> callback) { if (callback != null) callback(false); }
-        public bool GetLoading(ILeaderboard board) { return false; }
     }
 }
 
@@ -170,18 +61,5 @@ namespace UnityEngine
             get { if (s_Active == null) s_Active = new LocalSocialPlatform(); return s_Active; }
             set { s_Active = value; }
         }
-
-        public static ILocalUser localUser { get { return Active.localUser; } }
-
-        public static void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) { Active.LoadUsers(userIDs, callback); }
-        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
-        public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) { Active.LoadAchievementDescriptions(callback); }
-        public static void LoadAchievements(Action<IAchievement[]> callback) { Active.LoadAchievements(callback); }
-        public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
-        public static void LoadScores(string leaderboardID, Action<IScore[]> callback) { Active.LoadScores(leaderboardID, callback); }
-        public static ILeaderboard CreateLeaderboard() { return Active.CreateLeaderboard(); }
-        public static IAchievement CreateAchievement() { return Active.CreateAchievement(); }
-        public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
-        public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
     }
 }

@@ -1,15 +1,6 @@
-// Stand-in for Unity's UI graphics (UnityEngine, UnityEngine.UI): CanvasGroup, Graphic, Text, Image; values kept, nothing drawn.
+// Stand-in for Unity's UI graphics (UnityEngine.UI): Graphic, Text, Image; values kept, nothing drawn.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
-
-namespace UnityEngine
-{
-    public sealed class CanvasGroup : Behaviour
-    {
-        public bool interactable = true;
-        public bool ignoreParentGroups;
-    }
-}
 
 namespace UnityEngine.UI
 {
