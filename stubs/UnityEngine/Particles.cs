@@ -5,9 +5,6 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool m_Playing;
-        bool m_Paused;
-
         internal MinMaxCurve rateOverTime = new MinMaxCurve(10f);
 
         public struct MinMaxCurve

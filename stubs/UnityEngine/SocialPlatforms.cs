@@ -1,13 +1,9 @@
-// Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms): a local platform whose user is not signed in and whose sign-in answers false, unless a test says otherwise.
-using System;
+// Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms): a local platform whose user is not signed in.
 
 namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        void Authenticate(Action<bool> callback);
-        void Authenticate(Action<bool, string> callback);
-        void LoadFriends(Action<bool> callback);
         bool authenticated { get; }
     }
 
@@ -19,24 +15,7 @@ namespace UnityEngine.SocialPlatforms
     // The user of the stand-in platform: signed out.
     public class LocalUser : ILocalUser
     {
-        bool m_Authenticated;
-
-        public bool authenticated { get { return m_Authenticated; } }
-
-        // Answer a sign-in attempt with: accepted or not (false unless a test changes it).
-        public bool authenticateAnswer;
-
-        public void Authenticate(Action<bool> callback)
-        {
-            m_Authenticated = authenticateAnswer;
-            if (callback != null) callback(m_Authenticated);
-        }
-        public void Authenticate(Action<bool, string> callback)
-        {
-            m_Authenticated = authenticateAnswer;
-            if (callback != null) callback(m_Authenticated, m_Authenticated ? null : "Authentication failed");
-        }
-        public void LoadFriends(Action<bool> callback) { if (callback != null) callback(false); }
+        public bool authenticated { get { return false; } }
     }
 
     // A platform with no service behind it.
