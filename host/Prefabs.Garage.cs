@@ -143,12 +143,24 @@ namespace Host
 			{
 				ButtonColor button = Part<ButtonColor>("ButtonColor" + i, colors.transform);
 				button.transform.localPosition = new Vector3(80f * i, 0f, 0f);
+				TouchEffect(button.gameObject);
 				buttons.Add(button);
 			}
 			Build.Set(colors, "_buttons", buttons);
+			colors.transform.localPosition = new Vector3(480f, 80f, 0f);
 			Text paintPrice = Part<Text>("_txtPrice", colors.transform);
 			Build.Set(colors, "_txtPrice", paintPrice.gameObject);
 			Build.Set(coins, "_txtPaint", paintPrice);
+		}
+
+		/// <summary>A button that takes a tint while a finger touches it, as the GUI camera sees it.</summary>
+		static void TouchEffect(GameObject button)
+		{
+			button.AddComponent<SpriteRenderer>();
+			button.AddComponent<BoxCollider>().size = new Vector3(60f, 60f, 1f);
+			ButtonEffect_like effect = button.AddComponent<ButtonEffect_like>();
+			Build.Set(effect, "_ActivarEfectoColor", true);
+			Build.Set(effect, "_Cambio_Color", new Color(0.5f, 0.5f, 0.5f));
 		}
 
 		static void CharacterSelection(GameObject gui)
@@ -188,6 +200,14 @@ namespace Host
 			camera.AddComponent<Camera>();
 			camera.AddComponent<DragMouseOrbit>();
 			camera.SetActive(true);
+
+			// The camera that touched buttons are found by: a world unit a pixel, the screen's corner at the origin.
+			GameObject guiCamera = Build.Object("GUI Camera");
+			Camera orthographic = guiCamera.AddComponent<Camera>();
+			orthographic.orthographic = true;
+			orthographic.orthographicSize = UnityEngine.Screen.height / 2f;
+			guiCamera.transform.position = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, -5f);
+			guiCamera.SetActive(true);
 
 			GameObject background = Build.Object("GarageBackground");
 			GarageBackground stripes = background.AddComponent<GarageBackground>();

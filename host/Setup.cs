@@ -145,6 +145,7 @@ namespace Host
 		{
 			GameObject loader = Build.Object("MainMenuLoader");
 			loader.AddComponent<MainMenuLoader>();
+			loader.AddComponent<CountryNames_like>();
 			loader.SetActive(true);
 			Prefabs.BuildGarage();
 		}

@@ -185,7 +185,7 @@ namespace Game.Tests
 		{
 			using (Session s = new Session())
 			{
-				Main.Instance.TestStoryMode = false;
+				s.Run("call Main.TestStoryMode false");
 				OpenMap(s);
 				s.Call("UiModeSelection.goTwoWay");
 				Assert.True(Screen("UiModeSelectionAllModes").transform.Find("_buttonTwoWay/_selected").gameObject.activeSelf);

@@ -16,7 +16,7 @@ namespace Game.Tests
 {
 	public class OnlineTests
 	{
-		static int FreePort()
+		internal static int FreePort()
 		{
 			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
 			l.Start();
@@ -26,7 +26,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Boots the game pointed at the port; the stand-in server listens there when serve is true.</summary>
-		static Session Boot(int port)
+		internal static Session Boot(int port)
 		{
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
 			Session s = new Session();
@@ -34,7 +34,7 @@ namespace Game.Tests
 			return s;
 		}
 
-		static void Until(Session s, Func<bool> done)
+		internal static void Until(Session s, Func<bool> done)
 		{
 			for (int i = 0; i < 500 && !done(); i++)
 			{

@@ -153,7 +153,7 @@ namespace Game.Tests
 				Assert.Equal(eGameState.countdown, State(s));
 				s.Wait(2.5f);
 				Assert.Equal(eGameState.play, State(s));
-				Runtime.SendToAll("OnApplicationPause", true);
+				s.Run("pause true");
 				Assert.Equal(eGameState.pause, State(s));
 			}
 		}

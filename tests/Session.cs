@@ -15,13 +15,16 @@ namespace Game.Tests
 	{
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		public readonly List<string> Log = new List<string>();
-		readonly Commands _commands = new Commands(TextWriter.Null);
+		/// <summary>What the start's commands printed.</summary>
+		public readonly StringWriter Output = new StringWriter();
+		readonly Commands _commands;
 
 		public Session(bool boot = true, string prefsFolder = null)
 		{
 			Environment.SetEnvironmentVariable("GAME_PREFS_DIR", prefsFolder ?? Path.Combine(Folder, "prefs"));
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Folder, "data"));
 			Debug.logged += Log.Add;
+			_commands = new Commands(Output);
 			if (boot) Setup.Boot();
 			else Runtime.Reset(typeof(Main).Assembly);
 		}
@@ -29,6 +32,9 @@ namespace Game.Tests
 		public void Wait(float seconds) { Runtime.Run(seconds); }
 
 		public object Call(string target, params string[] args) { return _commands.Call(target, args); }
+
+		/// <summary>Runs a typed command line as the start does.</summary>
+		public void Run(string line) { _commands.Run(line); }
 
 		public void Dispose()
 		{

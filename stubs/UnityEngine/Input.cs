@@ -80,9 +80,20 @@ namespace UnityEngine
             }
         }
 
-        // Called by the frame loop once a frame is over: down/up edges last one frame.
+        // Host side: the fingers on the screen for the next frame, each moved by its delta since the last.
+        public static void SetTouches(TouchPhase phase, Vector2[] positions)
+        {
+            Touch[] touches = new Touch[positions.Length];
+            for (int i = 0; i < positions.Length; i++)
+                touches[i] = new Touch { phase = phase, position = positions[i], deltaPosition = i < s_Touches.Length ? positions[i] - s_Touches[i].position : Vector2.zero };
+            s_Touches = touches;
+        }
+
+        // Called by the frame loop once a frame is over: down/up edges last one frame; lifted
+        // fingers leave and the others rest where they are.
         public static void EndFrame()
         {
+            s_Touches = Array.ConvertAll(Array.FindAll(s_Touches, t => t.phase != TouchPhase.Ended), t => new Touch { phase = TouchPhase.Stationary, position = t.position });
             s_Down.Clear();
             s_Up.Clear();
             s_ButtonDown.Clear();
@@ -132,10 +143,11 @@ namespace UnityEngine
         }
 
         // Keyboard axes are read without Unity's sensitivity/gravity easing: held keys give -1, 0 or 1.
+        // On a phone the mouse axes follow the first finger's move, at the mouse's sensitivity of 0.1.
         public static float GetAxisRaw(string axisName)
         {
-            float set;
-            if (s_Axes.TryGetValue(axisName, out set)) return set;
+            if (axisName == "Mouse X" || axisName == "Mouse Y")
+                return s_Touches.Length == 0 ? 0f : (axisName == "Mouse X" ? s_Touches[0].deltaPosition.x : s_Touches[0].deltaPosition.y) * 0.1f;
             float v = 0f;
             foreach (KeyCode k in PositiveKeys(axisName)) if (GetKey(k)) { v += 1f; break; }
             foreach (KeyCode k in NegativeKeys(axisName)) if (GetKey(k)) { v -= 1f; break; }
