@@ -81,9 +81,12 @@ public class CarController : MonoBehaviour
 	/// <summary>
 	/// Throttle pushes with the engine's force in the current gear until the last gear reaches its
 	/// RPM limit; braking and drag slow the bike; a crashed or finished bike rolls to a stop.
+	/// A bike rides only in a race: the garage's bikes are for show.
 	/// </summary>
 	void FixedUpdate()
 	{
+		if (Game.Instance == null)
+			return;
 		float dt = Time.fixedDeltaTime;
 		if (IA)
 			driveIA();

@@ -95,6 +95,27 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void TheShownBikeTurnsByItselfAndBikesScrolledPastLeaveTheShowroom()
+		{
+			using (Session s = Garage(0))
+			{
+				GameObject vespa = Object.FindObjectOfType<CarController>().gameObject;
+				float yaw = vespa.transform.eulerAngles.y;
+				s.Wait(1);
+				Assert.NotEqual(yaw, vespa.transform.eulerAngles.y);
+				s.Call("UiMotoSelection.enableAutoRot", "false");
+				yaw = vespa.transform.eulerAngles.y;
+				s.Wait(1);
+				Assert.Equal(yaw, vespa.transform.eulerAngles.y);
+				s.Call("HorizontalScrollSnap.NextScreen");
+				s.Wait(0.5f);
+				s.Call("HorizontalScrollSnap.NextScreen");
+				s.Wait(3);
+				Assert.False(vespa.activeSelf);
+			}
+		}
+
 		static string LanguageKey(string key) { return Language.LanguageSettings.GetString(key); }
 
 		[Fact]
