@@ -126,6 +126,13 @@ namespace Host
 			Build.Set(screen, "_levelBrake", Bar("_levelBrake", gui.transform));
 			Build.Set(screen, "_levelNitro", Bar("_levelNitro", gui.transform));
 			Build.Set(screen, "_txtGetBike", Part<Text>("_txtGetBike", gui.transform).gameObject.AddComponent<Language.Components.StringLanguageSettings>());
+			// Play and Back are labelled, so that `show` tells when the screen shows them.
+			foreach (string button in new[] { "_btnPlay", "_btnBack" })
+			{
+				Text label = Part<Text>(button, gui.transform);
+				label.text = button.Substring(4);
+				Build.Set(screen, button, label.gameObject);
+			}
 			GameObject buy = Build.Child("_btnBuy", gui.transform);
 			Build.Set(screen, "_btnBuy", buy);
 			Build.Set(coins, "_txtBike", Part<Text>("_txtBike", buy.transform));

@@ -829,6 +829,7 @@ public class UiCharacterSelection : MonoBehaviour
 
 	private void goModeSelection(bool pValue)
 	{
+		Configuration.Instance.SetTutorialState(MenuTutorial.eTutorialState.finished);
 		PlayerPrefs.SetInt("CharacterSelected", 1);
 		StartCoroutine(animAndChangeGui(Configuration.Instance.GetUiModeSelectionName()));
 	}

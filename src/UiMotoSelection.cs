@@ -964,6 +964,7 @@ public class UiMotoSelection : MonoBehaviour
 
 	void showGoCharacterSelection(bool pValue)
 	{		
+		Configuration.Instance.SetTutorialState(MenuTutorial.eTutorialState.eCharacterSelection);
 		_animator.SetTrigger("CharacterSelection");
 		var uiPopUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();									
 		uiPopUp.SetProperties(ePopUpType.Notification, LanguageSettings.GetString("txtTutorialTitle"), LanguageSettings.GetString("txtTutorialBuyCharacter"),acceptBuyCharacter);

@@ -116,6 +116,42 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void TheTutorialLeadsFromTheBikeToTheRiderAndEndsWhenThePlayerCanPlay()
+		{
+			string prefs;
+			using (Session s = Garage(3000))
+			{
+				prefs = Path.Combine(s.Folder, "prefs");
+				Assert.Null(GameObject.Find("_btnBack"));
+				s.Call("UiMotoSelection.goBuyMoto");
+				s.Call("UIGenericPopUp.goYes");
+				s.Wait(0.5f);
+				Assert.Equal(LanguageKey("txtTutorialBuyCharacter"), Text("_description"));
+			}
+			using (Session s = Garage(0, prefs))
+			{
+				Assert.Equal(new[] { "UiCharacterSelection" }, Screens);
+				s.Call("_hspMale/HorizontalScrollSnap.NextScreen");
+				s.Wait(0.5f);
+				s.Call("UiCharacterSelection.goBuyDriver");
+				s.Call("UIGenericPopUp.goYes");
+				s.Wait(0.5f);
+				Assert.Equal(LanguageKey("txtTutorialCanPlay"), Text("_description"));
+				s.Call("UIGenericPopUp.goYes");
+				s.Wait(2);
+				Assert.Equal(new[] { "UiMenuMap" }, Screens);
+			}
+			using (Session s = Garage(0, prefs))
+			{
+				Assert.NotNull(GameObject.Find("_btnPlay"));
+				Assert.NotNull(GameObject.Find("_btnBack"));
+				Input.SetKey(KeyCode.Escape, true);
+				s.Wait(2);
+				Assert.Equal(new[] { "UiPlay" }, Screens);
+			}
+		}
+
 		static string LanguageKey(string key) { return Language.LanguageSettings.GetString(key); }
 
 		[Fact]
