@@ -102,6 +102,9 @@ namespace Host
 			lights.XenonRight = Build.Child("XenonRight", car.transform);
 			lights.BrakeLeft = Build.Child("BrakeLeft", car.transform);
 			lights.BrakeRight = Build.Child("BrakeRight", car.transform);
+			// Turn and brake lights are off until the car's light code turns them on.
+			foreach (GameObject light in new[] { lights.TurnLeft, lights.TurnRight, lights.BrakeLeft, lights.BrakeRight })
+				light.SetActive(false);
 			Build.Set(controller, "_lights", lights);
 			Build.Set(controller, "_wheels", Enumerable.Range(0, 4).Select(i => Build.Child("Wheel" + i, car.transform)).ToArray());
 			if (drunk) car.AddComponent<IADrunkDriver>();

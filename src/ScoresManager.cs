@@ -125,8 +125,8 @@ public class ScoresManager
 
 	/// <summary>
 	/// Called by the player's bike each physics step while it runs. In two-way runs the left
-	/// lanes carry the oncoming traffic. A car on the road that was ahead and is now behind has been
-	/// overtaken.
+	/// lanes carry the oncoming traffic. A car on the road that drives the bike's way and was ahead
+	/// and is now behind has been overtaken.
 	/// </summary>
 	public void UpdateRun(CarController bike, float dt)
 	{
@@ -152,7 +152,7 @@ public class ScoresManager
 			{
 				_carsAhead.Add(car);
 			}
-			else if (_carsAhead.Remove(car) && car.getIsActive())
+			else if (_carsAhead.Remove(car) && car.getIsActive() && car.getForward())
 			{
 				Overtakes++;
 			}

@@ -145,12 +145,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void OvertakingACarCountsForTheScore()
+		public void OvertakingACarThatDrivesTheBikesWayCountsForTheScoreAndAnOncomingOneDoesNot()
 		{
 			using (Session s = new Session())
 			{
-				Ride(s);
+				Ride(s, eGameMode.TwoWay);
 				RaceTests.NoTraffic();
+				IACarController oncoming = Place(0, 20f);
+				s.Wait(5);
+				Assert.True(oncoming.transform.position.z < Bike().transform.position.z);
+				Assert.Equal(0, ScoresManager.Instance.Overtakes);
 				Place(3, 30f).setCollision();
 				Input.SetKey(KeyCode.W, true);
 				s.Wait(5);
