@@ -10,6 +10,8 @@ public class GhostBikeController : MonoBehaviour
 
 	private int _state;
 
+	private Vector3 _start;
+
 	public GhostBike GetGhostBike()
 	{
 		return _ghostBike;
@@ -19,17 +21,24 @@ public class GhostBikeController : MonoBehaviour
 	{
 		_ghostBike = pGhostBike;
 		_state = 0;
+		_start = transform.position;
 	}
 
 	/// <summary>
 	/// Puts the bike where the run was at the race's time, between the two states around it; before
-	/// the first state it waits there, after the last it stays there.
+	/// the first state it waits there, after the last it stays there. A run with no states but a
+	/// time rides from its grid slot to the finish in that time, and on at that pace.
 	/// </summary>
 	void LateUpdate()
 	{
 		List<sGhostState> states = _ghostBike.States;
 		if (states.Count == 0)
 		{
+			if (_ghostBike.Time > 0f)
+			{
+				float finish = Game.Instance.Checkpoint.Position;
+				transform.position = _start + Vector3.forward * ((finish - _start.z) * Game.Instance.Timer / _ghostBike.Time);
+			}
 			return;
 		}
 		float time = Game.Instance.Timer;

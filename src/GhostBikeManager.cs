@@ -120,9 +120,10 @@ public class GhostBikeManager : MonoBehaviour
 
 	/// <summary>
 	/// Chooses the ghosts for the next race: up to pNumber recorded runs of that category, those
-	/// whose time is nearest pTime first (the fastest when it is 0). With none recorded, one blank
-	/// run of that category stands in, so that the callers' first ghost exists; it keeps its grid
-	/// slot and never finishes.
+	/// whose time is nearest pTime first (the fastest when it is 0). Blank runs of that time make up
+	/// the missing ones, and the replay rides them to the finish in that time. With no time asked
+	/// (the quick match) and none recorded, one blank run stands in, so that the callers' first
+	/// ghost exists; it keeps its grid slot and never finishes.
 	/// </summary>
 	public GhostBike[] GetGhostBikes(int pNumber, eBikeCategory pCategory, float pTime)
 	{
@@ -132,7 +133,7 @@ public class GhostBikeManager : MonoBehaviour
 		{
 			ghosts.RemoveRange(pNumber, ghosts.Count - pNumber);
 		}
-		if (ghosts.Count == 0)
+		while (ghosts.Count < (pTime > 0f ? pNumber : 1))
 		{
 			GhostBike blank = new GhostBike();
 			blank.Category = pCategory;

@@ -183,6 +183,37 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>With no run of its category recorded, a story race level's ghosts, as many as it reads, ride its
+		/// distance in its time: the player wins by finishing sooner and loses by finishing later.</summary>
+		[Fact]
+		public void AStoryRaceLevelsGhostsRideItsDistanceInItsTime()
+		{
+			foreach (bool sooner in new[] { true, false })
+			using (Session s = new Session())
+			{
+				S = s;
+				s.Wait(3);
+				Configuration.Instance.GameMode.SetDemoRaceFinished();
+				Configuration.Instance.GameMode.SetStoryModeLevelState(8, eStoryLevelState.available);
+				GuiManager.Instance.ChangeGui("UiMenuMap");
+				s.Wait(0.5f);
+				s.Call("UiMenuMap.SelectStoryLevel", "8");
+				s.Call("UiMenuMap.OnPlay");
+				s.Wait(8);
+				StoryModeLevel level = Main.Instance.StoryMode.GetStoryLevel(8);
+				CarController[] ghosts = Race<System.Collections.Generic.List<CarController>>("getOpponentBikeController").ToArray();
+				Assert.Equal(level.RaceOpponentsCount, ghosts.Length);
+				float timer = Race<float>("get_Timer");
+				Assert.All(ghosts, g => Assert.Equal(level.Distance * timer / level.Time, g.transform.position.z, 30f));
+				Input.SetKey(KeyCode.W, true);
+				if (!sooner) s.Wait(level.Time - timer);
+				NearFinish(Player());
+				s.Wait(1);
+				Assert.Equal(sooner, Race<bool>("getWinRace"));
+				Assert.Equal(sooner ? 1 : 4, Race<int>("GetPlayerPosition"));
+			}
+		}
+
 		/// <summary>With no run recorded, the quick match's first ghost is a blank run: it keeps its grid slot and never finishes.</summary>
 		[Fact]
 		public void WithNoRunRecordedTheQuickMatchGhostStandsOnTheGrid()
