@@ -30,6 +30,21 @@ namespace Host
 			}
 		}
 
+		/// <summary>The settings panel of the map and of the difficulty and weather screens: AI level, endless type, night and weather.</summary>
+		static UiMenuMap_Panel_Configurations ConfigurationsPanel(Transform parent)
+		{
+			UiMenuMap_Panel_Configurations configurations = Build.Child("Panel_Configurations", parent).AddComponent<UiMenuMap_Panel_Configurations>();
+			Transform iaLevels = Build.Child("_IaLevels_group", configurations.transform).transform;
+			Build.Set(configurations, "_IaLevels_group", iaLevels.gameObject);
+			Icons(configurations, iaLevels, "_IaLevels_Easy", "_IaLevels_Normal", "_IaLevels_Hard", "_IaLevels_Extreme");
+			Build.Set(configurations, "_IaLevels_Coins", Build.Child("_IaLevels_Coins", iaLevels).AddComponent<Text>());
+			Transform endlessType = Build.Child("_EndlessType_group", configurations.transform).transform;
+			Build.Set(configurations, "_EndlessType_group", endlessType.gameObject);
+			Icons(configurations, endlessType, "_EndlessType_OneWay", "_EndlessType_TwoWay");
+			Icons(configurations, configurations.transform, "_Day", "_Night", "_weather_Clear", "_weather_Fog", "_weather_Snow", "_weather_Storm");
+			return configurations;
+		}
+
 		/// <summary>The story map: a scrolled map with one marker a level, the mode tabs and the four panels.</summary>
 		static void MenuMap(GameObject gui)
 		{
@@ -58,15 +73,7 @@ namespace Host
 			}
 			Build.Set(map, "_ModesButtonsManager", modes);
 
-			UiMenuMap_Panel_Configurations configurations = Build.Child("Panel_Configurations", gui.transform).AddComponent<UiMenuMap_Panel_Configurations>();
-			Transform iaLevels = Build.Child("_IaLevels_group", configurations.transform).transform;
-			Build.Set(configurations, "_IaLevels_group", iaLevels.gameObject);
-			Icons(configurations, iaLevels, "_IaLevels_Easy", "_IaLevels_Normal", "_IaLevels_Hard", "_IaLevels_Extreme");
-			Build.Set(configurations, "_IaLevels_Coins", Build.Child("_IaLevels_Coins", iaLevels).AddComponent<Text>());
-			Transform endlessType = Build.Child("_EndlessType_group", configurations.transform).transform;
-			Build.Set(configurations, "_EndlessType_group", endlessType.gameObject);
-			Icons(configurations, endlessType, "_EndlessType_OneWay", "_EndlessType_TwoWay");
-			Icons(configurations, configurations.transform, "_Day", "_Night", "_weather_Clear", "_weather_Fog", "_weather_Snow", "_weather_Storm");
+			UiMenuMap_Panel_Configurations configurations = ConfigurationsPanel(gui.transform);
 			Build.Set(map, "_Panel_Configurations", configurations);
 
 			UiMenuMap_Panel_StoryLevel storyLevel = Build.Child("Panel_StoryLevel", gui.transform).AddComponent<UiMenuMap_Panel_StoryLevel>();

@@ -21,7 +21,7 @@ namespace Host
 			{ "UiGenericPopUp", typeof(UIGenericPopUp) },
 			{ "UiExit", typeof(UIGenericPopUp) },
 			{ "UiLoading", typeof(UILoading) },
-			{ "UiDailyGift", null },
+			{ "UiDailyGift", typeof(UiDailyGift) },
 			{ "UiStore", null },
 			{ "UiTest", null },
 			{ "UiPushIap", typeof(UiPushIap) },
@@ -31,8 +31,8 @@ namespace Host
 			{ "UiModeSelectionAllModes", typeof(UnityEngine.UI.Extensions.UiModeSelection) },
 			{ "UiSearchingPlayersVs4", typeof(UiSearchingPlayers) },
 			{ "UiLoadingSimple", null },
-			{ "UiWeatherSelection", null },
-			{ "UiDifficultySelection", null },
+			{ "UiWeatherSelection", typeof(UiConfigurationSelection) },
+			{ "UiDifficultySelection", typeof(UiConfigurationSelection) },
 			{ "UiChallenge", null },
 			{ "UiHudQuest", null },
 			{ "UiJoystick", typeof(UiJoystik) },
@@ -61,6 +61,8 @@ namespace Host
 			{ "UiTutorialControls", ControlSelection },
 			{ "UiMenuMap", MenuMap },
 			{ "UiModeSelectionAllModes", ModeSelection },
+			{ "UiWeatherSelection", gui => ConfigurationsPanel(gui.transform) },
+			{ "UiDifficultySelection", gui => ConfigurationsPanel(gui.transform) },
 		};
 
 		public static void Register()

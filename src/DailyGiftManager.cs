@@ -28,4 +28,9 @@ public class DailyGiftManager
 			return new DateTime(ticks);
 		return DateTime.MinValue;
 	}
+
+	public void SetTime(DateTime pTime)
+	{
+		PlayerPrefs.SetString("DailyGiftTime", pTime.Ticks.ToString());
+	}
 }

@@ -202,12 +202,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void StoreOfferShowsItsPackAndPriceAndBuyingAnswersUnpaidAndGivesNothing()
+		public void AfterTheDailyGiftTheStoreOfferShowsItsPackAndBuyingAnswersUnpaidAndGivesNothing()
 		{
 			using (Session s = new Session())
 			{
-				PlayerPrefs.SetInt("games_played", 2);
-				PlayerPrefs.SetString("DailyGiftTime", DateTime.Now.AddDays(1).Ticks.ToString());
+				PlayerPrefs.SetInt("games_played", 1);
+				RunOut(s);
+				GameOver(s);
+				Assert.Equal("UiDailyGift", Screens().Last());
+				Assert.Equal(DateTime.Now.AddDays(1), DailyGiftManager.Instance.GetTime(), TimeSpan.FromMinutes(1));
 				RunOut(s);
 				s.Call("UiRevive.Close");
 				s.Wait(4.1f);

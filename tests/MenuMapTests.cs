@@ -197,6 +197,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheAllModesScreensAiRaceGoesThroughTheDifficultyChoiceAndItsWeatherChoiceToTheRace()
+		{
+			using (Session s = new Session())
+			{
+				s.Run("call Main.TestStoryMode false");
+				OpenMap(s);
+				s.Call("UiModeSelection.goOneOnOne");
+				s.Call("UiModeSelection.goPlay");
+				s.Wait(2);
+				Assert.Equal(new[] { "UiDifficultySelection" }, GuiManager.Instance.Guis.Select(g => g.name));
+				s.Call("UiMenuMap_Panel_Configurations.OnIALevelNext");
+				s.Call("UiConfigurationSelection.goPlay");
+				s.Wait(2);
+				Assert.Equal("SceneInGame", SceneManager.GetActiveScene().name);
+				Assert.Equal((eRaceMode.RaceIA, eIALevel.Normal), (Configuration.Instance.GameMode.getRaceMode(), Configuration.Instance.GameMode.getIALevel()));
+
+				OpenMap(s);
+				s.Call("UiModeSelection.goOneWay");
+				s.Call("UiModeSelection.goWeatherSelection");
+				s.Wait(2);
+				s.Call("UiMenuMap_Panel_Configurations.OnWeatherNext");
+				s.Call("UiConfigurationSelection.goPlay");
+				s.Wait(2);
+				Assert.Equal("SceneInGame", SceneManager.GetActiveScene().name);
+				Assert.Equal((eGameMode.OneWay, eWeather.fog), (Configuration.Instance.GameMode.getGameMode(), Configuration.Instance.Weather.getWeather()));
+			}
+		}
+
+		[Fact]
 		public void PlayInTheQuickMatchSearchesForPlayersThenLoadsTheRace()
 		{
 			using (Session s = OpenMap())
@@ -224,7 +253,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { "CH locked", "QM locked", "T locked", "TW locked" }, block.GetComponentsInChildren<Text>().Select(t => t.text));
 				Assert.True(Screen("UiModeSelectionAllModes").transform.Find("_buttonOnWay/_selected").gameObject.activeSelf);
 				s.Call("UiModes_blockmodes.ModesLockedPopup");
-				Assert.Equal("UiGenericPopUp", GuiManager.Instance.Guis.Last().name);
+				Assert.Equal("To unlock this mode:\n -Play endless one way", GuiManager.Instance.Guis.Last().transform.Find("_description").GetComponent<Text>().text);
 				s.Call("UiModeSelection.goPlay");
 				OpenMap(s);
 				Assert.False(Screen("UiModeSelectionAllModes").transform.Find("BlockModes").gameObject.activeSelf);
