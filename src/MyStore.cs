@@ -86,8 +86,7 @@ public class MyStore
 
 	public ProductIAP FindProduct(eStoreId pId)
 	{
-		Product product;
-		return _products.TryGetValue("iap_" + pId, out product) ? (ProductIAP)product : new ProductIAP { description = pId.ToString() };
+		return (ProductIAP)_products["iap_" + pId];
 	}
 
 	public ProductCurrency FindCurrency(eCurrency pCurrency)

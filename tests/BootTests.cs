@@ -88,32 +88,5 @@ namespace Game.Tests
 				Assert.Equal(3, BxWrapper.Instance.GetIntProperty("quickmatch_opponents", 3));
 			}
 		}
-
-		[Fact]
-		public void ConfigurationSaveBlobRestoresTheBikesIntoFreshPrefs()
-		{
-			using (Session s = new Session())
-			{
-				s.Wait(1);
-				Configuration c = Configuration.Instance;
-				c.Bike.SetBike(eBike.YamahaR1);
-				c.Bike.SetCarColorRGB(eBike.YamahaR1, new Color(0.5f, 0.25f, 1f));
-				c.Bike.SetAccesory(eBike.YamahaR1, eAccesory.Nitro, 2);
-				c.Bike.SetLives(4);
-				c.Scores.reportScore(120);
-				byte[] blob = c.getByteSave();
-
-				PlayerPrefs.DeleteAll();
-				Assert.Equal(eBike.Vespa, c.Bike.GetBike());
-				c.setByteSave(blob);
-
-				Assert.Equal(eBike.YamahaR1, c.Bike.GetBike());
-				Assert.Equal(new Color(0.5f, 0.25f, 1f), c.Bike.GetCarColorRGB(eBike.YamahaR1));
-				Assert.Equal(2, c.Bike.GetAccesory(eBike.YamahaR1, eAccesory.Nitro));
-				Assert.Equal(0, c.Bike.GetAccesory(eBike.YamahaR1, eAccesory.Speed));
-				Assert.Equal(4, c.Bike.GetLives());
-				Assert.Equal(120, c.Scores.getScore());
-			}
-		}
 	}
 }

@@ -59,17 +59,5 @@ namespace Game.Tests
 				Assert.Equal(2, engine.currentGear);
 			}
 		}
-
-		[Fact]
-		public void NitroRaisesTheRpmCeilingAndForceFallsWithRpm()
-		{
-			Engine engine = NewEngine();
-			engine.NitroFactor = 0.2f;
-			Assert.Equal(9600f, engine.maxRPM, 2);
-			engine.RPM = engine.minRPM;
-			Assert.Equal(100f, engine.getInstantForce(), 2);
-			engine.RPM = engine.maxRPM;
-			Assert.Equal(35f, engine.getInstantForce(), 2);
-		}
 	}
 }

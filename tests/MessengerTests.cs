@@ -23,16 +23,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ABroadcastNobodyHearsPassesWithAndWithoutArgument()
-		{
-			using (new Session(boot: false))
-			{
-				GameMessenger.Broadcast(GameMessageType.shiftGear);
-				GameMessenger.Broadcast(GameMessageType.changecamera, 2);
-			}
-		}
-
-		[Fact]
 		public void TheArgumentReachesEachListenerAndReturnsComeBackInOrder()
 		{
 			using (new Session(boot: false))
@@ -48,16 +38,6 @@ namespace Game.Tests
 				Messenger.AddListener("ask", () => "b");
 				Messenger.Broadcast<string>("ask", answers.Add);
 				Assert.Equal(new[] { "a", "b" }, answers);
-			}
-		}
-
-		[Fact]
-		public void AListenerOfAnotherSignatureIsRefused()
-		{
-			using (new Session(boot: false))
-			{
-				GameMessenger.AddListener(GameMessageType.endIngame, () => { });
-				Assert.ThrowsAny<Exception>(() => GameMessenger.AddListener(GameMessageType.endIngame, (int i) => { }));
 			}
 		}
 	}

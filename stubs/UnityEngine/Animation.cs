@@ -28,13 +28,10 @@ namespace UnityEngine
 
         public float speed = 1f;
 
-        // Every trigger set, in order, for checking what the code asked for.
-        public readonly List<string> triggerLog = new List<string>();
-
         // Clip length a state reports (seconds); a state not set lasts 1 second.
         public float defaultStateLength = 1f;
 
-        public void SetTrigger(string name) { m_Triggers.Add(name); triggerLog.Add(name); }
+        public void SetTrigger(string name) { m_Triggers.Add(name); }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer, float normalizedTime)

@@ -17,16 +17,13 @@ namespace UnityEngine
         public float time;
         public float maxDistance = 500f;
 
-        // The last clip handed to PlayOneShot, for whoever wants to check what sounded.
-        public AudioClip lastOneShot;
-
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
 
         public void Play() { m_Playing = true; m_Paused = false; time = 0f; }
         public void Stop() { m_Playing = false; m_Paused = false; time = 0f; }
         public void Pause() { if (m_Playing) m_Paused = true; }
         public void UnPause() { m_Paused = false; }
-        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class AudioListener : Behaviour

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input and KeyCode (UnityEngine): keys held or released by the host, buttons and axes read through Unity's default key mapping, with one-frame down/up edges.
+// Stand-in for Unity's Input and KeyCode (UnityEngine): keys held or released and fingers put on the screen by the host, buttons and axes read through Unity's default key mapping, a key's press seen for one frame, the mouse axes following the first finger.
 using System;
 using System.Collections.Generic;
 
@@ -57,15 +57,9 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
-        static readonly Dictionary<string, bool> s_Buttons = new Dictionary<string, bool>();
-        static readonly HashSet<string> s_ButtonDown = new HashSet<string>();
-        static readonly HashSet<string> s_ButtonUp = new HashSet<string>();
         static Touch[] s_Touches = new Touch[0];
 
         public static Vector3 acceleration { get; set; }
-        public static Vector3 mousePosition { get; set; }
 
         // Host side: hold or release a key. The edge shows for the next frame only.
         public static void SetKey(KeyCode key, bool held)
@@ -76,7 +70,7 @@ namespace UnityEngine
             }
             else
             {
-                if (s_Held.Remove(key)) s_Up.Add(key);
+                s_Held.Remove(key);
             }
         }
 
@@ -89,29 +83,24 @@ namespace UnityEngine
             s_Touches = touches;
         }
 
-        // Called by the frame loop once a frame is over: down/up edges last one frame; lifted
+        // Called by the frame loop once a frame is over: down edges last one frame; lifted
         // fingers leave and the others rest where they are.
         public static void EndFrame()
         {
             s_Touches = Array.ConvertAll(Array.FindAll(s_Touches, t => t.phase != TouchPhase.Ended), t => new Touch { phase = TouchPhase.Stationary, position = t.position });
             s_Down.Clear();
-            s_Up.Clear();
-            s_ButtonDown.Clear();
-            s_ButtonUp.Clear();
         }
 
         public static void ResetAll()
         {
-            s_Held.Clear(); s_Down.Clear(); s_Up.Clear();
-            s_Axes.Clear(); s_Buttons.Clear(); s_ButtonDown.Clear(); s_ButtonUp.Clear();
+            s_Held.Clear(); s_Down.Clear();
             s_Touches = new Touch[0];
             acceleration = Vector3.zero;
-            mousePosition = Vector3.zero;
         }
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
+        public static bool GetKey(string name) { return GetKey((KeyCode)Enum.Parse(typeof(KeyCode), name, true)); }
 
         // Unity's default input manager: which keys drive each virtual axis and button.
         static KeyCode[] PositiveKeys(string axis)
@@ -122,13 +111,6 @@ namespace UnityEngine
                 case "Vertical": return new[] { KeyCode.W, KeyCode.UpArrow };
                 case "Fire1": return new[] { KeyCode.LeftControl, KeyCode.Mouse0 };
                 case "Fire2": return new[] { KeyCode.LeftAlt, KeyCode.Mouse1 };
-                case "Fire3": return new[] { KeyCode.LeftShift, KeyCode.Mouse2 };
-                case "Jump": return new[] { KeyCode.Space };
-                case "Submit": return new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space };
-                case "Cancel": return new[] { KeyCode.Escape };
-                case "Mouse X":
-                case "Mouse Y":
-                case "Mouse ScrollWheel": return new KeyCode[0];
                 default: throw new ArgumentException("Input Axis " + axis + " is not setup.");
             }
         }
@@ -157,8 +139,6 @@ namespace UnityEngine
 
         public static bool GetButton(string buttonName)
         {
-            bool held;
-            if (s_Buttons.TryGetValue(buttonName, out held) && held) return true;
             foreach (KeyCode k in PositiveKeys(buttonName)) if (GetKey(k)) return true;
             return false;
         }
@@ -169,59 +149,6 @@ namespace UnityEngine
         {
             if (index < 0 || index >= s_Touches.Length) throw new ArgumentException("Index out of bounds.");
             return s_Touches[index];
-        }
-
-        // Unity's key names ("a", "1", "space", "left shift", "up", "[1]", "mouse 0"...).
-        public static KeyCode KeyFromName(string name)
-        {
-            string n = name.ToLowerInvariant();
-            if (n.Length == 1)
-            {
-                char c = n[0];
-                if (c >= 'a' && c <= 'z') return (KeyCode)c;
-                if (c >= '0' && c <= '9') return (KeyCode)c;
-                if (c == ' ') return KeyCode.Space;
-            }
-            if (n.Length == 3 && n[0] == '[' && n[2] == ']' && n[1] >= '0' && n[1] <= '9') return KeyCode.Keypad0 + (n[1] - '0');
-            if (n.Length >= 2 && n.Length <= 3 && n[0] == 'f')
-            {
-                int f;
-                if (int.TryParse(n.Substring(1), out f) && f >= 1 && f <= 12) return KeyCode.F1 + (f - 1);
-            }
-            switch (n)
-            {
-                case "backspace": return KeyCode.Backspace;
-                case "tab": return KeyCode.Tab;
-                case "clear": return KeyCode.Clear;
-                case "return": return KeyCode.Return;
-                case "pause": return KeyCode.Pause;
-                case "escape": return KeyCode.Escape;
-                case "space": return KeyCode.Space;
-                case "delete": return KeyCode.Delete;
-                case "enter": return KeyCode.KeypadEnter;
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "right": return KeyCode.RightArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "insert": return KeyCode.Insert;
-                case "home": return KeyCode.Home;
-                case "end": return KeyCode.End;
-                case "page up": return KeyCode.PageUp;
-                case "page down": return KeyCode.PageDown;
-                case "right shift": return KeyCode.RightShift;
-                case "left shift": return KeyCode.LeftShift;
-                case "right ctrl": return KeyCode.RightControl;
-                case "left ctrl": return KeyCode.LeftControl;
-                case "right alt": return KeyCode.RightAlt;
-                case "left alt": return KeyCode.LeftAlt;
-                case "menu": return KeyCode.Menu;
-                case "mouse 0": return KeyCode.Mouse0;
-                case "mouse 1": return KeyCode.Mouse1;
-                case "mouse 2": return KeyCode.Mouse2;
-            }
-            KeyCode parsed;
-            if (Enum.TryParse(name, true, out parsed)) return parsed;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
     }
 }

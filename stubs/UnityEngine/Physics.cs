@@ -42,18 +42,10 @@ namespace UnityEngine
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
-    public struct ContactPoint
-    {
-    }
-
     public class Collision
     {
         public Collider collider { get; set; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Vector3 relativeVelocity { get; set; }
-        public ContactPoint[] contacts { get; set; }
-
-        public Collision() { contacts = new ContactPoint[0]; }
     }
 
     public abstract class Collider : Component
@@ -206,11 +198,7 @@ namespace UnityEngine
         {
             object arg = other;
             if (!trigger)
-            {
-                Vector3 v = self.attachedRigidbody != null ? self.attachedRigidbody.velocity : Vector3.zero;
-                Vector3 w = other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector3.zero;
-                arg = new Collision { collider = other, relativeVelocity = w - v };
-            }
+                arg = new Collision { collider = other };
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
             List<GameObject> targets = new List<GameObject> { self.gameObject };
             Rigidbody rb = self.attachedRigidbody;

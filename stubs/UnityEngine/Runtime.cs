@@ -387,7 +387,6 @@ namespace UnityEngine.StandIn
 			SceneManager.activeScene = name;
 			Time.levelLoadTime = Time.time;
 			builder();
-			SceneManager.RaiseLoaded();
 		}
 
 		static void RunSceneLoads()

@@ -1,6 +1,5 @@
 // Stand-in for Unity's SceneManager (UnityEngine.SceneManagement): a load destroys what is not kept and
 // runs the builder that the start registered under the scene's name (Runtime.RegisterScene).
-using System;
 using UnityEngine.StandIn;
 
 namespace UnityEngine.SceneManagement
@@ -10,13 +9,9 @@ namespace UnityEngine.SceneManagement
 		public string name { get; internal set; }
 	}
 
-	public enum LoadSceneMode { Single, Additive }
-
 	public static class SceneManager
 	{
 		internal static string activeScene;
-
-		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
 		public static Scene GetActiveScene() { return new Scene { name = activeScene }; }
 
@@ -26,7 +21,5 @@ namespace UnityEngine.SceneManagement
 			Runtime.QueueSceneLoad(sceneName, op);
 			return op;
 		}
-
-		internal static void RaiseLoaded() { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }
 	}
 }

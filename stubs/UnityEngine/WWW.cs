@@ -40,10 +40,6 @@ namespace UnityEngine
 				using (HttpResponseMessage response = await s_client.SendAsync(request).ConfigureAwait(false))
 				{
 					bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					Dictionary<string, string> rh = new Dictionary<string, string>();
-					foreach (var h in response.Headers) rh[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
-					rh["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
-					responseHeaders = rh;
 					if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
 			}
@@ -60,8 +56,6 @@ namespace UnityEngine
 		public byte[] bytes { get; private set; } = new byte[0];
 
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes ?? new byte[0]); } }
-
-		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
 		public Texture2D texture { get { return new Texture2D(2, 2); } }
 
