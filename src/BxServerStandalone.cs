@@ -57,11 +57,12 @@ public class BxServerStandalone : MonoBehaviour
             var httpWebRequest = (HttpWebRequest) WebRequest.Create(url);
             httpWebRequest.Timeout = 45000;
 
-            var httpResponse = (HttpWebResponse) httpWebRequest.GetResponse();
-            var stream = httpResponse.GetResponseStream();
-            var streamReader = new StreamReader(stream);
-
-            response = streamReader.ReadToEnd();
+            using (var httpResponse = (HttpWebResponse) httpWebRequest.GetResponse())
+            using (var stream = httpResponse.GetResponseStream())
+            using (var streamReader = new StreamReader(stream))
+            {
+                response = streamReader.ReadToEnd();
+            }
 
         }
         catch (Exception)

@@ -27,11 +27,13 @@ public class CameraShare : MonoBehaviour
     }
 
     /// <summary>
-    /// The camera renders into a new screen-sized texture from here on; the callback receives it at
-    /// once.
+    /// The camera renders into a new screen-sized texture from here on, and the previous one is
+    /// destroyed; the callback receives the new one at once.
     /// </summary>
     public void CameraRenderTexture(Action<RenderTexture> callback)
     {
+        if (m_render != null)
+            Destroy(m_render);
         m_render = new RenderTexture(Screen.width, Screen.height, 16, RenderTextureFormat.ARGB32);
         m_render.dimension = UnityEngine.Rendering.TextureDimension.Tex2D;
         m_camera.targetTexture = m_render;

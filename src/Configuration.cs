@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using VELMENIX.Util;
 
@@ -359,7 +360,7 @@ public class Configuration
 		keyList.Add("AdsEnabled", "i" + (PlayerPrefs.GetInt("AdsEnabled", 1)));
 		keyList.Add("IsRatePushed", "i" + (PlayerPrefs.GetInt("IsRatePushed", 0)));
 		keyList.Add("LastTutorialState", "i" + (PlayerPrefs.GetInt("LastTutorialState", 0)));
-		keyList.Add("HighScore", "f" + Scores.getHighScore());
+		keyList.Add("HighScore", "f" + Scores.getHighScore().ToString(CultureInfo.InvariantCulture));
 		keyList.Add("Score", "i" + Scores.getScore());
 		keyList.Add("FreeBike", "i" + Bike.GetFreeBikes());
 		keyList.Add("keyFreeDriver", "i" + Bike.GetFreeDrivers());
@@ -374,11 +375,11 @@ public class Configuration
 		for(int _cont = 0; _cont < 18;_cont++)
 		{
 			Color _tempColor =  Bike.GetCarColorRGB( (eBike)_cont );
-			// Floats use float.ToString with the current culture, while setByteSave parses with
-			// float.Parse, so both ends must share a culture for the value to round-trip.
-			keyList.Add("COLR" + _cont + "_", "f" + _tempColor.r.ToString());
-			keyList.Add("COLG" + _cont + "_", "f" + _tempColor.g.ToString());
-			keyList.Add("COLB" + _cont + "_", "f" + _tempColor.b.ToString());
+			// Floats are written and parsed in the invariant culture, so a save restores on a device
+			// with another decimal separator.
+			keyList.Add("COLR" + _cont + "_", "f" + _tempColor.r.ToString(CultureInfo.InvariantCulture));
+			keyList.Add("COLG" + _cont + "_", "f" + _tempColor.g.ToString(CultureInfo.InvariantCulture));
+			keyList.Add("COLB" + _cont + "_", "f" + _tempColor.b.ToString(CultureInfo.InvariantCulture));
 						
 			// Accessory slot numbers in the key are fixed per accessory (Speed 0, Handling 1,
 			// Brake 2, Nitro 4) and must match the keys the bike configuration reads.
@@ -416,7 +417,7 @@ public class Configuration
 					PlayerPrefs.SetInt(e.Key , int.Parse(e.Value.Substring(1)));
 				break;
 				case 'f':
-					PlayerPrefs.SetFloat(e.Key , float.Parse(e.Value.Substring(1)));
+					PlayerPrefs.SetFloat(e.Key , float.Parse(e.Value.Substring(1), CultureInfo.InvariantCulture));
 				break;
 				default:
 				break;

@@ -96,6 +96,7 @@ public class FirebaseMessagingManager : MonoBehaviour
 
             // The response is not read, so a failed request goes unreported.
             yield return request;
+            request.Dispose();
         }
     }
 

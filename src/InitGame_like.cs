@@ -137,6 +137,7 @@ public class InitGame_like : MonoBehaviour
             }
 
             PlayerPrefs.SetInt("segment_id_checked", 1);
+            PlayerPrefs.SetString("last_experiment_id", segmentId);
             if (!abTestActive)
             {
                 segmentId = "default_old";
@@ -144,7 +145,6 @@ public class InitGame_like : MonoBehaviour
             FirebaseManager.Instance.Analytics.SendEvent("SegmentId_" + segmentId);
             if (Main.Instance.DebugTools)
                 Debug.Log("SendEvent Segment ID " + segmentId);
-            PlayerPrefs.SetString("last_experiment_id", segmentId);
         }
     }
 }

@@ -217,8 +217,6 @@ public class SavedGamesManager : MonoBehaviour {
 		
 		if (_waiting)
 		{
-			_waiting = false;//got save
-			
 			// A null array becomes an empty stream, so the reader can be built, but only non-empty
 			// data is parsed.
 			MemoryStream ms = new MemoryStream(pArray ?? new byte[0]);
@@ -235,6 +233,8 @@ public class SavedGamesManager : MonoBehaviour {
 				
 				
 				ProcessSavedData(_savedGameData);
+				// Cleared only once read and applied, so a truncated save that throws still times out.
+				_waiting = false;//got save
 				
 				if (_Ext_loadCallback!=null)
 				{
@@ -242,6 +242,7 @@ public class SavedGamesManager : MonoBehaviour {
 					_Ext_loadCallback = null;
 				}
 			}else{				
+				_waiting = false;
 				if (_Ext_loadCallback!=null)
 				{
 					_Ext_loadCallback(false);

@@ -201,6 +201,19 @@ namespace Game.Tests
 			Assert.Equal("p1", back.Creator.PlayerId);
 			Assert.Equal("fb-ana", back.Creator.PlayerIdCollection.FacebookId);
 			Assert.Equal("{}", MatchSerializer.Serialize(new Match()).ToString());
+
+			// A culture whose dates use dots writes and reads the same date.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				Match german = MatchSerializer.Deserialize(MatchSerializer.Serialize(challenge.Player1Match), new Match());
+				Assert.Equal(challenge.Player1Match.CreationDate, german.CreationDate);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 }

@@ -179,6 +179,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ANewCameraTextureDestroysTheLastOne()
+		{
+			using (Session s = new Session())
+			{
+				StartRun(s);
+				CameraShare share = Object.FindObjectOfType<CameraShare>();
+				RenderTexture first = null, second = null;
+				share.CameraRenderTexture(t => first = t);
+				share.CameraRenderTexture(t => second = t);
+				s.Wait(0.1f);
+				Assert.True(first == null);
+				Assert.False(second == null);
+			}
+		}
+
+		[Fact]
 		public void NightAndWeatherFollowTheSettings()
 		{
 			using (Session s = new Session())

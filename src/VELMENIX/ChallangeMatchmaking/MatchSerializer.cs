@@ -31,7 +31,7 @@ namespace VELMENIX.ChallangeMatchmaking
 			root["match_id"] = new JSONString(match.MatchId);
 			// Minute precision only: seconds are dropped, so a round trip through Deserialize
 			// truncates the date to the minute.
-			root["created"] = new JSONString(match.CreationDate.ToString("MM/dd/yyyy HH:mm"));
+			root["created"] = new JSONString(match.CreationDate.ToString("MM/dd/yyyy HH:mm", CultureInfo.InvariantCulture));
 			root["filter"] = new JSONNumber(match.FilterBitmask.ToString());
 			
 			if(!string.IsNullOrEmpty(match.RawData)) {
