@@ -94,9 +94,8 @@ public class ButtonEffect_like : MonoBehaviour {
 
 	void AnimarInicio()
 	{
-		// Dividing by timeScale advances the curve in real seconds whatever the game speed. At
-		// timeScale 0.5 a 0.01 s frame adds 0.02.
-		_TimerAnim += Time.deltaTime / Time.timeScale;
+		// Unscaled time advances the curve in real seconds whatever the game speed, paused too.
+		_TimerAnim += Time.unscaledDeltaTime;
 		if(_TimerAnim <= _MaxTimerAnim)
 		{
 			// With neither axis flag set, the scale stays at the original value.
@@ -132,7 +131,7 @@ public class ButtonEffect_like : MonoBehaviour {
 
 	void AnimarFin()
 	{
-		_TimerAnim += Time.deltaTime / Time.timeScale;
+		_TimerAnim += Time.unscaledDeltaTime;
 		if(_TimerAnim <= _MaxTimerAnimEnd)
 		{
 			Vector3 vectorTmp = _ScalaOriginal;

@@ -349,7 +349,7 @@ public class ButtonQuestObj_like : MonoBehaviour
 			_button.SetActive(false);
 			_state.gameObject.SetActive(true);
 			_state.text = Language.LanguageSettings.GetString("txtQuestExpired");
-            _state.transform.localPosition = new Vector3(_state.transform.localPosition.x, -39.7f, _state.transform.position.z);
+            _state.transform.localPosition = new Vector3(_state.transform.localPosition.x, -39.7f, _state.transform.localPosition.z);
 			_state.color = Color.red;
 			break;
 			
@@ -404,7 +404,7 @@ public class ButtonQuestObj_like : MonoBehaviour
 	#else
 	void ClaimReward()
 	{
-		ClaimReward(BxQuestManager.Instance.ClaimMilestone(_quest.Id));
+		ClaimReward(BxQuestManager.Instance.ClaimMilestone(_quest != null ? _quest.Id : _internalID));
 		JPAnalyticsController.Instance.ButtonPress ("ClaimReward");
 	}
 	#endif
@@ -462,6 +462,7 @@ public class ButtonQuestObj_like : MonoBehaviour
 	                Debug.Log("BxAds image download error: " + ec.ToString());
 	            }
 	        }
+	        www.Dispose();
 	    }
 	
 		#else
@@ -483,6 +484,7 @@ public class ButtonQuestObj_like : MonoBehaviour
 					Debug.Log("BxAds image download error: " + ec.ToString());
 				}
 			}
+			www.Dispose();
 		}
 		#endif
 	#endif

@@ -137,10 +137,10 @@ public class DragMouseOrbit : MonoBehaviour {
             Vector3 v3Position = Vector3.zero;
             v3Position.x = t.position.x;
             v3Position.y = t.position.y;
-            if (t.phase == TouchPhase.Moved)
+            if (t.phase == TouchPhase.Moved && touches.Length == 1)
             {
-                // The mouse axes are read once for every moving touch, so two moving fingers add
-                // the same drag twice in a frame. Yaw speed also grows with distance.
+                // Only a one-finger drag turns the orbit; two fingers pinch the distance in
+                // LateUpdate. Yaw speed also grows with distance.
                 velocityX += xSpeed * Input.GetAxis("Mouse X") * distance * 0.02f;
                 velocityY += ySpeed * Input.GetAxis("Mouse Y") * 0.02f;
             }

@@ -102,7 +102,7 @@ public class EventQuest
 
 	private bool unlockEvent(int pPoints)
 	{
-		this.Complete = pPoints >= this.PointsToComplete;
+		this.Complete = Complete || pPoints >= this.PointsToComplete;
 		if(Complete)
 		{
 			// Stores the target, not the submitted value, as the point total.

@@ -15,6 +15,7 @@ public class GarageBackground : MonoBehaviour {
     private int _actualPosition;
 
     private Vector3 _positionToMove = Vector3.zero;
+    private IEnumerator _move;
 
 	// Use this for initialization
 	void Start () {
@@ -30,11 +31,10 @@ public class GarageBackground : MonoBehaviour {
     {
 		if (_actualPosition < 3) {
 			_actualPosition++;
-			// StopCoroutine is given a new enumerator, not the running one, so an earlier movement
-			// is not stopped and both pull toward the target shared in _positionToMove.
-			StopCoroutine (moveTo ());
+			// The running movement is stopped, so only one pulls toward _positionToMove.
+			if (_move != null) StopCoroutine (_move);
 			_positionToMove = _positions [_actualPosition].transform.position; 
-			StartCoroutine (moveTo ());
+			StartCoroutine (_move = moveTo ());
 		}
     }
 
@@ -42,9 +42,9 @@ public class GarageBackground : MonoBehaviour {
     {
 		if (_actualPosition > 0) {
 			_actualPosition--;
-			StopCoroutine (moveTo ());
+			if (_move != null) StopCoroutine (_move);
 			_positionToMove = _positions [_actualPosition].transform.position; 
-			StartCoroutine (moveTo ());
+			StartCoroutine (_move = moveTo ());
 		}
     }
 

@@ -398,6 +398,7 @@ public class UiCharacterSelection : MonoBehaviour
 		{
 			_priceCoins.SetActive(true);
 			_priceCash.SetActive(false);
+			_textPrice.gameObject.SetActive(true);
 			_textPrice.text = product.Price.Quantity.ToString();
 		}
 
@@ -413,8 +414,6 @@ public class UiCharacterSelection : MonoBehaviour
                 {
                     _priceCoins.SetActive(false);
                     _priceCash.SetActive(false);
-                    // The price text stays hidden afterwards, even when another rider is selected
-                    // later.
                     _textPrice.gameObject.SetActive(false);
                     _btnBuyVideoText.text = count + "/" + 5;
                     _btnBuyVideo.SetActive(true);
@@ -520,6 +519,7 @@ public class UiCharacterSelection : MonoBehaviour
                     Configuration.Instance.setDriverType(_selectedCharacterType);
 
                     _btnBuyVideo.SetActive(false);
+                    RefreshButtons(true);
 
                 }
                 _btnBuyVideoText.text = count + "/" + 5;
@@ -539,6 +539,7 @@ public class UiCharacterSelection : MonoBehaviour
                     Configuration.Instance.setDriverType(_selectedCharacterType);
 
                     _btnBuyVideo.SetActive(false);
+                    RefreshButtons(true);
 
                 }
                 _btnBuyVideoText.text = count + "/" + 5;

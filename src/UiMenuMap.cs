@@ -405,15 +405,15 @@ public class UiMenuMap : MonoBehaviour {
 		Configuration.Instance.GameMode.SetStoryMode (false);
 
 		// The stored endless choice is only applied when coming from a race. A OneWay or TwoWay
-		// mode already set is kept. A nonzero "menumap_endless_twoway" gives OneWay, otherwise
-		// TwoWay.
+		// mode already set is kept. A nonzero "menumap_endless_twoway" gives TwoWay, otherwise
+		// OneWay.
 		if (Configuration.Instance.GameMode.getGameMode () == eGameMode.Race) {
-			eGameMode gameMode = (PlayerPrefs.GetInt("menumap_endless_twoway", 0) != 0)?eGameMode.OneWay:eGameMode.TwoWay;
+			eGameMode gameMode = (PlayerPrefs.GetInt("menumap_endless_twoway", 0) != 0)?eGameMode.TwoWay:eGameMode.OneWay;
 			Configuration.Instance.GameMode.setGameMode (gameMode);
 		}
 		_Panel_Configurations.LoadOptions ();
 
-		SetTitle (eGameMode.OneWay,eRaceMode.RaceIA);
+		SetTitle (Configuration.Instance.GameMode.getGameMode (),eRaceMode.RaceIA);
 		_ButtonPlay.SetActive (true );
 
 		HideSelectionButtons ();

@@ -190,7 +190,7 @@ public class UiMenuMap_Panel_Configurations : MonoBehaviour {
             _currentGameMode=eGameMode.OneWay;
         }
         Configuration.Instance.GameMode.setGameMode(_currentGameMode);
-        PlayerPrefs.SetInt("menumap_endless_twoway",_currentGameMode!=eGameMode.TwoWay?1:0);
+        PlayerPrefs.SetInt("menumap_endless_twoway",_currentGameMode==eGameMode.TwoWay?1:0);
         
         ShowOptions();       
     }

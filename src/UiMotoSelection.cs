@@ -61,6 +61,7 @@ public class UiMotoSelection : MonoBehaviour
 	eAccesory _BuyedAccesory;
 	int _nextBuyedAaccesoryIndex;
 	DragMouseOrbit _dragMouseOrbit;
+	GameObject _orbitTarget;
 	eBike _selectedCarType;
 	GameObject _MotoSelected;
 	/// <summary>
@@ -257,7 +258,7 @@ public class UiMotoSelection : MonoBehaviour
 	#region Functions	
 	/// <summary>
 	/// Called from a scroll button. Each call parents a new empty object under the bike and uses it
-	/// as the orbit target.
+	/// as the orbit target, destroying the previous one.
 	/// </summary>
 	public void instantiateMoto(eBike pMoto)
 	{	
@@ -265,9 +266,11 @@ public class UiMotoSelection : MonoBehaviour
 		_MotoSelected = getMoto(pMoto);
 		Configuration.Instance.Bike.LastViewedBike = _selectedCarType;
 
+		if (_orbitTarget) Destroy(_orbitTarget);
 		GameObject temporalTarget = new GameObject();
 		temporalTarget.transform.parent = _MotoSelected.transform;
 		_dragMouseOrbit.setTarget(temporalTarget.transform);
+		_orbitTarget = temporalTarget;
 
 		ShowBikeInfo();		
 	}
@@ -305,7 +308,7 @@ public class UiMotoSelection : MonoBehaviour
         switch (_selectedCarType)
         {
             case eBike.HusqvarnaNuda:
-                if (HusqvarnaNuda.stock > 0) return false;
+                if (HusqvarnaNuda.stock > 0 || HarleyChopper.stock > 0 || BmwR1200.stock > 0 || DucatiPanigale1199.stock > 0) return false;
                 break;
             case eBike.HarleyChopper:
                 if (HusqvarnaNuda.stock <= 0) return false;

@@ -223,6 +223,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AVideoRiderIsUnlockedByItsFifthVideoAndACoinRiderShowsItsPriceAfterIt()
+		{
+			using (Session s = Garage(0))
+			{
+				s.Call("UiMotoSelection.goCharacter");
+				s.Wait(1);
+				s.Call("UiCharacterSelection.instantiateCharacter", "DriverFemale16");
+				Assert.Equal("0/5", Text("_btnBuyVideoText"));
+				s.Call("UiCharacterSelection.instantiateCharacter", "DriverFemale2");
+				Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.name == "_textPrice" && t.text == "2500");
+
+				s.Call("UiCharacterSelection.instantiateCharacter", "DriverFemale16");
+				for (int i = 0; i < 5; i++)
+				{
+					s.Call("UiCharacterSelection.ButtonBuyCharacterVideo");
+					s.Wait(0.1f);
+				}
+				Assert.True(MyStore.Instance.FindDriver(eDriver.DriverFemale16).IsBought());
+				Assert.NotNull(GameObject.Find("_btnPlay"));
+			}
+		}
+
+		[Fact]
 		public void TheControlChoiceIsKept()
 		{
 			string prefs;

@@ -107,6 +107,10 @@ namespace Game.Tests
 			using (Session s = OpenMap())
 			{
 				Assert.True(Shown("ModesButtons/_ButtonEndless/_Selected") && Shown("Panel_Configurations/_EndlessType_group/_EndlessType_OneWay"));
+				// Back from a race before any endless type is chosen, endless stays one-way.
+				s.Call("UiMenuMap.OnRaceIASelected");
+				s.Call("UiMenuMap.OnEndlessSelected");
+				Assert.Equal(eGameMode.OneWay, Configuration.Instance.GameMode.getGameMode());
 				s.Call("UiMenuMap_Panel_Configurations.OnEndlesstNext");
 				OpenMap(s);
 				Assert.True(Shown("Panel_Configurations/_EndlessType_group/_EndlessType_TwoWay"));

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using GooglePlayGames.BasicApi.Quests;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -79,6 +80,20 @@ namespace Game.Tests
 				s.Call("UiPlay.goTutorial");
 				s.Wait(0.1f);
 				Assert.Equal(new[] { "UiPlay", "UiTutorialControls" }, Open());
+			}
+		}
+
+		[Fact]
+		public void RateAndShareLeaveTheMenuUsable()
+		{
+			using (Session s = Menu())
+			{
+				s.Call("UiPlay.goRate");
+				s.Call("UiPlay.goShare");
+				s.Call("UiPlay.goPlay");
+				s.Wait(1);
+				Assert.Equal(new[] { "UiMotoSelection" }, Open());
+				Assert.Contains(s.Log, l => l.StartsWith("Share: "));
 			}
 		}
 
@@ -173,7 +188,24 @@ namespace Game.Tests
 				Assert.Equal(before + 150, MyStore.Instance.FindCurrency(eCurrency.coin1).stock);
 				Assert.Empty(BxQuestManager.Instance.getQuesets());
 				Assert.Equal("You earned 150 coins", Text(Screen("UiGenericPopUp"), "_description"));
+
+				ButtonQuestObj_like play = GuiManager.Instance.AddGui("UiQuest").GetComponentInChildren<ButtonQuestObj_like>();
+				play.createButton(2, new PlayQuest());
+				Assert.Equal("Claim", Text(play.gameObject, "_accept"));
+				play.ButtonClick();
+				Assert.Equal(before + 150 + 70, MyStore.Instance.FindCurrency(eCurrency.coin1).stock);
 			}
+		}
+
+		/// <summary>A Google Play quest whose milestone is completed and not yet claimed.</summary>
+		class PlayQuest : IQuest, IQuestMilestone
+		{
+			public DateTime ExpirationTime { get { return DateTime.Now.AddDays(1); } }
+			public IQuestMilestone Milestone { get { return this; } }
+			public string IconUrl { get { return string.Empty; } }
+			public QuestState State { get { return QuestState.Completed; } }
+			public byte[] CompletionRewardData { get { return System.Text.Encoding.UTF8.GetBytes("id:win_10_races,coin1:70"); } }
+			MilestoneState IQuestMilestone.State { get { return MilestoneState.CompletedNotClaimed; } }
 		}
 
 		[Fact]

@@ -103,9 +103,15 @@ namespace Game.Tests
 					s.Run(line);
 				Assert.True(Vector3.Distance(camera, orbit.transform.position) > 1f);
 				Assert.Equal(4f, orbit.distance);
+				s.Call("UiMotoSelection.enableAutoRot", "false");
+				s.Wait(5);
+				camera = orbit.transform.position;
 				foreach (string line in new[] { "touch began 600,360 680,360", "wait 0.02", "touch moved 500,360 780,360", "wait 0.02", "touch ended 500,360 780,360" })
 					s.Run(line);
 				Assert.True(orbit.distance < 4f);
+				// The pinch only brings the camera closer; it does not spin it.
+				s.Wait(0.5f);
+				Assert.True(Vector3.Distance(camera, orbit.transform.position) < 0.2f);
 
 				SpriteRenderer paint = GameObject.Find("ButtonColor1").GetComponent<SpriteRenderer>();
 				s.Run("touch began 560,80");

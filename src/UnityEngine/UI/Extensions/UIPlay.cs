@@ -304,11 +304,10 @@ namespace UnityEngine.UI.Extensions
             // check push notification
             if (!Configuration.Instance.OpenFromNotificationShowed)
             {
-                Configuration.Instance.OpenFromNotificationShowed = true;
-
                 string _notifId = NotificationsAdapter.GetInstance().GameOpenedFromNotification();
                 if (_notifId == "NotificationStarterPack")
                 {
+                    Configuration.Instance.OpenFromNotificationShowed = true;
                     FirebaseManager.Instance.Analytics.SendEvent("OpenFromNotification", "NotificationId", _notifId);
 
                     bool pack1 = MyStore.Instance.FindProduct(eStoreId.StarterPack1).IsBought();
@@ -355,6 +354,7 @@ namespace UnityEngine.UI.Extensions
         IEnumerator animAndChangeGui(string _targetGui)
         {
             _animator.Play("exit");
+            yield return null;
             float _time = _animator.GetCurrentAnimatorStateInfo(0).length / 2;
             while (_time > 0)
             {
@@ -442,12 +442,12 @@ namespace UnityEngine.UI.Extensions
                 BxWrapper.Instance.Share("", "Hey! I'm playing Moto Traffic Race. Get your motorcycle and let's ride!");
 
                 JPAnalyticsController.Instance.ButtonPress("goShare");
+                _active = true;
             }
         }
 
         /// <summary>
-        /// Clears _active and never sets it back, so the menu's other guarded buttons stay blocked
-        /// afterwards.
+        /// Sets _active back once pressed, so the menu's other guarded buttons stay usable.
         /// </summary>
         public void goRate()
         {
@@ -456,6 +456,7 @@ namespace UnityEngine.UI.Extensions
                 _active = false;
                 UISoundController.Instance.playButtonSound();
                 JPAnalyticsController.Instance.ButtonPress("goRate");
+                _active = true;
             }
         }
 

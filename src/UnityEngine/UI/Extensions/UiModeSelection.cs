@@ -398,8 +398,8 @@ namespace UnityEngine.UI.Extensions
         }
 
         /// <summary>
-        /// Unlike SetButtons, this method has no null checks on _buttonRaceVsGhost or
-        /// _buttonChallenge.
+        /// Like SetButtons, checks _buttonRaceVsGhost and _buttonChallenge for null; only the
+        /// challenge button is shown selected.
         /// </summary>
         private void setChallenge()
         {
@@ -408,8 +408,14 @@ namespace UnityEngine.UI.Extensions
             _buttonOneOnOne.selectButton(false);
             _buttonOnWay.selectButton(false);
             _buttonTwoWay.selectButton(false);
-            _buttonRaceVsGhost.selectButton(false);
-            _buttonChallenge.selectButton(false);
+            if (_buttonRaceVsGhost)
+            {
+                _buttonRaceVsGhost.selectButton(false);
+            }
+            if (_buttonChallenge)
+            {
+                _buttonChallenge.selectButton(true);
+            }
             _gameMode = eGameMode.Race;
             _raceMode = eRaceMode.RaceFBChallenge;
 
