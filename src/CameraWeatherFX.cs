@@ -32,8 +32,8 @@ public class CameraWeatherFX : MonoBehaviour
         if (particleS == null)
         {
             // The list is gathered on the first call only, so particle systems added later are not
-            // reduced.
-            particleS = GetComponentsInChildren<ParticleSystem>();
+            // reduced. Inactive weather objects are included, so one switched on later is reduced too.
+            particleS = GetComponentsInChildren<ParticleSystem>(true);
         }
 
         foreach (ParticleSystem particle in particleS)

@@ -75,9 +75,8 @@ public class EnviromentSoundController : MonoBehaviour
         GameObject newAudio = new GameObject("audio");
         newAudio.transform.tag = "audio";
         newAudio.transform.parent = this.transform;
-        // This is a local position, so the camera's world position acts as an offset from this
-        // object.
-        newAudio.transform.localPosition = position;
+        // The camera's world position, whatever this object's own place.
+        newAudio.transform.position = position;
         newAudio.transform.localRotation = Quaternion.identity;
 
         newAudio.AddComponent(typeof(AudioSource));

@@ -616,7 +616,7 @@ public class Game : MonoBehaviour
                     }
                     else
                     {
-                        if (StoryMode == true)
+                        if (StoryMode == true && _gameState != eGameState.end)
                         {
                             GameMessenger.Broadcast(GameMessageType.finishStoryLevel);
                         }
@@ -629,10 +629,10 @@ public class Game : MonoBehaviour
             {
                 _timer += Time.deltaTime;
 
-                // _winRace also stops this block from running again. The player wins if the
+                // The end state stops this block from running again. The player wins if the
                 // opponent has not finished yet or finished later. Surrender sets the opponent
                 // time to 0, which forces a loss.
-                if (_finishRacePlayer == true && _winRace == false)
+                if (_finishRacePlayer == true && _winRace == false && _gameState != eGameState.end)
                 {
                     if (_finishRaceOpponent == false || _finishRaceTimePlayer < _finishRaceTimeOpponent)
                     {
@@ -657,7 +657,7 @@ public class Game : MonoBehaviour
                 }
 
                 // In Race mode a crash ends the run at once, with no revive offered.
-                if (_playerBikeController.Collided == true)
+                if (_playerBikeController.Collided == true && _gameState != eGameState.end)
                 {
                     JPAnalyticsController.Instance.LevelDie(getGameMode().ToString());
                     setGameState(eGameState.end);

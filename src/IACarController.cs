@@ -39,6 +39,7 @@ public class IACarController: MonoBehaviour {
     private float _randomLaneDisplacement;
 
     private bool _cambioCarrilAutomatico;
+    private IEnumerator _cambioCarrilRoutine;
 
     private bool _forward;
 
@@ -422,14 +423,15 @@ public class IACarController: MonoBehaviour {
         {
             if (!IsDrunkDriver && _multiLaneActions)
             {
-                if (_cambioCarrilAutomatico)
+                if (_cambioCarrilRoutine != null)
                 {
-                    // A new enumerator is passed, not the running one, so the earlier coroutine
-                    // keeps going; both stop only when the flag turns false.
-                    StopCoroutine(iCambiarCarrilAutomatico());
+                    // The running enumerator is stopped, also after a recycle, so only one
+                    // coroutine changes lanes.
+                    StopCoroutine(_cambioCarrilRoutine);
                 }
                 _cambioCarrilAutomatico = true;
-                StartCoroutine(iCambiarCarrilAutomatico());
+                _cambioCarrilRoutine = iCambiarCarrilAutomatico();
+                StartCoroutine(_cambioCarrilRoutine);
             }
         }
     }
@@ -571,8 +573,9 @@ public class IACarController: MonoBehaviour {
 			origin.z -= _IACarCollider.GetSize().z * 0.6f;
 		}
 
-        // Diagonal ray of length 3 from just past the front bumper toward the lane to the left.
-        Vector3 direction = transform.forward - transform.right;
+        // Diagonal ray of length 3 from just past the front bumper toward the lane to the left
+        // of the road (lower x), whichever way the car faces.
+        Vector3 direction = transform.forward - Vector3.right;
         float length = 3f;
         RaycastHit[] hits = Physics.RaycastAll(origin, direction, length, m_mask);
 
@@ -609,7 +612,7 @@ public class IACarController: MonoBehaviour {
 		{
 			origin.z -= _IACarCollider.GetSize().z * 0.6f;
 		}
-		Vector3 direction = transform.forward + transform.right;
+		Vector3 direction = transform.forward + Vector3.right;
         float length = 3f;
         RaycastHit[] hits = Physics.RaycastAll(origin, direction, length, m_mask);
 

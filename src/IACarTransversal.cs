@@ -22,10 +22,10 @@ public class IACarTransversal : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (detectForwardCars())
+        if (!choco && detectForwardCars())
         {
             // Backs off at 10 units/s while something is in front, on top of the forward move
-            // below.
+            // below, until the car is hit.
             transform.Translate(Vector3.back * 10 * Time.deltaTime);
         }
 

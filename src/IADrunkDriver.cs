@@ -101,7 +101,7 @@ public class IADrunkDriver : MonoBehaviour
     {
         _drunkDriverZigZagChangeTimer += Time.deltaTime;
         // Picks a new target every 5 s: with 10%, 10% follows the rider, 45% aims right of them
-        // (random < 45), the rest left.
+        // (10 <= random < 55), the rest left.
         if (_drunkDriverZigZagChangeTimer > 5f)
         {
             _drunkDriverZigZagChangeTimer = 0f;
@@ -112,7 +112,7 @@ public class IADrunkDriver : MonoBehaviour
             {
                 _targetPosX = playerX;
             }
-            else if (random < (100 - _DrunkDriverSeguimientoPercent) / 2)
+            else if (random < _DrunkDriverSeguimientoPercent + (100 - _DrunkDriverSeguimientoPercent) / 2)
             {
                 if (playerX < _PosicionCarriles[3])
                     _targetPosX = playerX + _centroCarril;

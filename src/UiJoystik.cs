@@ -123,13 +123,13 @@ public class UiJoystik : MonoBehaviour {
 		// both are dimmed.
 		if (_ejeY < 0f) {
 			_glowBrake.color = new Color (_glowBrake.color.r, _glowBrake.color.g, _glowBrake.color.b, 1f);
-			_glowThrottle.color = new Color (_glowBrake.color.r, _glowBrake.color.g, _glowBrake.color.b, 0.39f);
+			_glowThrottle.color = new Color (_glowThrottle.color.r, _glowThrottle.color.g, _glowThrottle.color.b, 0.39f);
 		} else if (_ejeY > 0f){
 			_glowBrake.color = new Color (_glowBrake.color.r, _glowBrake.color.g, _glowBrake.color.b, 0.39f);
-			_glowThrottle.color = new Color (_glowBrake.color.r, _glowBrake.color.g, _glowBrake.color.b, 1f);
+			_glowThrottle.color = new Color (_glowThrottle.color.r, _glowThrottle.color.g, _glowThrottle.color.b, 1f);
 		} else {
 			_glowBrake.color = new Color (_glowBrake.color.r, _glowBrake.color.g, _glowBrake.color.b, 0.39f);
-			_glowThrottle.color = new Color (_glowBrake.color.r, _glowBrake.color.g, _glowBrake.color.b,  0.39f);
+			_glowThrottle.color = new Color (_glowThrottle.color.r, _glowThrottle.color.g, _glowThrottle.color.b,  0.39f);
 		}
 	}
     

@@ -284,9 +284,9 @@ public class WeatherController : MonoBehaviour
 		particlesReductions = 0;
         int newWeather = (int)_weather;
         newWeather++;
-        // This steps through the enum values 0 to 4 in declaration order and wraps from 4 back to
+        // This steps through the enum values 0 to 3 in declaration order and wraps from 3 back to
         // 0.
-        if (newWeather > 4)
+        if (newWeather > 3)
         {
             newWeather = 0;
         }
@@ -459,7 +459,7 @@ public class WeatherController : MonoBehaviour
             {
                 RenderSettings.fogColor = _SunsetFogColor;
                 RenderSettings.fogDensity = _SunsetFogValue;
-                RenderSettings.fogEndDistance = _ClearedFogValue;
+                RenderSettings.fogEndDistance = _SunsetFogValue;
                 RenderSettings.skybox = _SunsetSkybox;
             }
         }
@@ -534,7 +534,7 @@ public class WeatherController : MonoBehaviour
         _Rain.SetActive(false);
         _Tstorm.SetActive(false);
         _Snow.SetActive(false);
-        _Fog.SetActive(false);
+        _Fog.SetActive(true);
 
         if (_night == false)
         {

@@ -60,11 +60,14 @@ namespace Game.Tests
 				RaceTests.StartRun(s, mode: level.GameMode);
 				s.Wait(2.5f);
 				RaceTests.NoTraffic();
+				int finished = 0;
+				GameMessenger.AddListener(GameMessageType.finishStoryLevel, () => finished++);
 				CarController bike = UnityEngine.Object.FindObjectOfType<CarController>();
 				bike.transform.position = new Vector3(bike.transform.position.x, 0f, UnityEngine.Object.FindObjectOfType<Checkpoint_like>().Position - 5f);
 				Input.SetKey(KeyCode.W, true);
 				s.Wait(4);
 				Input.SetKey(KeyCode.W, false);
+				Assert.Equal(1, finished);
 				Assert.Equal(level.Reward, ScoresManager.Instance.Coins.StoryLevelReward);
 				Assert.Equal(eStoryLevelState.finished, Configuration.Instance.GameMode.GetStoryModeLevelState(0));
 				Assert.Equal(ScoresManager.Instance.Coins.Total, Coins());

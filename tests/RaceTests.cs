@@ -195,7 +195,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void NightAndWeatherFollowTheSettings()
+		public void NightAndWeatherFollowTheSettingsAndChangeWeatherStepsToTheNext()
 		{
 			using (Session s = new Session())
 			{
@@ -203,10 +203,19 @@ namespace Game.Tests
 				Configuration.Instance.Weather.setWeather(eWeather.snow);
 				Configuration.Instance.Weather.setNightMode(true);
 				StartRun(s);
+				Transform weather = GameObject.Find("WeatherController").transform;
 				Assert.True((bool)s.Call("Game.get_NightMode"));
 				Assert.Equal(eWeather.snow, WeatherController.Instance.GetWeather());
-				Assert.True(GameObject.Find("WeatherController").transform.Find("_Snow").gameObject.activeSelf);
+				Assert.True(weather.Find("_Snow").gameObject.activeSelf);
 				Assert.Equal("_SnowNightSkybox", RenderSettings.skybox.name);
+				s.Call("WeatherController.ChangeWeather");
+				Assert.Equal(eWeather.cleared, WeatherController.Instance.GetWeather());
+				Assert.False(weather.Find("_Snow").gameObject.activeSelf);
+				Configuration.Instance.Weather.setWeather(eWeather.fog);
+				s.Call("Game.goRestart", "false");
+				s.Wait(0.1f);
+				Assert.True(weather.Find("_Fog").gameObject.activeSelf);
+				Assert.Equal("_FogNightSkybox", RenderSettings.skybox.name);
 			}
 		}
 	}

@@ -87,6 +87,7 @@ namespace Game.Tests
 				Assert.Equal(2, Race<int>("GetPlayerPosition"));
 				s.Wait(2.5f);
 				Assert.Equal("You lose", GameOver("UiGameOverVs2"));
+				Assert.Equal(1, s.Log.Count(l => l == "FirebaseAnalytics: LevelDie_Race"));
 			}
 		}
 
@@ -119,6 +120,7 @@ namespace Game.Tests
 				Assert.True(Player().Collided);
 				Assert.False(Race<bool>("getWinRace"));
 				Assert.Equal("You lose", GameOver("UiGameOverVs2"));
+				Assert.Equal(1, s.Log.Count(l => l == "FirebaseAnalytics: LevelDie_Race"));
 			}
 			using (Session s = new Session())
 			{

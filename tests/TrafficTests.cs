@@ -112,6 +112,41 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ACrossingCarThatRunsIntoTheStoppedBikeStaysWhereItHitIt()
+		{
+			using (Session s = new Session())
+			{
+				Ride(s);
+				RaceTests.NoTraffic();
+				IACarTransversal crossing = Object.FindObjectOfType<IACarTransversal>();
+				Vector3 bike = new Vector3(Lanes[1], 0f, crossing.transform.position.z);
+				Bike().transform.position = bike;
+				crossing.transform.position = bike - crossing.transform.forward * 10f;
+				s.Wait(2);
+				Assert.True(Bike().Collided);
+				float x = crossing.transform.position.x;
+				s.Wait(1);
+				Assert.Equal(x, crossing.transform.position.x, 1);
+			}
+		}
+
+		[Fact]
+		public void AnOncomingCarChangesLaneOnlyWhenTheLaneBesideIsFree()
+		{
+			using (Session s = new Session())
+			{
+				Ride(s, eGameMode.TwoWay);
+				RaceTests.NoTraffic();
+				Place(1, 94f).setCollision();
+				IACarController car = Place(0, 100f);
+				Random.InitState(2);
+				car.setCambioCarrilAutomatico();
+				s.Wait(3);
+				Assert.Equal(Lanes[0], car.transform.position.x, 1);
+			}
+		}
+
+		[Fact]
 		public void AtNightTheCarsLightsAreOn()
 		{
 			using (Session s = new Session())
