@@ -43,7 +43,7 @@ public enum eRoadType
 // The running race goes by four names in the callers; they are one state.
 public enum eGameState { menu, countdown, play, pause, end, showrevive, playing = play, GAME = play, Running = play }
 
-public enum eWeather { cleared, storm, fog, snow }
+public enum eWeather { cleared, storm, fog, snow, rain }
 
 public enum eCurrency { coin1, IapCash }
 

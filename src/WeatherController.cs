@@ -251,6 +251,9 @@ public class WeatherController : MonoBehaviour
             case eWeather.snow:
                 this.setSnow();
                 break;
+            case eWeather.rain:
+                this.setRain();
+                break;
         }
     }
 
@@ -284,9 +287,9 @@ public class WeatherController : MonoBehaviour
 		particlesReductions = 0;
         int newWeather = (int)_weather;
         newWeather++;
-        // This steps through the enum values 0 to 3 in declaration order and wraps from 3 back to
+        // This steps through the enum values 0 to 4 in declaration order and wraps from 4 back to
         // 0.
-        if (newWeather > 3)
+        if (newWeather > 4)
         {
             newWeather = 0;
         }
@@ -305,6 +308,9 @@ public class WeatherController : MonoBehaviour
                 break;
             case eWeather.snow:
                 this.setSnow();
+                break;
+            case eWeather.rain:
+                this.setRain();
                 break;
         }
 	}

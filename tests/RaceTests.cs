@@ -209,13 +209,21 @@ namespace Game.Tests
 				Assert.True(weather.Find("_Snow").gameObject.activeSelf);
 				Assert.Equal("_SnowNightSkybox", RenderSettings.skybox.name);
 				s.Call("WeatherController.ChangeWeather");
-				Assert.Equal(eWeather.cleared, WeatherController.Instance.GetWeather());
+				Assert.Equal(eWeather.rain, WeatherController.Instance.GetWeather());
 				Assert.False(weather.Find("_Snow").gameObject.activeSelf);
+				Assert.True(weather.Find("_Rain").gameObject.activeSelf);
+				Assert.Equal("_RainNightSkybox", RenderSettings.skybox.name);
+				s.Call("WeatherController.ChangeWeather");
+				Assert.Equal(eWeather.cleared, WeatherController.Instance.GetWeather());
 				Configuration.Instance.Weather.setWeather(eWeather.fog);
 				s.Call("Game.goRestart", "false");
 				s.Wait(0.1f);
 				Assert.True(weather.Find("_Fog").gameObject.activeSelf);
 				Assert.Equal("_FogNightSkybox", RenderSettings.skybox.name);
+				Configuration.Instance.Weather.setWeather(eWeather.rain);
+				s.Call("Game.goRestart", "false");
+				s.Wait(0.1f);
+				Assert.True(weather.Find("_Rain").gameObject.activeSelf);
 			}
 		}
 	}
