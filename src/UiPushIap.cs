@@ -55,8 +55,8 @@ public class UiPushIap : MonoBehaviour {
 
 			switch (_packType)
 			{
-				case eStoreId.PackCoins1: _title.text = LanguageSettings.GetString("txtPackCoins1"); break;
-				case eStoreId.PackCoins2: _title.text = LanguageSettings.GetString("txtPackCoins2"); break;
+				case eStoreId.StarterPack1: _title.text = LanguageSettings.GetString("txtStarter1"); break;
+				case eStoreId.StarterPack2: _title.text = LanguageSettings.GetString("txtStarter2"); break;
 			}
 
 

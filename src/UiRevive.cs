@@ -172,10 +172,9 @@ public class UiRevive: MonoBehaviour {
 		_ReviveLivesButton.SetActive (false);
 		_VideoButton.SetActive (false);
 		_timerActive = false;
-			BxWrapper.Instance.ShowRewardedAd("revive", onAdRewardedClosed);
 			MyAdAndPayTool.ShowVideo(MyAdAndPayTool.AdShowType.VideoAd05, 			
 									()=> {onAdRewardedClosed(true); BxWrapper.Instance.isWatchVideo = true;}, 
-									()=> {Close();});
+									()=> {onAdRewardedClosed(false);});
 		JPAnalyticsController.Instance.LevelRevive("Video");
 		JPAnalyticsController.Instance.ButtonPress ("ReviveVideo");
 		}

@@ -129,6 +129,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AReviveVideoNotShownKeepsTheOfferAndOneWatchedIsNotOfferedAgainInTheRun()
+		{
+			using (Session s = new Session())
+			{
+				RunOut(s);
+				MyAdAndPayTool.ShowVideo(MyAdAndPayTool.AdShowType.VideoAd01, null);
+				s.Call("UiRevive.GoReviveVideo");
+				Assert.Equal("The video could not be shown.", Text("UiGenericPopUp", "_description"));
+				s.Call("UIGenericPopUp.goYes");
+				s.Wait(0.1f);
+				Assert.Equal(eGameState.showrevive, State(s));
+				Assert.True(Shown("UiRevive", "_VideoButton"));
+
+				s.Call("UiRevive.GoReviveVideo");
+				s.Wait(2.6f);
+				Assert.Equal(eGameState.play, State(s));
+				Build.Set(UnityEngine.Object.FindObjectOfType(typeof(Main).Assembly.GetType("Game")), "_timer", 0.1f);
+				s.Wait(2.5f);
+				Assert.Equal(eGameState.showrevive, State(s));
+				Assert.False(Shown("UiRevive", "_VideoButton"));
+			}
+		}
+
+		[Fact]
 		public void GameOverShowsTheRunPaysItsCoinsOnceKeepsANewHighScoreAndMenuKeepsThem()
 		{
 			using (Session s = new Session())
@@ -164,8 +188,9 @@ namespace Game.Tests
 				Assert.True(Shown("UiGameOverSinglePlayer", "_btnDoubleReward"));
 				s.Call("UiGameOver.goDoubleReward");
 				s.Wait(3);
-				Assert.Equal(3 * total, Coins());
-				Assert.Equal((3 * total).ToString("n0"), Text("UiGameOverSinglePlayer", "LabelMoney"));
+				Assert.Equal(2 * total, Coins());
+				Assert.Equal((2 * total).ToString("n0"), Text("UiGameOverSinglePlayer", "LabelMoney"));
+				Assert.Equal((4 * total).ToString("n0") + "!", Text("UiGameOverSinglePlayer", "_textBtnMultiplicadorCoins"));
 				Assert.False(Shown("UiGameOverSinglePlayer", "_btnDoubleReward"));
 			}
 		}

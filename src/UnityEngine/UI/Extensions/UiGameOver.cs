@@ -693,12 +693,12 @@ namespace UnityEngine.UI.Extensions
 				// Extra coins are (multiplier - 1) times the current total. With reward_percent
 				// 300 and 100 coins, the multiplier is 3.0, so 200 more are granted and the label
 				// ends at 300.
-				var rewardMultiplier = BxWrapper.Instance.GetIntProperty ("reward_percent", 300) * 0.01f;
+				var rewardMultiplier = BxWrapper.Instance.GetIntProperty ("reward_percent", 200) * 0.01f;
 				var finalCoins = Mathf.FloorToInt ((rewardMultiplier - 1) * _scoreCoins);
 
 				Debug.Log ("_scoreCoins " + _scoreCoins + " final coins " + finalCoins);
 
-				_textBtnMultiplicadorCoins.SetText ((_scoreCoins * rewardMultiplier * 3).ToString ("n0") + "!");
+				_textBtnMultiplicadorCoins.SetText ((_scoreCoins * rewardMultiplier * 2).ToString ("n0") + "!");
 				// The coins are granted at once. The coroutine below only animates the label and
 				// then updates _scoreCoins.
 				MyStore.Instance.GiveCoins (finalCoins, eCurrency.coin1);
