@@ -174,7 +174,7 @@ public class UiRevive: MonoBehaviour {
 		_timerActive = false;
 			MyAdAndPayTool.ShowVideo(MyAdAndPayTool.AdShowType.VideoAd05, 			
 									()=> {onAdRewardedClosed(true); BxWrapper.Instance.isWatchVideo = true;}, 
-									()=> {onAdRewardedClosed(false);});
+									()=> {_active = true; Close();});
 		JPAnalyticsController.Instance.LevelRevive("Video");
 		JPAnalyticsController.Instance.ButtonPress ("ReviveVideo");
 		}

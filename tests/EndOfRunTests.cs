@@ -129,19 +129,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AReviveVideoNotShownKeepsTheOfferAndOneWatchedIsNotOfferedAgainInTheRun()
+		public void AReviveVideoNotShownEndsTheRunAndOneWatchedIsNotOfferedAgainInTheRun()
 		{
 			using (Session s = new Session())
 			{
 				RunOut(s);
 				MyAdAndPayTool.ShowVideo(MyAdAndPayTool.AdShowType.VideoAd01, null);
 				s.Call("UiRevive.GoReviveVideo");
-				Assert.Equal("The video could not be shown.", Text("UiGenericPopUp", "_description"));
-				s.Call("UIGenericPopUp.goYes");
-				s.Wait(0.1f);
-				Assert.Equal(eGameState.showrevive, State(s));
-				Assert.True(Shown("UiRevive", "_VideoButton"));
-
+				Assert.Equal(eGameState.end, State(s));
+				s.Wait(2.1f);
+				Assert.Contains("UiGameOverSinglePlayer", Screens());
+			}
+			using (Session s = new Session())
+			{
+				RunOut(s);
 				s.Call("UiRevive.GoReviveVideo");
 				s.Wait(2.6f);
 				Assert.Equal(eGameState.play, State(s));
