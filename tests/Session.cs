@@ -25,6 +25,8 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Folder, "data"));
 			Debug.logged += Log.Add;
 			_commands = new Commands(Output);
+			// The same traffic every run, so a test does not fail on the day a car happens to block it.
+			UnityEngine.Random.InitState(1);
 			if (boot) Setup.Boot();
 			else Runtime.Reset(typeof(Main).Assembly);
 		}
