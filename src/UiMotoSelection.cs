@@ -211,8 +211,8 @@ public class UiMotoSelection : MonoBehaviour
 		_motoList = new List<GameObject>();
 		cam = FindObjectOfType<Camera>();
 		_aspect = cam.aspect;
-		// Scales bikes with screen width. At aspect 1.77, move = 0.77/5 + 1, which is about 1.154.
-		float move = (_aspect - 1) / 5+1;
+		// Scales bikes with screen width. At aspect 1.77, scale = 0.77/5 + 1, which is about 1.154.
+		float scale = (_aspect - 1) / 5+1;
 		for(int i = 0; i < bikes.Count; i++)
 		{
 			var b = Instantiate(PrefabsList.Instance.getBike(bikes[i]), _offScreenPosition, Quaternion.Euler(_onScreenRotation));	
@@ -224,7 +224,7 @@ public class UiMotoSelection : MonoBehaviour
 			// The bike prefab carries its own listener. Removing it keeps this screen from holding
 			// more than one.
 			Destroy(b.GetComponent<AudioListener>());
-			b.transform.localScale = Vector3.one * move;
+			b.transform.localScale = Vector3.one * scale;
 			_motoList.Add(b);	
 			b.SetActive(false);
 			Rigidbody r = b.GetComponent<Rigidbody>();
@@ -498,8 +498,7 @@ public class UiMotoSelection : MonoBehaviour
             {
                 startIndex = i;
             }
-            var lista = PrefabsList.Instance.GetBikeIcons();
-            foreach (var item in lista)
+            foreach (var item in PrefabsList.Instance.GetBikeIcons())
             {
                 if (item.type == type) {
                     sp = item.image;
