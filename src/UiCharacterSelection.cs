@@ -256,7 +256,7 @@ public class UiCharacterSelection : MonoBehaviour
         float _scale = (1.75f - _aspect) / 10 + 1f;
         for (int i = 0; i < drivers.Length; i++)
 		{
-			GameObject _driver = Instantiate(PrefabsList.Instance.getDriver(drivers[i]), _offScreenPosition, Quaternion.Euler(_onScreenRotation)) as GameObject;
+			GameObject _driver = Instantiate(PrefabsList.Instance.getDriver(drivers[i]), _offScreenPosition, Quaternion.Euler(_onScreenRotation));
 			_driver.transform.eulerAngles = _onScreenRotation;
 			_driver.transform.localScale = Vector3.one * _scale;
 			_driver.SetActive(false);
@@ -391,7 +391,7 @@ public class UiCharacterSelection : MonoBehaviour
 			_priceCoins.SetActive(false);
 			_priceCash.SetActive(true);
 			eStoreId id = product.Price.StoreId;
-			ProductIAP _product = MyStore.Instance.FindProduct((eStoreId)id);
+			ProductIAP _product = MyStore.Instance.FindProduct(id);
 			_textPriceCash.text = _product.LocalizedPriceString;
 		}
 		else
@@ -578,8 +578,7 @@ public class UiCharacterSelection : MonoBehaviour
 	public void goGetFreeDriver()
 	{
 		UISoundController.Instance.playButtonSound();
-		GameObject for_gui_GenericPopUp = GuiManager.Instance.AddGui("UiGenericPopUp");
-		UIGenericPopUp popUp = for_gui_GenericPopUp.GetComponent<UIGenericPopUp>();
+		UIGenericPopUp popUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
 		popUp.SetProperties(ePopUpType.Desition, Language.LanguageSettings.GetString("txtUnlock"), Language.LanguageSettings.GetString("txtAreYouSure"), GetDriverConfirm);
 
 		NortaVoController.Instance.ButtonPress("GetFreeDriver" + _selectedCharacterType.ToString());
@@ -617,16 +616,14 @@ public class UiCharacterSelection : MonoBehaviour
 				}
 				else
 				{
-					GameObject for_gui_GenericPopUp = GuiManager.Instance.AddGui("UiGenericPopUp");
-					UIGenericPopUp popUp = for_gui_GenericPopUp.GetComponent<UIGenericPopUp>();
+					UIGenericPopUp popUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
 					popUp.SetProperties(ePopUpType.Warning, Language.LanguageSettings.GetString("txtNoInternetTitle"), Language.LanguageSettings.GetString("txtConectionLost"), delegate (bool p) { });
 
 				}
 			}
 			else
 			{
-				GameObject for_gui_GenericPopUp = GuiManager.Instance.AddGui("UiGenericPopUp");
-				UIGenericPopUp popUp = for_gui_GenericPopUp.GetComponent<UIGenericPopUp>();
+				UIGenericPopUp popUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
 				popUp.SetProperties(ePopUpType.Desition, Language.LanguageSettings.GetString("txtUnlock") + " " + product.description, Language.LanguageSettings.GetString("txtPrice") + " " + product.Price.Quantity.ToString("n0") + "\n" + Language.LanguageSettings.GetString("txtAreYouSure"), goBuyDriverConfirm);
 			}
 		}
@@ -645,22 +642,19 @@ public class UiCharacterSelection : MonoBehaviour
 			{
 				if (!Configuration.Instance.OpenFromDynamicLink)
 				{
-					GameObject for_gui_GenericPopUp = GuiManager.Instance.AddGui("UiGenericPopUp");
-					UIGenericPopUp popUp = for_gui_GenericPopUp.GetComponent<UIGenericPopUp>();
+					UIGenericPopUp popUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
 					popUp.SetProperties(ePopUpType.Notification, Language.LanguageSettings.GetString("txtTutorialTitle"), Language.LanguageSettings.GetString("txtTutorialCanPlay"), goModeSelection);
 				}
 				else
 				{
-					GameObject for_gui_GenericPopUp = GuiManager.Instance.AddGui("UiGenericPopUp");
-					UIGenericPopUp popUp = for_gui_GenericPopUp.GetComponent<UIGenericPopUp>();
+					UIGenericPopUp popUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
 					popUp.SetProperties(ePopUpType.Notification, Language.LanguageSettings.GetString("txtTutorialTitle"), Language.LanguageSettings.GetString("txtTutorialCanPlayFacebook"), goLoginFacebook);
 				}
 			}
 
 			RefreshTextCoins();
 			{
-				GameObject for_gui_GenericPopUp = GuiManager.Instance.AddGui("UiGenericPopUp");
-				UIGenericPopUp popUp = for_gui_GenericPopUp.GetComponent<UIGenericPopUp>();
+				UIGenericPopUp popUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
 				popUp.SetProperties(ePopUpType.Notification, Language.LanguageSettings.GetString("txtBuySucces"), Language.LanguageSettings.GetString("txtBuyDescription"), null);
 			}
 			RefreshButtons(p);
@@ -669,8 +663,7 @@ public class UiCharacterSelection : MonoBehaviour
 		{
 			_btnBuy.SetActive(true);
 			{
-				GameObject for_gui_GenericPopUp = GuiManager.Instance.AddGui("UiGenericPopUp");
-				UIGenericPopUp popUp = for_gui_GenericPopUp.GetComponent<UIGenericPopUp>();
+				UIGenericPopUp popUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
 				popUp.SetProperties(ePopUpType.Warning, Language.LanguageSettings.GetString("txtError"), Language.LanguageSettings.GetString("txtErrorDescription"), null);
 			}
 		}
@@ -703,14 +696,12 @@ public class UiCharacterSelection : MonoBehaviour
 			{
 				if (!Configuration.Instance.OpenFromDynamicLink)
 				{
-					GameObject for_gui_GenericPopUp = GuiManager.Instance.AddGui("UiGenericPopUp");
-					UIGenericPopUp popUp = for_gui_GenericPopUp.GetComponent<UIGenericPopUp>();
+					UIGenericPopUp popUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
 					popUp.SetProperties(ePopUpType.Notification, Language.LanguageSettings.GetString("txtTutorialTitle"), Language.LanguageSettings.GetString("txtTutorialCanPlay"), goModeSelection);
 				}
 				else
 				{
-					GameObject for_gui_GenericPopUp = GuiManager.Instance.AddGui("UiGenericPopUp");
-					UIGenericPopUp popUp = for_gui_GenericPopUp.GetComponent<UIGenericPopUp>();
+					UIGenericPopUp popUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
 					popUp.SetProperties(ePopUpType.Notification, Language.LanguageSettings.GetString("txtTutorialTitle"), Language.LanguageSettings.GetString("txtTutorialCanPlayFacebook"), goLoginFacebook);
 				}
 			}
@@ -720,8 +711,7 @@ public class UiCharacterSelection : MonoBehaviour
 		}
 		else
 		{
-			GameObject for_gui_GenericPopUp = GuiManager.Instance.AddGui("UiGenericPopUp");
-			UIGenericPopUp popUp = for_gui_GenericPopUp.GetComponent<UIGenericPopUp>();
+			UIGenericPopUp popUp = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
 			popUp.SetProperties(ePopUpType.Desition, Language.LanguageSettings.GetString("txtInsufficientCoins"), Language.LanguageSettings.GetString("txtNotEnought") + "\n" + Language.LanguageSettings.GetString("txtGoStore"), NotEnoughtCallback);
 		}
 	}
@@ -768,8 +758,8 @@ public class UiCharacterSelection : MonoBehaviour
 		{
 			PointerEventData data = (PointerEventData)pValue;
 			// Half a degree of yaw per pixel; dragging left turns the rider to the right.
-			float _mousex = _selectedCharacter.transform.eulerAngles.y + ((_lastPosition.x - data.position.x) * 0.5f);
-			_selectedCharacter.transform.eulerAngles = new Vector3(_selectedCharacter.transform.eulerAngles.x, _mousex, _selectedCharacter.transform.eulerAngles.z);
+			float rotValue = _selectedCharacter.transform.eulerAngles.y + ((_lastPosition.x - data.position.x) * 0.5f);
+			_selectedCharacter.transform.eulerAngles = new Vector3(_selectedCharacter.transform.eulerAngles.x, rotValue, _selectedCharacter.transform.eulerAngles.z);
 			_lastPosition = data.position;
 		}
 	}
