@@ -53,9 +53,8 @@ public class ButtonEffect_like : MonoBehaviour {
 
 		setFlareValues ();
 	
-		SpriteRenderer[] Sprites = this.gameObject.GetComponentsInChildren<SpriteRenderer>();
 		// Only the last SpriteRenderer found, which may be this object's own, is kept and tinted.
-		foreach(SpriteRenderer item in Sprites)
+		foreach(SpriteRenderer item in this.gameObject.GetComponentsInChildren<SpriteRenderer>())
 		{
                 _Sprite = item;
                 _OrigColor = item.color;

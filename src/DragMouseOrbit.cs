@@ -78,9 +78,7 @@ public class DragMouseOrbit : MonoBehaviour {
             // Only pitch is clamped; yaw can grow without bound.
             rotationXAxis = ClampAngle(rotationXAxis, yMinLimit, yMaxLimit);
 
-            Quaternion fromRotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
-
-            Quaternion rotation = fromRotation;
+            Quaternion rotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
 
 
             if (Input.touchCount == 2)

@@ -25,8 +25,7 @@ public class UiControlSelection : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		eControls _lastControl = Configuration.Instance.getControls();
-		setImages(_lastControl);
+		setImages(Configuration.Instance.getControls());
 	}
 
 	private void Update()
