@@ -19,7 +19,7 @@ public class UiCoinPool : MonoBehaviour
 		}
 	}
 
-	private int x;
+	private int _nextSlot;
 	// Update is called once per frame
 	void Update ()
 	{
@@ -33,19 +33,19 @@ public class UiCoinPool : MonoBehaviour
 	public void ShowCoins(int amount, Vector3 pos)
 	{
 		bool shown = false;
-		int addedCoins = 0;
-		while (!shown && addedCoins < 3)
+		int triedSlots = 0;
+		while (!shown && triedSlots < 3)
 		{
-			if (!coinBoosts[x].coin.activeSelf)
+			if (!coinBoosts[_nextSlot].coin.activeSelf)
 			{
-				coinBoosts[x].Show(amount, pos);
+				coinBoosts[_nextSlot].Show(amount, pos);
 				shown = true;
 			}
-			x++;
-			addedCoins++;
-			if (x == coinBoosts.Length)
+			_nextSlot++;
+			triedSlots++;
+			if (_nextSlot == coinBoosts.Length)
 			{
-				x = 0;
+				_nextSlot = 0;
 			}
 		}
 		
