@@ -6,13 +6,13 @@ public class LimbStretchHack : MonoBehaviour
 
 	public void Start()
 	{
-		startPosition = base.transform.localPosition;
+		startPosition = transform.localPosition;
 	}
 
 	public void LateUpdate()
 	{
 		// This runs every LateUpdate, after animation has moved the limb, and pins it back to its
 		// starting local position.
-		base.transform.localPosition = startPosition;
+		transform.localPosition = startPosition;
 	}
 }
