@@ -42,7 +42,7 @@ public class LightProbeFix : MonoBehaviour
 		if (_meshParents == null || _meshParents.Length < 1)
 		{
 			_meshParents = new Transform[1];
-			_meshParents[0] = base.transform;
+			_meshParents[0] = transform;
 		}
 	}
 
@@ -59,27 +59,24 @@ public class LightProbeFix : MonoBehaviour
 	private void Awake()
 	{
 		// At night the component removes itself and the renderers keep their own probe settings.
-		if ((bool)Game.Instance && WeatherController.Instance.GetNight())
+		if (Game.Instance && WeatherController.Instance.GetNight())
 		{
 			Object.Destroy(this);
 			return;
 		}
 		Initialize();
-		if ((bool)lightProbeAnchor)
+		if (lightProbeAnchor)
 		{
-			GameObject obj = lightProbeAnchor;
-			Object.Destroy(obj);
+			Object.Destroy(lightProbeAnchor);
 		}
 		lightProbeAnchor = new GameObject();
 		lightProbeAnchor.name = _meshParents[0].name + " LightProbeAnchor";
 		lightProbeAnchor.transform.position = GetComponent<Collider>().bounds.center;
 		lightProbeAnchor.transform.parent = anchorParents.transform;
-		Transform[] array = _meshParents;
-		foreach (Transform transform in array)
+		foreach (Transform meshParent in _meshParents)
 		{
-			Renderer[] componentsInChildren = transform.GetComponentsInChildren<Renderer>(true);
-			Renderer[] array2 = componentsInChildren;
-			foreach (Renderer renderer in array2)
+			Renderer[] renderers = meshParent.GetComponentsInChildren<Renderer>(true);
+			foreach (Renderer renderer in renderers)
 			{
 				// Probe lighting stays off until the vehicle first enters a "RoadLPFix" trigger.
 				renderer.lightProbeUsage = LightProbeUsage.Off;
@@ -90,17 +87,15 @@ public class LightProbeFix : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if ((bool)Game.Instance && !WeatherController.Instance.GetNight() && other.tag == "RoadLPFix")
+		if (Game.Instance && !WeatherController.Instance.GetNight() && other.tag == "RoadLPFix")
 		{
 			if (!_initialized)
 			{
 				_initialized = true;
-				Transform[] array = _meshParents;
-				foreach (Transform transform in array)
+				foreach (Transform meshParent in _meshParents)
 				{
-					Renderer[] componentsInChildren = transform.GetComponentsInChildren<Renderer>(true);
-					Renderer[] array2 = componentsInChildren;
-					foreach (Renderer renderer in array2)
+					Renderer[] renderers = meshParent.GetComponentsInChildren<Renderer>(true);
+					foreach (Renderer renderer in renderers)
 					{
 						renderer.lightProbeUsage = LightProbeUsage.BlendProbes;
 						renderer.probeAnchor = lightProbeAnchor.transform;
@@ -111,14 +106,14 @@ public class LightProbeFix : MonoBehaviour
 			float y = GetComponent<Collider>().bounds.center.y;
 			// The car's own z cancels out, leaving the road offset.z minus the trigger's min z.
 			// For example, 5 - 20 gives -15.
-			float z = (0f - GetComponent<Collider>().bounds.center.z) + other.GetComponent<RoadLightProbeFix>().shadowOffset.z + (GetComponent<Collider>().bounds.center.z - other.bounds.min.z);
+			float z = -GetComponent<Collider>().bounds.center.z + other.GetComponent<RoadLightProbeFix>().shadowOffset.z + (GetComponent<Collider>().bounds.center.z - other.bounds.min.z);
 			// The y part is zero, so the anchor keeps the collider centre's height.
 			shadowOffset = new Vector3(x, 0f, z);
 			bool turnLightsOn = other.GetComponent<RoadLightProbeFix>().TurnLightsOn;
-			CarLights_like componentInParent = GetComponentInParent<CarLights_like>();
-			if (componentInParent != null)
+			CarLights_like carLights = GetComponentInParent<CarLights_like>();
+			if (carLights != null)
 			{
-				componentInParent.SwitchLightState(turnLightsOn);
+				carLights.SwitchLightState(turnLightsOn);
 			}
 		}
 	}
