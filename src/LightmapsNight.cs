@@ -14,7 +14,7 @@ public class LightmapsNight : MonoBehaviour
 		yield return null;
 		if (WeatherController.Instance.GetNight())
 		{
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 }
