@@ -270,9 +270,9 @@ public class WeatherController : MonoBehaviour
 					// Only the constant emission rate is read and halved, so each call halves what
 					// the previous one left. With the default of 8 reductions a rate of 512 ends
 					// at 2, which is 1/256 of the start.
-					float t = em.rateOverTime.constant; 
-					t = t * 0.5f;
-					em.rateOverTime = t;
+					float rate = em.rateOverTime.constant; 
+					rate = rate * 0.5f;
+					em.rateOverTime = rate;
 				}
 				// This uses the serialized camera effect rather than the one found in the set
 				// methods. It only runs when there are particles to thin.
@@ -391,11 +391,11 @@ public class WeatherController : MonoBehaviour
         
         // The camera effect is looked up every time and is optional. When none is found, only the
         // scene settings change.
-        CameraWeatherFX x = FindObjectOfType<CameraWeatherFX>();
+        CameraWeatherFX cameraWeatherFx = FindObjectOfType<CameraWeatherFX>();
 
-        if (x != null)
+        if (cameraWeatherFx != null)
         {
-            x.SetWeather(false, false, true);
+            cameraWeatherFx.SetWeather(false, false, true);
         }
     }
 
@@ -431,11 +431,11 @@ public class WeatherController : MonoBehaviour
 
         particleS = _Rain.GetComponentsInChildren<ParticleSystem>();
         
-        CameraWeatherFX x = FindObjectOfType<CameraWeatherFX>();
+        CameraWeatherFX cameraWeatherFx = FindObjectOfType<CameraWeatherFX>();
 
-        if (x != null)
+        if (cameraWeatherFx != null)
         {
-            x.SetWeather(true, false, true);
+            cameraWeatherFx.SetWeather(true, false, true);
         }
     }
     public void setCleared()
@@ -489,11 +489,11 @@ public class WeatherController : MonoBehaviour
         // camera effects.
         particleS = null;
 
-        CameraWeatherFX x = FindObjectOfType<CameraWeatherFX>();
+        CameraWeatherFX cameraWeatherFx = FindObjectOfType<CameraWeatherFX>();
 
-        if (x != null)
+        if (cameraWeatherFx != null)
         {
-            x.SetWeather(false, false, false);
+            cameraWeatherFx.SetWeather(false, false, false);
         }
     }
     public void setStorm()
@@ -528,11 +528,11 @@ public class WeatherController : MonoBehaviour
 
         particleS = _Tstorm.GetComponentsInChildren<ParticleSystem>();
         
-        CameraWeatherFX x = FindObjectOfType<CameraWeatherFX>();
+        CameraWeatherFX cameraWeatherFx = FindObjectOfType<CameraWeatherFX>();
 
-        if (x != null)
+        if (cameraWeatherFx != null)
         {
-            x.SetWeather(true, true, true);
+            cameraWeatherFx.SetWeather(true, true, true);
         }
     }
     public void setFog()
@@ -566,11 +566,11 @@ public class WeatherController : MonoBehaviour
 
         particleS = _Fog.GetComponentsInChildren<ParticleSystem>();
 
-        CameraWeatherFX x = FindObjectOfType<CameraWeatherFX>();
+        CameraWeatherFX cameraWeatherFx = FindObjectOfType<CameraWeatherFX>();
 
-        if (x != null)
+        if (cameraWeatherFx != null)
         {
-            x.SetWeather(false, false, true);
+            cameraWeatherFx.SetWeather(false, false, true);
         }
     }
 
