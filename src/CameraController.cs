@@ -191,8 +191,7 @@ public class CameraController : MonoBehaviour
                 targetZpos =verticalPos.y + Mathf.Abs(targetXpos-_target.position.x)*despZ;
             }
            
-            Vector3 newPos_ = new Vector3(targetXpos, targetYpos, targetZpos);
-            newPos = newPos_;
+            newPos = new Vector3(targetXpos, targetYpos, targetZpos);
 
             if(_cameraType == eCamara.CamaraFirstPerson){
 
