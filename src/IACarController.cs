@@ -172,10 +172,10 @@ public class IACarController: MonoBehaviour {
     private void WheelAlign()
     {
         // Wheel spin follows distance moved: 1 unit of travel turns each wheel 90 degrees.
-        float num = 360f * Vector3.Distance(transform.position, _lastPos) * 0.25f;
+        float spinAngle = 360f * Vector3.Distance(transform.position, _lastPos) * 0.25f;
         for (int c = 0; c < _wheels.Length; c++)
         {
-            _wheels[c].transform.Rotate(Vector3.left, num);
+            _wheels[c].transform.Rotate(Vector3.left, spinAngle);
         }
         _lastPos = transform.position;
     }
@@ -200,13 +200,13 @@ public class IACarController: MonoBehaviour {
     {
         if (!_colision)
         {
-            float num = Mathf.Abs(gameObject.transform.position.x - _targetPosX);
+            float distanceToTarget = Mathf.Abs(gameObject.transform.position.x - _targetPosX);
             // While still drifting toward the target lane the turn signal blinks, and speed and
             // direction are picked once within one lane width of it.
-            if (num > 0.01f)
+            if (distanceToTarget > 0.01f)
             {
                 _lights.TurnEnabled = true;
-                if (num < _centroCarril)
+                if (distanceToTarget < _centroCarril)
                 {
                     setVelocity();
                 }
@@ -242,41 +242,41 @@ public class IACarController: MonoBehaviour {
         MultiLaneMove(Time.deltaTime);
     }
     private void MultiLaneMove(float deltaTime){
-		Quaternion quaternion;
+		Quaternion targetRotation;
         // For a gap over 1 unit the car is aimed at a point 4 units ahead in its travel direction;
         // the temporary object only serves LookAt and the rotation is restored before slerping.
         if (Mathf.Abs(transform.position.x - _targetPosX) > 1)
         {
-            GameObject gameObject = new GameObject();
+            GameObject lookTarget = new GameObject();
             if (_forward)
             {
-                gameObject.transform.position = new Vector3(_targetPosX, transform.position.y, transform.position.z + 4f);
+                lookTarget.transform.position = new Vector3(_targetPosX, transform.position.y, transform.position.z + 4f);
             }
             else
             {
-                gameObject.transform.position = new Vector3(_targetPosX, transform.position.y, transform.position.z - 4f);
+                lookTarget.transform.position = new Vector3(_targetPosX, transform.position.y, transform.position.z - 4f);
             }
             Quaternion rotation = transform.rotation;
-            transform.LookAt(gameObject.transform);
-            quaternion = transform.rotation;
+            transform.LookAt(lookTarget.transform);
+            targetRotation = transform.rotation;
             transform.rotation = rotation;
-            Destroy(gameObject);
+            Destroy(lookTarget);
         }
         else if (_forward)
         {
-            quaternion = Quaternion.identity;
+            targetRotation = Quaternion.identity;
         }
         else
         {
             // A 180-degree turn about Y, facing oncoming traffic.
-            quaternion = new Quaternion(0f, 1f, 0f, 0f);
+            targetRotation = new Quaternion(0f, 1f, 0f, 0f);
         }
         // Steering and turn rate scale with speed, full at 2.78 m/s (10 km/h) and above, so a
         // stopped car neither turns nor slides sideways.
-        float num = Mathf.Clamp(Mathf.Abs(_velocity) / 2.777778f, 0f, 1f);
-        transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, deltaTime * num);
-        float num2 = (_targetPosX - transform.position.x) * deltaTime * num;
-        transform.position = new Vector3(transform.position.x + num2, transform.position.y, transform.position.z + _velocity * deltaTime);
+        float speedFactor = Mathf.Clamp(Mathf.Abs(_velocity) / 2.777778f, 0f, 1f);
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, deltaTime * speedFactor);
+        float lateralStep = (_targetPosX - transform.position.x) * deltaTime * speedFactor;
+        transform.position = new Vector3(transform.position.x + lateralStep, transform.position.y, transform.position.z + _velocity * deltaTime);
     }
 
     private void SingleLaneMove(float deltaTime)
@@ -324,23 +324,23 @@ public class IACarController: MonoBehaviour {
     {
         _forward = pValue;
         float maxKPH = _playerCar.GetComponent<CarController>().Engine.GetMaxKPH();
-        float num;
+        float targetVelocityKPH;
         if (_multiLaneActions)
         {
 			// Speed is 60% of the player's top speed plus up to a sixth of it either way, kept to
 			// 40..150 km/h. Example: 200 km/h gives 120 ± 33, clamped to 87..150.
-			num = Mathf.Clamp(maxKPH * 0.6f + UnityEngine.Random.Range(-maxKPH / 6f, maxKPH / 6f), 40F, 150F);
+			targetVelocityKPH = Mathf.Clamp(maxKPH * 0.6f + UnityEngine.Random.Range(-maxKPH / 6f, maxKPH / 6f), 40F, 150F);
         }
 		else
 		{
 			eBikeCategory playerCategory = eBikeCategory.bronze;
-			num = GameObject.FindObjectOfType<IACarVelocities>().GetLaneVelocitiesKPH(_numeroCarril, playerCategory);
+			targetVelocityKPH = GameObject.FindObjectOfType<IACarVelocities>().GetLaneVelocitiesKPH(_numeroCarril, playerCategory);
 		}
 		// 0.2777778 converts km/h to m/s.
-		_targetVelocityMS = num * 0.2777778f;
+		_targetVelocityMS = targetVelocityKPH * 0.2777778f;
 		if (debug)
 		{
-			Debug.Log("targetVelocityKPH " + num + " _numeroCarril" + _numeroCarril + " playerSpeed * 0.6f " + maxKPH * 0.6f);
+			Debug.Log("targetVelocityKPH " + targetVelocityKPH + " _numeroCarril" + _numeroCarril + " playerSpeed * 0.6f " + maxKPH * 0.6f);
 			Debug.Log("_targetVelocity " + _targetVelocityMS);
 			Debug.Log("KPHtoMS " + 0.2777778f);
 		}
@@ -349,7 +349,7 @@ public class IACarController: MonoBehaviour {
             if (!_forward)
             {
 				// Oncoming cars get half the speed, negative so z decreases.
-				_targetVelocityMS = -num * 0.2777778f * 0.5f;
+				_targetVelocityMS = -targetVelocityKPH * 0.2777778f * 0.5f;
                 transform.rotation = new Quaternion(0f, 1f, 0f, 0f);
             }
             else
@@ -650,7 +650,7 @@ public class IACarController: MonoBehaviour {
             }
             // The explosion centre is below and behind the last position, mirrored in x, so the
             // car is pushed up and sideways.
-            gameObject.GetComponent<Rigidbody>().AddExplosionForce(1000f, new Vector3(0f - _lastPos.x * 5f, _lastPos.y - 30f, _lastPos.z + 15f), 100f);
+            gameObject.GetComponent<Rigidbody>().AddExplosionForce(1000f, new Vector3(-_lastPos.x * 5f, _lastPos.y - 30f, _lastPos.z + 15f), 100f);
             _IACarCollider.DisableColliders();
             _colision = true;
             _lights.BlinkTurn = false;
