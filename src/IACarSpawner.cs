@@ -189,12 +189,12 @@ public class IACarSpawner : MonoBehaviour
                 // Compares a computed position, not the transform, because hidden cars sit at the
                 // origin while their track position keeps advancing.
                 float autoPos = iAController.CalculatePosition().z - playerPos;
-                bool condition = autoPos < 200f && autoPos > -20f;
+                bool inRange = autoPos < 200f && autoPos > -20f;
 
-                if (auto.gameObject.activeSelf != condition)
-                    auto.gameObject.SetActive(condition);
+                if (auto.gameObject.activeSelf != inRange)
+                    auto.gameObject.SetActive(inRange);
 
-                if (condition)
+                if (inRange)
                 {
                     usedCars++;
                 }
@@ -323,8 +323,8 @@ public class IACarSpawner : MonoBehaviour
             int numeroCarril = UnityEngine.Random.Range(0, 4);	//Posición aleatoria del IACar
             float posicionCarril = _PosicionCarriles[numeroCarril];    //Obtenemos la el número del carril disponible
             // Back spawns land 30 m behind _lastPos, i.e. behind the slow rider.
-            float b = _lastPos - 30;	//Aumentar el auto sobre el eje z
-            Vector3 carPosition = new Vector3(posicionCarril, 0, b);
+            float posZ = _lastPos - 30;	//Aumentar el auto sobre el eje z
+            Vector3 carPosition = new Vector3(posicionCarril, 0, posZ);
 
             GameObject car = _iaCarsPool.getIACar();
             if (car != null)
@@ -357,10 +357,9 @@ public class IACarSpawner : MonoBehaviour
         // the list is never empty only if that distance exceeds 60.
         float lastPosition = 60;
 
-        int trafficSeed = _trafficSeed;
         // Seeding the global Random makes the ghost layout identical for the same seed and bike
         // category, and also affects any later Random use.
-        Random.InitState(trafficSeed);
+        Random.InitState(_trafficSeed);
         
         sTrafficDistance distances = FindObjectOfType<IACarVelocities>().GetDistances(category);
 
