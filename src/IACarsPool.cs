@@ -73,13 +73,13 @@ public class IACarsPool {
 	//Busco un auto disponible y lo retorno
     public GameObject getIACar()
     {
-        bool returned = false;
+        bool wrapped = false;
         // Round-robin search from the last index; when it wraps once and finds nothing free it
         // returns null rather than looping forever.
         if (_lastIndex == CantAutos)
         {
             _lastIndex = 0;
-            returned = true;
+            wrapped = true;
         }
 
         for (int i = _lastIndex; i < CantAutos; i++)
@@ -91,7 +91,7 @@ public class IACarsPool {
             }
         }
 
-        if (returned)
+        if (wrapped)
             return null;
 
         // First pass started mid-list: recurse once to scan from 0.
