@@ -50,13 +50,13 @@ public class IADrunkDriver : MonoBehaviour
         Quaternion targetRot = transform.rotation;
         transform.rotation = currentRot;
 
-        float f = Time.deltaTime;
+        float deltaTime = Time.deltaTime;
         // Frame time is capped at 0.02 s, so in slow frames both turning and movement fall behind
         // real time.
-        if (f > 0.02f) f = 0.02f;
-        transform.rotation = Quaternion.Slerp(transform.rotation, targetRot, f);
+        if (deltaTime > 0.02f) deltaTime = 0.02f;
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRot, deltaTime);
 
-        transform.position = transform.position + (transform.forward * _playerCarVelocityMS * _drunkVelocityMultiplier * f);
+        transform.position = transform.position + (transform.forward * _playerCarVelocityMS * _drunkVelocityMultiplier * deltaTime);
 
         Destroy(pointTarget);
 
@@ -78,7 +78,7 @@ public class IADrunkDriver : MonoBehaviour
 
     void checkDriverCollision()
     {
-        var overlapped = Physics.OverlapSphere(transform.position, 3.5f, (int)m_mask);
+        var overlapped = Physics.OverlapSphere(transform.position, 3.5f, m_mask);
         for (int i = overlapped.Length - 1; i >= 0; i--)
         {
             if (overlapped[i].transform.parent.gameObject != gameObject)
@@ -86,7 +86,6 @@ public class IADrunkDriver : MonoBehaviour
                 var iACarController = overlapped[i].GetComponentInParent<IACarController>();
                 if (iACarController)
                 {
-                    Vector3 point = Vector3.zero;
                     // Only cars within 2 units sideways of its own axis count as hit.
                     if (Mathf.Abs(transform.InverseTransformPoint(overlapped[i].transform.position).x) < 2f)
                     {
