@@ -27,7 +27,7 @@ namespace UnityEngine.UI.Extensions
         [SerializeField]
         private Image _gpgConected;
         private GooglePlayGames.BasicApi.Quests.IQuest _lessTimeQuest;
-        private Quest _lessQuestTime;
+        private Quest _lessTimeLocalQuest;
         private TimeSpan _questTime;
         private int _questCount;
         private bool _initialized;
@@ -80,9 +80,9 @@ namespace UnityEngine.UI.Extensions
 
                     // Uses local time. A quest that has already expired gives a negative span.
                     TimeSpan time = q.ExpirationTime - DateTime.Now;
-                    if (_lessQuestTime == null || TimeSpan.Compare(_questTime, time) == 1)
+                    if (_lessTimeLocalQuest == null || TimeSpan.Compare(_questTime, time) == 1)
                     {
-                        _lessQuestTime = q;
+                        _lessTimeLocalQuest = q;
                         _questTime = time;
                     }
                 }
@@ -108,7 +108,7 @@ namespace UnityEngine.UI.Extensions
                 _questText.text = timeString;
 
                 _questContainer.SetActive(true);
-                _questIcon.sprite = _lessQuestTime.IconSprite;
+                _questIcon.sprite = _lessTimeLocalQuest.IconSprite;
 
                 StartCoroutine(updateTimeString());
 
@@ -149,7 +149,7 @@ namespace UnityEngine.UI.Extensions
         /// The sprite argument is a copy, so assigning to it has no effect on the caller. The
         /// downloaded sprite reaches the screen only through _questIcon.
         /// </summary>
-        private IEnumerator DownloadImage(string imageUrl, Sprite sprite, GameObject gameObject)
+        private IEnumerator DownloadImage(string imageUrl, Sprite sprite, GameObject container)
         {
             WWW www = new WWW(imageUrl);
             yield return www;
@@ -159,7 +159,7 @@ namespace UnityEngine.UI.Extensions
                 {
                     // 56 pixels per unit, with the pivot at the center.
                     sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.one * 0.5f, 56f);
-                    gameObject.SetActive(true);
+                    container.SetActive(true);
                     _questIcon.sprite = sprite;
                 }
                 catch (Exception ex)
@@ -175,10 +175,10 @@ namespace UnityEngine.UI.Extensions
         /// </summary>
         private IEnumerator updateTimeString()
         {
-            TimeSpan _questRemainingTime = _lessQuestTime.ExpirationTime - DateTime.Now;
+            TimeSpan _questRemainingTime = _lessTimeLocalQuest.ExpirationTime - DateTime.Now;
             while (_questRemainingTime > TimeSpan.Zero)
             {
-                _questRemainingTime = _lessQuestTime.ExpirationTime - DateTime.Now;
+                _questRemainingTime = _lessTimeLocalQuest.ExpirationTime - DateTime.Now;
                 _questTime = _questRemainingTime;
 
                 string timeString = string.Empty;
@@ -563,7 +563,7 @@ namespace UnityEngine.UI.Extensions
                 eBikeCategory category = PrefabsList.Instance.getBike(eBike.BmwR1200).GetComponent<CarController>().BikeCategory;
                 Configuration.Instance.GameMode.SetQuickmatchLevel(category);
 
-                GhostBike go = Main.Instance.GhostBikeManager.GetGhostBikes(Configuration.Instance.GameMode.GetQuickmatchOpponentNumber(), category)[0];
+                GhostBike ghost = Main.Instance.GhostBikeManager.GetGhostBikes(Configuration.Instance.GameMode.GetQuickmatchOpponentNumber(), category)[0];
             }
 
             GuiManager.Instance.AddGui("UiLoading").GetComponent<UILoading>().SetTips();
