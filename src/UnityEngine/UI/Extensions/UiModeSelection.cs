@@ -59,18 +59,18 @@ namespace UnityEngine.UI.Extensions
             {
                 // Values 1 to 4 map to ghost race, AI race, one-way and two-way. Any other value
                 // leaves the stored mode unchanged.
-                case 1:
+                case (int)Configuration.eFirstPlayMode.Quickmatch:
                     Configuration.Instance.GameMode.setGameMode(eGameMode.Race);
                     Configuration.Instance.GameMode.setRaceMode(eRaceMode.RaceGhostLocal);
                     break;
-                case 2:
+                case (int)Configuration.eFirstPlayMode.Training:
                     Configuration.Instance.GameMode.setGameMode(eGameMode.Race);
                     Configuration.Instance.GameMode.setRaceMode(eRaceMode.RaceIA);
                     break;
-                case 3:
+                case (int)Configuration.eFirstPlayMode.Oneway:
                     Configuration.Instance.GameMode.setGameMode(eGameMode.OneWay);
                     break;
-                case 4:
+                case (int)Configuration.eFirstPlayMode.Twoway:
                     Configuration.Instance.GameMode.setGameMode(eGameMode.TwoWay);
                     break;
             }
@@ -270,9 +270,9 @@ namespace UnityEngine.UI.Extensions
         /// </summary>
         public void goLoginReward()
         {
-            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable((bool a) =>
+            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable((bool available) =>
             {
-                if (!a)
+                if (!available)
                 {
 
                     UIGenericPopUp _confirmationPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
@@ -443,22 +443,22 @@ namespace UnityEngine.UI.Extensions
 
             // Takes the first entry without a check, so this throws if the manager returns an
             // empty list for this category.
-            GhostBike go = Main.Instance.GhostBikeManager.GetGhostBikes(Configuration.Instance.GameMode.GetQuickmatchOpponentNumber(), category)[0];
-            Configuration.Instance.Weather.setWeather(go.Weather, false, true, false);
-            Configuration.Instance.Weather.setNightMode(go.Night, false, true, false);
+            GhostBike ghost = Main.Instance.GhostBikeManager.GetGhostBikes(Configuration.Instance.GameMode.GetQuickmatchOpponentNumber(), category)[0];
+            Configuration.Instance.Weather.setWeather(ghost.Weather, false, true, false);
+            Configuration.Instance.Weather.setNightMode(ghost.Night, false, true, false);
 
-            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable((bool a) => {
-                if (a)
+            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable((bool available) => {
+                if (available)
                 {
                     PlayerPrefs.SetInt("first_quickmatch_played", 1);
                     // Hands the in-game scene load to the searching screen as a callback, along
                     // with the values 5 and 8.
-                    GuiManager.Instance.ChangeGui(Configuration.Instance.GetUiSearchingPlayersName()).GetComponent<UiSearchingPlayers>().SetProperties(5f, 8f, new System.Action(() =>
+                    GuiManager.Instance.ChangeGui(Configuration.Instance.GetUiSearchingPlayersName()).GetComponent<UiSearchingPlayers>().SetProperties(5f, 8f, () =>
                     {
                         string name = Configuration.Instance.GetPlayerName();
                         GuiManager.Instance.AddGui("UiLoading").GetComponent<UILoading>().SetTips();
                         GuiManager.Instance.LoadScene(eScenes.SceneInGame, null);
-                    }));
+                    });
 
                 }
                 else
@@ -483,8 +483,8 @@ namespace UnityEngine.UI.Extensions
 
             StartCoroutine(animExit());
 
-            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable((bool a) => {
-                if (!a)
+            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable((bool available) => {
+                if (!available)
                 {
                     UIGenericPopUp _confirmationPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                     _confirmationPopup.SetProperties(ePopUpType.Warning, Language.LanguageSettings.GetString("txtNoInternetTitle"),
