@@ -27,11 +27,11 @@ public class UiRevive: MonoBehaviour {
 	void Start(){
 		// This is the z gap to the checkpoint times 0.001. For example, 2500 gives "2.5 Kmts". It
 		// is clamped to 0.1 so it never shows zero or a negative value.
-		float distanceMeter = (Game.Instance.Checkpoint.transform.position.z - Game.Instance.getPlayerBike().transform.position.z) * 0.001f ;
-		if (distanceMeter < 0.1f) {
-			distanceMeter = 0.1f;
+		float distanceKm = (Game.Instance.Checkpoint.transform.position.z - Game.Instance.getPlayerBike().transform.position.z) * 0.001f ;
+		if (distanceKm < 0.1f) {
+			distanceKm = 0.1f;
 		}
-		_distance.text = distanceMeter.ToString ("n1") + " Kmts";
+		_distance.text = distanceKm.ToString ("n1") + " Kmts";
 		// Shown bonus is multiplier × (checkpoints + 1) × 100. For example, 0.05 × 3 × 100 gives
 		// "15".
 		_reviveBonus.SetAttribute(((ScoresManager.Instance.BaseScoreMultiplierCheckpoint * (ScoresManager.Instance.Checkpoints + 1)) * 100f).ToString("n0"));
