@@ -81,8 +81,8 @@ public class ButtonQuestObj_like : MonoBehaviour
 		_remainingTime.text = pQuestInfo.ExpirationTime.ToShortTimeString();
 		_prizeValueText.text = pQuestInfo.Milestone.CompletionRewardData.ToString();
 		
-		string o = MilestoneSerializer.DeserializeFromByteArray(pQuestInfo.Milestone.CompletionRewardData);
-		Dictionary<string,string> dict = MilestoneSerializer.DesSerializeFromString(o);
+		string rewardData = MilestoneSerializer.DeserializeFromByteArray(pQuestInfo.Milestone.CompletionRewardData);
+		Dictionary<string,string> dict = MilestoneSerializer.DesSerializeFromString(rewardData);
 		foreach(KeyValuePair<string, string> entry in dict)
 		{
 			if(entry.Key == "id")
@@ -221,14 +221,14 @@ public class ButtonQuestObj_like : MonoBehaviour
 
 		else if (_quest.State == Quest.QuestState.Actived)
 		{
-			TimeSpan t1 = _quest.ExpirationTime - DateTime.Now;
-			if(t1.Days == 0 && t1.Hours == 0)
+			TimeSpan timeLeft = _quest.ExpirationTime - DateTime.Now;
+			if(timeLeft.Days == 0 && timeLeft.Hours == 0)
 			{
 				StartCoroutine(iTimer(_quest.ExpirationTime));
 			}
 			else
 			{
-				_remainingTime.text = t1.Days.ToString() + "d " + t1.Hours.ToString() + "hs";
+				_remainingTime.text = timeLeft.Days.ToString() + "d " + timeLeft.Hours.ToString() + "hs";
 			}
 		}
 		else
@@ -243,8 +243,7 @@ public class ButtonQuestObj_like : MonoBehaviour
 
 	private void DesSerializeFromString (string pString)
 	{
-		string[] data = new string[2];
-		data = pString.Split (new string[]{":"}, System.StringSplitOptions.RemoveEmptyEntries);
+		string[] data = pString.Split (new string[]{":"}, System.StringSplitOptions.RemoveEmptyEntries);
 		_rewardType = data [0];
 		_rewardCount = int.Parse (data [1]);
 	}
@@ -287,14 +286,14 @@ public class ButtonQuestObj_like : MonoBehaviour
 			break;
 		}
 		
-		TimeSpan t2 = _quest.ExpirationTime - DateTime.Now;
-		if(t2.Days == 0 && t2.Hours == 0)
+		TimeSpan timeLeft = _quest.ExpirationTime - DateTime.Now;
+		if(timeLeft.Days == 0 && timeLeft.Hours == 0)
 		{
 			StartCoroutine(iTimer(_quest.ExpirationTime));
 		}
 		else
 		{
-			_remainingTime.text = t2.Days.ToString() + "d " + t2.Hours.ToString() + "hs";
+			_remainingTime.text = timeLeft.Days.ToString() + "d " + timeLeft.Hours.ToString() + "hs";
 		}
 	}
 
@@ -363,14 +362,14 @@ public class ButtonQuestObj_like : MonoBehaviour
 		}
 		
 		
-		TimeSpan t3 = _questInfo.ExpirationTime - DateTime.Now;
-		if(t3.Days == 0 && t3.Hours == 0)
+		TimeSpan timeLeft = _questInfo.ExpirationTime - DateTime.Now;
+		if(timeLeft.Days == 0 && timeLeft.Hours == 0)
 		{
 			StartCoroutine(iTimer(_questInfo.ExpirationTime));
 		}
 		else
 		{
-			_remainingTime.text = t3.Days.ToString() + "d " + t3.Hours.ToString() + "hs";
+			_remainingTime.text = timeLeft.Days.ToString() + "d " + timeLeft.Hours.ToString() + "hs";
 		}
 		
 	}
