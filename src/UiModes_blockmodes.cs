@@ -19,17 +19,17 @@ public class UiModes_blockmodes : MonoBehaviour {
 	/// <summary> Funcion llamada despues de que la escena ha sido inicializada </summary>
 	void Start()
 	{
-		int val = Configuration.Instance.GameMode.GetFirstPlayMode ();
+		int firstPlayMode = Configuration.Instance.GameMode.GetFirstPlayMode ();
 		// The block only appears while a first-play mode is pending; with none, every mode is
 		// unlocked.
-		if (val != ((int)Configuration.eFirstPlayMode.none)) {
+		if (firstPlayMode != (int)Configuration.eFirstPlayMode.none) {
 			// Activa el block y los botones de bloqueo
 			gameObject.SetActive (true);
 			
-			OnlyQuickmatch = val == ((int)Configuration.eFirstPlayMode.Quickmatch);
-			OnlyTraining = val == ((int)Configuration.eFirstPlayMode.Training);
-			OnlyOneWay = val == ((int)Configuration.eFirstPlayMode.Oneway);
-			OnlyTwoWay = val == ((int)Configuration.eFirstPlayMode.Twoway);
+			OnlyQuickmatch = firstPlayMode == (int)Configuration.eFirstPlayMode.Quickmatch;
+			OnlyTraining = firstPlayMode == (int)Configuration.eFirstPlayMode.Training;
+			OnlyOneWay = firstPlayMode == (int)Configuration.eFirstPlayMode.Oneway;
+			OnlyTwoWay = firstPlayMode == (int)Configuration.eFirstPlayMode.Twoway;
 			
 			// The challenge button always stays locked, and every mode is locked except the
 			// required one.
@@ -58,7 +58,7 @@ public class UiModes_blockmodes : MonoBehaviour {
 	{
 		// The text holds a placeholder filled by the one required mode; only one flag can be true
 		// because each compares against the same value.
-		string locked_modes = Language.LanguageSettings.GetString ("txtPlayMode");;
+		string locked_modes = Language.LanguageSettings.GetString ("txtPlayMode");
 		if (OnlyQuickmatch)
 		{
 			locked_modes = string.Format(locked_modes, Language.LanguageSettings.GetString("txtQuickmatch").ToLower());
@@ -78,8 +78,7 @@ public class UiModes_blockmodes : MonoBehaviour {
 			locked_modes = string.Format(locked_modes, (Language.LanguageSettings.GetString("txtEndless") + " " + Language.LanguageSettings.GetString("txtOneWay")).ToLower());
 		}
 
-		GameObject go = GuiManager.Instance.AddGui ("UiGenericPopUp");
-		UIGenericPopUp popup = go.GetComponent<UIGenericPopUp> ();
+		UIGenericPopUp popup = GuiManager.Instance.AddGui ("UiGenericPopUp").GetComponent<UIGenericPopUp> ();
 		// The required mode is added as a dashed line below the unlock description.
 		popup.SetProperties (ePopUpType.Notification, Language.LanguageSettings.GetString ("txtToUnlockTitle"), Language.LanguageSettings.GetString ("txtToUnlockDesc") + "\n -" + locked_modes, null);
 	}
