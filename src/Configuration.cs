@@ -300,7 +300,7 @@ public class Configuration
 		string _ret = string.Empty;
 		// Order matters: single-player modes win first, then any two-player case (challenge, local
 		// ghost challenge or exactly one opponent) before the four-player ghost race.
-		if(Configuration.Instance.GameMode.getGameMode() == 0|| Configuration.Instance.GameMode.getGameMode() == eGameMode.TwoWay)
+		if(Configuration.Instance.GameMode.getGameMode() == eGameMode.OneWay|| Configuration.Instance.GameMode.getGameMode() == eGameMode.TwoWay)
 		{
  				_ret = "UiGameOverSinglePlayer";
 		}
