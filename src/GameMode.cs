@@ -58,8 +58,7 @@ public class GameModeConfiguration {
     public eRaceMode getRaceMode()
     {
         // RaceGhostLocal is the default when no race mode has been stored.
-        eRaceMode mode = eRaceMode.RaceGhostLocal;
-        return (eRaceMode)PlayerPrefs.GetInt("RaceMode", (int)mode);
+        return (eRaceMode)PlayerPrefs.GetInt("RaceMode", (int)eRaceMode.RaceGhostLocal);
     }
 
     public void setRaceMode(eRaceMode pMode)
