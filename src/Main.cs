@@ -104,11 +104,11 @@ public class Main : MonoBehaviour
 		if (s_instance == null)
 		{
 			s_instance = this;
-			Object.DontDestroyOnLoad(base.gameObject);
+			Object.DontDestroyOnLoad(gameObject);
 		}
 		else
 		{
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 
