@@ -88,7 +88,7 @@ public class PrefabsList : MonoBehaviour
         {
             for (int i = 0; i < 18; i++)
             {
-                GameObject result = getBike((eBike)i);
+                getBike((eBike)i);
             }
         }
 
@@ -124,7 +124,7 @@ public class PrefabsList : MonoBehaviour
         {
             for (int i = 0; i < 32; i++)
             {
-                GameObject result = getDriver((eDriver)i);
+                getDriver((eDriver)i);
             }
         }
                 
