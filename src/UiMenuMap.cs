@@ -578,8 +578,8 @@ public class UiMenuMap : MonoBehaviour {
 
 		// The check is asynchronous. The screen changes only if it reports a connection; otherwise
 		// a warning with an empty callback is shown.
-		Main.Instance.ChallengesWebService.GetInternetConnectionAvailable (   (bool a) => {
-			                  if ( a  ) {
+		Main.Instance.ChallengesWebService.GetInternetConnectionAvailable (   (bool connected) => {
+			                  if ( connected  ) {
 				                  StartCoroutine (animAndChangeGui(Configuration.Instance.GetUiSearchingPlayersName()));
 
 
@@ -587,7 +587,7 @@ public class UiMenuMap : MonoBehaviour {
 				                  GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>().SetProperties(ePopUpType.Warning, 
 					                  Language.LanguageSettings.GetString("txtNoInternetTitle") , 
 					                  Language.LanguageSettings.GetString("txtNoInternetDesc"),
-					                  (bool b) => {	});
+					                  (bool accepted) => {	});
 			                  }
 
 		                  }
@@ -595,14 +595,14 @@ public class UiMenuMap : MonoBehaviour {
 	}
 
 	private void goChallengeUI() {
-		Main.Instance.ChallengesWebService.GetInternetConnectionAvailable (   (bool a) => {
-			                  if ( a  ) {
+		Main.Instance.ChallengesWebService.GetInternetConnectionAvailable (   (bool connected) => {
+			                  if ( connected  ) {
 
 			                  } else {
 				                  GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>().SetProperties(ePopUpType.Warning, 
 					                  Language.LanguageSettings.GetString("txtNoInternetTitle") , 
 					                  Language.LanguageSettings.GetString("txtNoInternetDesc"),
-					                  (bool b) => {	});
+					                  (bool accepted) => {	});
 			                  }
 
 		                  }
