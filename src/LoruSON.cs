@@ -7,77 +7,77 @@ public class LoruSON
 	public static System.Collections.Generic.Dictionary<string, string> Parse(string data)
 	{
 		System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
-		string text = string.Empty;
-		string empty = string.Empty;
-		int num = 0;
+		string token = string.Empty;
+		string key = string.Empty;
+		int depth = 0;
 		for (int i = 0; i < data.Length; i++)
 		{
 			// Only an '=' at depth 0 ends a key. Inside brackets it counts as value text.
 			if (data[i].Equals('='))
 			{
-				if (num == 0)
+				if (depth == 0)
 				{
 					// The key is registered with an empty value straight away, so "a=" yields a →
 					// "".
-					dictionary[text] = string.Empty;
-					empty = text;
-					text = string.Empty;
+					dictionary[token] = string.Empty;
+					key = token;
+					token = string.Empty;
 				}
 				else
 				{
-					text += data[i];
+					token += data[i];
 				}
 			}
 			else if (data[i].Equals(','))
 			{
-				if (num == 0)
+				if (depth == 0)
 				{
-					// A comma with no pending key drops the text. For example, "x,a=1" yields only
+					// A comma with no pending key drops the token. For example, "x,a=1" yields only
 					// a.
-					if (!string.IsNullOrEmpty(empty))
+					if (!string.IsNullOrEmpty(key))
 					{
-						dictionary[empty] = text;
+						dictionary[key] = token;
 					}
-					empty = string.Empty;
-					text = string.Empty;
+					key = string.Empty;
+					token = string.Empty;
 				}
 				else
 				{
-					text += data[i];
+					token += data[i];
 				}
 			}
 			else if (data[i].Equals('['))
 			{
-				num++;
-				if (num > 1)
+				depth++;
+				if (depth > 1)
 				{
-					text += data[i];
+					token += data[i];
 				}
 			}
 			else if (data[i].Equals(']'))
 			{
-				num--;
-				if (num == 0)
+				depth--;
+				if (depth == 0)
 				{
 					// For example, "a=[b=1,c=2],d=3" gives a → "b=1,c=2" and d → "3". The comma
 					// after ']' then finds no key and adds nothing.
-					dictionary[empty] = text;
-					text = string.Empty;
-					empty = string.Empty;
+					dictionary[key] = token;
+					token = string.Empty;
+					key = string.Empty;
 				}
 				else
 				{
-					text += data[i];
+					token += data[i];
 				}
 			}
 			else
 			{
-				text += data[i];
+				token += data[i];
 				// With no trailing comma, the final value is stored when the last character is
 				// reached.
-				if (i == data.Length - 1 && !string.IsNullOrEmpty(empty))
+				if (i == data.Length - 1 && !string.IsNullOrEmpty(key))
 				{
-					dictionary[empty] = text;
+					dictionary[key] = token;
 				}
 			}
 		}
@@ -90,39 +90,39 @@ public class LoruSON
 	public static System.Collections.Generic.List<string> ParseArray(string data)
 	{
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		string text = string.Empty;
-		int num = 0;
+		string item = string.Empty;
+		int depth = 0;
 		for (int i = 0; i < data.Length; i++)
 		{
 			if (data[i].Equals(','))
 			{
-				if (num != 0)
+				if (depth != 0)
 				{
-					text += data[i];
+					item += data[i];
 				}
 			}
 			else if (data[i].Equals('['))
 			{
-				num++;
-				if (num > 1)
+				depth++;
+				if (depth > 1)
 				{
-					text += data[i];
+					item += data[i];
 				}
 			}
 			else if (data[i].Equals(']'))
 			{
-				num--;
-				if (num != 0)
+				depth--;
+				if (depth != 0)
 				{
-					text += data[i];
+					item += data[i];
 					continue;
 				}
-				list.Add(text);
-				text = string.Empty;
+				list.Add(item);
+				item = string.Empty;
 			}
 			else
 			{
-				text += data[i];
+				item += data[i];
 			}
 		}
 		return list;
@@ -130,13 +130,13 @@ public class LoruSON
 
 	public static System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> ParseArrayMap(string data)
 	{
-		System.Collections.Generic.List<string> list = ParseArray(data);
-		System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> list2 = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>>();
-		for (int i = 0; i < list.Count; i++)
+		System.Collections.Generic.List<string> items = ParseArray(data);
+		System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>> maps = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, string>>();
+		for (int i = 0; i < items.Count; i++)
 		{
-			list2.Add(Parse(list[i]));
+			maps.Add(Parse(items[i]));
 		}
-		return list2;
+		return maps;
 	}
 
 	public static string Serialize(System.Collections.Generic.Dictionary<string, string> values)
