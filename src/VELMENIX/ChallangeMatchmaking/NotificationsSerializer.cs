@@ -22,8 +22,8 @@ namespace VELMENIX.ChallangeMatchmaking
 			}
 			
 			JSONNode root = new JSONObject();
-			root["player_id"] = (JSONNode)notification.PlayerId;
-			root["count"] = (JSONNode)notification.Count;
+			root["player_id"] = notification.PlayerId;
+			root["count"] = notification.Count;
 			
 			return root;
 		}
