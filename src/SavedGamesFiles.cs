@@ -39,17 +39,17 @@ public class SavedGamesFiles : MonoBehaviour {
 		StartCoroutine(WaitOpen(timePlayed));
 	}
 	
-	IEnumerator WaitOpen(string b)
+	IEnumerator WaitOpen(string savedText)
 	{
 		// WaitForSeconds already runs in scaled time. Multiplying by timeScale again changes the
 		// delay when timeScale is not 1. Example: _time 2 at timeScale 0.5 waits 1 scaled second,
 		// which is 2 real seconds.
 		yield return new WaitForSeconds(_time * Time.timeScale);
-		if (b!=null)
+		if (savedText!=null)
 		{
 			// This expects exactly one '#'. A description that contains '#' is cut at the second
 			// '#', and a missing '#' throws inside the coroutine.
-			string[] split = b.Split('#');
+			string[] split = savedText.Split('#');
 			_openSavedGameDelegate(true,TimeSpan.Parse(split[0]),split[1]);
 		}else{
 			// On a missing file, the current time is passed as the description.
@@ -73,10 +73,10 @@ public class SavedGamesFiles : MonoBehaviour {
 		
 	}
 	
-	IEnumerator WaitLoad(byte[] b)
+	IEnumerator WaitLoad(byte[] loadedData)
 	{
 		yield return new WaitForSeconds(_time * Time.timeScale);
-		_LoadCallback(b);
+		_LoadCallback(loadedData);
 		_LoadCallback=null;
 	}
 	
