@@ -42,10 +42,10 @@ public class LocalLanguageDAO : ILanguageDAO
 		string text = string.Empty;
 		if (xmlDocument != null)
 		{
-			XmlNodeList elementsByTagName = xmlDocument.GetElementsByTagName("string");
-			if (elementsByTagName != null)
+			XmlNodeList stringNodes = xmlDocument.GetElementsByTagName("string");
+			if (stringNodes != null)
 			{
-				foreach (XmlNode item in elementsByTagName)
+				foreach (XmlNode item in stringNodes)
 				{
 					if (item.Attributes[0].InnerText.Equals(id))
 					{
@@ -82,12 +82,12 @@ public class LocalLanguageDAO : ILanguageDAO
 		try
 		{
 			xmlDocument.LoadXml(textAsset.text);
-			XmlNodeList elementsByTagName = xmlDocument.GetElementsByTagName("string");
-			if (elementsByTagName == null)
+			XmlNodeList stringNodes = xmlDocument.GetElementsByTagName("string");
+			if (stringNodes == null)
 			{
 				return;
 			}
-			foreach (XmlNode item in elementsByTagName)
+			foreach (XmlNode item in stringNodes)
 			{
 				// Add throws on a duplicate id, and the general catch handles it. Strings read
 				// before the duplicate stay cached.
