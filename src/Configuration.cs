@@ -136,8 +136,8 @@ public class Configuration
 	
 	public eCamara getCamara()
 	{
-		// Camera defaults to enum value 2 when nothing is stored, not to the first member.
-		return (eCamara)PlayerPrefs.GetInt("Camara",2);
+		// Camera defaults to CamaraFar when nothing is stored, not to the first member.
+		return (eCamara)PlayerPrefs.GetInt("Camara",(int)eCamara.CamaraFar);
 	}
 	
 	public void setCamara( eCamara pType )
